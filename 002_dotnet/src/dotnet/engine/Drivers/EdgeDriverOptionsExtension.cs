@@ -1,0 +1,55 @@
+using System;
+using Evvidex.GXtest.Common.Utils;
+using OpenQA.Selenium;
+using OpenQA.Selenium.Edge;
+
+namespace Evvidex.GXtest.Webdriver.Drivers
+{
+    internal class EdgeDriverOptionsExtension : DriverOptionsExtension
+    {
+        private readonly EdgeOptions options;
+        
+        public EdgeDriverOptionsExtension()
+        {
+            this.options = new()
+            {
+                AcceptInsecureCertificates = true,
+                UnhandledPromptBehavior = UnhandledPromptBehavior.Ignore,
+            };
+
+            Options = this.options;
+        }
+
+        internal override void SetCapability(string capability, string value)
+        {
+            switch (capability.ToLower())
+            {
+                case "addextension":
+                    options.AddExtension(value);
+                    break;
+                case "addencodedextension":
+                    options.AddEncodedExtension(value);
+                    break;
+                case "binarylocation":
+                case "browserexecutablelocation":
+                    options.BinaryLocation = value;
+                    break;
+                case "leavebrowserrunning":
+                    options.LeaveBrowserRunning = bool.Parse(value);
+                    break;
+                case "usespeccompliantprotocol":
+                    options.UseSpecCompliantProtocol = bool.Parse(value);
+                    break;
+                case "useinprivatebrowsing":
+                    options.AddArgument("--inprivate");
+                    break;
+                case "browsercommandlinearguments":
+                    options.AddArguments(value);
+                    break;
+                default:
+                    SetUnknownCapability(capability, value);
+                    break;
+            }
+        }
+    }
+}

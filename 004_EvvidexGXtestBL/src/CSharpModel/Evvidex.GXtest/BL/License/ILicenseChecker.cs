@@ -1,0 +1,7 @@
+namespace Evvidex.GXtest.BL.License
+{
+    internal interface ILicenseChecker
+    {
+        LicenseCheckResult CheckLicense(OperationContext context);
+    }
+}

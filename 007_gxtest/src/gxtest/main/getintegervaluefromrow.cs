@@ -1,0 +1,119 @@
+using GeneXus.Utils;
+using GeneXus.Resources;
+using GeneXus.Procedure;
+using GeneXus.XML;
+using System;
+using GeneXus.Data.ADO;
+using GeneXus.Data;
+using GeneXus.Data.NTier.ADO;
+namespace EldeRen.Programs.gxtest {
+   public class getintegervaluefromrow : GXProcedure
+   {
+      public getintegervaluefromrow( )
+      {
+         context = new GeneXus.Application.GxContext( ) ;
+         DataStoreUtil.LoadDataStores( context);
+         IsMain = true;
+         context.SetDefaultTheme("Carmine");
+      }
+
+      public getintegervaluefromrow( IGxContext context )
+      {
+         this.context = context;
+         IsMain = false;
+      }
+
+      public void execute( SdtDataPool aP0_DataPool ,
+                           SdtDataPoolRow aP1_DataPoolRow ,
+                           String aP2_Column ,
+                           out long aP3_Value )
+      {
+         this.AV9DataPool = aP0_DataPool;
+         this.AV10DataPoolRow = aP1_DataPoolRow;
+         this.AV8Column = aP2_Column;
+         this.AV12Value = 0 ;
+         initialize();
+         executePrivate();
+         aP3_Value=this.AV12Value;
+      }
+
+      public long executeUdp( SdtDataPool aP0_DataPool ,
+                              SdtDataPoolRow aP1_DataPoolRow ,
+                              String aP2_Column )
+      {
+         execute(aP0_DataPool, aP1_DataPoolRow, aP2_Column, out aP3_Value);
+         return AV12Value ;
+      }
+
+      public void executeSubmit( SdtDataPool aP0_DataPool ,
+                                 SdtDataPoolRow aP1_DataPoolRow ,
+                                 String aP2_Column ,
+                                 out long aP3_Value )
+      {
+         getintegervaluefromrow objgetintegervaluefromrow;
+         objgetintegervaluefromrow = new getintegervaluefromrow();
+         objgetintegervaluefromrow.AV9DataPool = aP0_DataPool;
+         objgetintegervaluefromrow.AV10DataPoolRow = aP1_DataPoolRow;
+         objgetintegervaluefromrow.AV8Column = aP2_Column;
+         objgetintegervaluefromrow.AV12Value = 0 ;
+         objgetintegervaluefromrow.context.SetSubmitInitialConfig(context);
+         objgetintegervaluefromrow.initialize();
+         Submit( executePrivateCatch,objgetintegervaluefromrow);
+         aP3_Value=this.AV12Value;
+      }
+
+      private void executePrivateCatch( object stateInfo )
+      {
+         try
+         {
+            ((getintegervaluefromrow)stateInfo).executePrivate();
+         }
+         catch ( Exception e )
+         {
+            GXUtil.SaveToEventLog("GXtestStable", e) ;
+            throw;
+         }
+      }
+
+      void executePrivate( )
+      {
+         AV11index = (short)(AV9DataPool.gxTpr_Headers.IndexOf(AV8Column));
+         if ( AV11index > 0 )
+         {
+            AV12Value = (long)(NumberUtil.Val( ((string)AV10DataPoolRow.gxTpr_Cells.Item(AV11index)), "."));
+         }
+         else
+         {
+            context.StatusMessage( StringUtil.Format( "error: invalid column name '%1', valid ones are: %2", AV8Column, AV9DataPool.gxTpr_Headers.ToJSonString(false), "", "", "", "", "", "", ""));
+         }
+         cleanup();
+      }
+
+      public override void cleanup( )
+      {
+         CloseOpenCursors();
+         if ( IsMain )
+         {
+            context.CloseConnections();
+         }
+         ExitApp();
+      }
+
+      protected void CloseOpenCursors( )
+      {
+      }
+
+      public override void initialize( )
+      {
+         context.Gx_err = 0;
+      }
+
+      private short AV11index ;
+      private long AV12Value ;
+      private String AV8Column ;
+      private long aP3_Value ;
+      private SdtDataPool AV9DataPool ;
+      private SdtDataPoolRow AV10DataPoolRow ;
+   }
+
+}
