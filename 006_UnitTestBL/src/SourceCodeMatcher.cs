@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Artech.Architecture.Language.Parser.Objects;
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 using Evvidex.GXtest.Common.Results;
 using Evvidex.GXtest.Common.Utils;
 using Artech.Genexus.Common.Objects;

@@ -1,7 +1,6 @@
 using System.Text.RegularExpressions;
-using Evvidex.GXtest.Common.Logging.Level;
-using Evvidex.GXtest.Common.Misc.Enums;
-using Evvidex.GXtest.Webdriver.Actions;
+using Evvidex.GXtest.Common.Misc;
+using static Evvidex.GXtest.Common.Misc.Enums;
 using Evvidex.GXtest.Webdriver.Inspector;
 using OpenQA.Selenium;
 using OpenQA.Selenium.Support.Extensions;
@@ -498,7 +497,7 @@ internal class ElementFinder
     {
         if (string.IsNullOrEmpty(byControlNameJS))
         {
-            byControlNameJS = File.ReadAllText("bin\\gxtest_forminspector.js");
+            byControlNameJS = File.ReadAllText(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "gxtest_forminspector.js"));
         }
 
         driver.ExecuteScript(byControlNameJS);

@@ -1,10 +1,8 @@
 using Evvidex.GXtest.Common.Misc;
-using Evvidex.GXtest.Common.Misc.Enums;
-using Evvidex.GXtest.Common.Misc.Exceptions;
+using static Evvidex.GXtest.Common.Misc.Enums;
 using Evvidex.GXtest.Common.Results;
 using Evvidex.GXtest.Webdriver.Drivers;
 using Evvidex.GXtest.Webdriver.Inspector;
-using Evvidex.GXtest.Webdriver.ReadersWriters;
 using OpenQA.Selenium;
 using OpenQA.Selenium.DevTools;
 using OpenQA.Selenium.Firefox;
@@ -188,7 +186,7 @@ namespace Evvidex.GXtest.Webdriver
                         throw new Exception("Command " + command.NameAndParams + " failed");
                     }
 
-                    Task.Delay((Int32)onRetryDelay * 1000);
+                    Task.Delay((Int32)onRetryDelay * 1000).Wait();
                 }
             }
             command.Obtained = Utils.ResultToString(functionResult);
@@ -219,6 +217,7 @@ namespace Evvidex.GXtest.Webdriver
             Logger.GetLogger().LogInfo($"This test will run in {browser} browser.");
             driver = new DriverHelper(browser, additionalCapabilities, remoteUrl).GetDriver(driversDirectory);
             elementFinder = new ElementFinder(driver, browser);
+            elementFinder.SetExplicitWaitTimeout(explicitWaitTimeout);
             xmlReporter.ReportBrowserAndVersion($"{browser}", GetBrowserVersionFromCapabilities());
             Logger.GetLogger().LogDebug((driver.Capabilities).ToString());
             Logger.GetLogger().LogInfo(GetBrowserInfo());
@@ -698,7 +697,10 @@ namespace Evvidex.GXtest.Webdriver
         {
             explicitWaitTimeout = seconds;
             Logger.GetLogger().LogInfo($"Explicit wait timeout set to {explicitWaitTimeout} seconds");
-            elementFinder.SetExplicitWaitTimeout(seconds);
+            if (elementFinder != null)
+            {
+                elementFinder.SetExplicitWaitTimeout(seconds);
+            }
         }
 
         public void SetPageLoadTimeout(double seconds)
@@ -919,7 +921,7 @@ namespace Evvidex.GXtest.Webdriver
         /// <param name="attribute">Attribute name that will be get</param>
         public string GetAttributeByLinkText(string linkText, string attribute)
         {
-            return (string)Function("GetAttributeByLinkText(" + linkText + ", " + attribute, () =>
+            return (string)Function("GetAttributeByLinkText(" + linkText + ", " + attribute + ")", () =>
             {
                 return elementFinder.Find(SearchOptions.SearchBy.LinkText, linkText).GetAttribute(attribute);
             });
@@ -986,7 +988,7 @@ namespace Evvidex.GXtest.Webdriver
         /// <param name="value">Value that will be set to attribute</param>
         public void SetAttributeByLinkText(string linkText, string attribute, string value)
         {
-            Action($"SetAttributeByLinkText({linkText}, {attribute}, {value}", () =>
+            Action($"SetAttributeByLinkText({linkText}, {attribute}, {value})", () =>
             {
                 IWebElement element = elementFinder.Find(SearchOptions.SearchBy.LinkText, linkText);
                 SetAttribute(element, attribute, value);
@@ -1034,7 +1036,8 @@ namespace Evvidex.GXtest.Webdriver
         {
             Action("AlertAuth(" + userName + ",****)", () =>
             {
-                driver.SwitchTo().Alert().SetAuthenticationCredentials(userName, password);
+                driver.Manage().Network.AddAuthenticationHandler(new NetworkAuthenticationHandler() { UriMatcher = uri => true, Credentials = new PasswordCredentials(userName, password) });
+                driver.Manage().Network.StartMonitoring().Wait();
             }, false);
         }
 
@@ -2235,7 +2238,7 @@ namespace Evvidex.GXtest.Webdriver
         private void ReadWaitGXFunction()
         {
             if (string.IsNullOrEmpty(waitGXJS)) {
-                waitGXJS = File.ReadAllText("bin\\gxtest_waiter.js");
+                waitGXJS = File.ReadAllText(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "gxtest_waiter.js"));
             }
         }
 
@@ -2271,7 +2274,7 @@ namespace Evvidex.GXtest.Webdriver
                 }
                 if (string.IsNullOrEmpty(command.Screenshot) && Utils.EvidenceMustBeSaved(screenshotMode, commandType, command.Result))
                 {
-                    string screenshotFileName = $"gxtestScreenshot_{command.Name}_{DateTime.Now:yyyyMMdd_hhmmss}.png";
+                    string screenshotFileName = $"gxtestScreenshot_{command.Name}_{DateTime.Now:yyyyMMdd_hhmmsssfff}.png";
                     string screenshotPath = Path.Combine(resultDir, screenshotFileName);
                     PrivateTakeScreenshot(screenshotPath, 0, fullPageScreenshot);
                     command.Screenshot = screenshotPath;
@@ -2279,7 +2282,7 @@ namespace Evvidex.GXtest.Webdriver
 
                 if (Utils.EvidenceMustBeSaved(htmlMode, commandType, command.Result))
                 {
-                    string htmlFileName = $"gxtestHtml_{command.Name}_{DateTime.Now:yyyyMMdd_hhmmss}.html";
+                    string htmlFileName = $"gxtestHtml_{command.Name}_{DateTime.Now:yyyyMMdd_hhmmsssfff}.html";
                     string htmlPath = Path.Combine(resultDir, htmlFileName);
                     File.WriteAllText(htmlPath, driver.PageSource);
                     command.Html = htmlPath;
@@ -2315,7 +2318,7 @@ namespace Evvidex.GXtest.Webdriver
                         browserName = "Microsoft Edge";
                         break;
                     case Browser.RemoteWebDriver:
-                        browserName = (string)driver.Capabilities.GetCapability("BrowserName");
+                        browserName = (string)driver.Capabilities.GetCapability("browserName");
                         break;
                     default:
                         return string.Empty;
@@ -2335,9 +2338,9 @@ namespace Evvidex.GXtest.Webdriver
             {
                 return string.Empty;
             }
-            if(!string.IsNullOrEmpty((string)driver.Capabilities.GetCapability("Version")))
+            if(!string.IsNullOrEmpty((string)driver.Capabilities.GetCapability("browserVersion")))
             {
-                return (string)driver.Capabilities.GetCapability("Version");
+                return (string)driver.Capabilities.GetCapability("browserVersion");
             }
             return driver.Capabilities.GetCapability("browserVersion").ToString();
         }

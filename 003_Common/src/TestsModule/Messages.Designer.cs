@@ -129,6 +129,12 @@ namespace Evvidex.GXtest.Common {
             }
         }
         
+        public static string CleanTestsReferencesError {
+            get {
+                return ResourceManager.GetString("CleanTestsReferencesError", resourceCulture);
+            }
+        }
+        
         public static string ClickToExpand {
             get {
                 return ResourceManager.GetString("ClickToExpand", resourceCulture);
@@ -180,6 +186,18 @@ namespace Evvidex.GXtest.Common {
         public static string ContinueOnErrorTestPropDescription {
             get {
                 return ResourceManager.GetString("ContinueOnErrorTestPropDescription", resourceCulture);
+            }
+        }
+        
+        public static string CouldNotSetRunnerAsMain {
+            get {
+                return ResourceManager.GetString("CouldNotSetRunnerAsMain", resourceCulture);
+            }
+        }
+        
+        public static string CouldNotSetRunnerAsNoMain {
+            get {
+                return ResourceManager.GetString("CouldNotSetRunnerAsNoMain", resourceCulture);
             }
         }
         
@@ -303,6 +321,12 @@ namespace Evvidex.GXtest.Common {
             }
         }
         
+        public static string DeleteTestsObjectsError {
+            get {
+                return ResourceManager.GetString("DeleteTestsObjectsError", resourceCulture);
+            }
+        }
+        
         public static string Device {
             get {
                 return ResourceManager.GetString("Device", resourceCulture);
@@ -390,6 +414,12 @@ namespace Evvidex.GXtest.Common {
         public static string ExceptionOccurred {
             get {
                 return ResourceManager.GetString("ExceptionOccurred", resourceCulture);
+            }
+        }
+        
+        public static string ExecDataFilePathCannotBeEmpty {
+            get {
+                return ResourceManager.GetString("ExecDataFilePathCannotBeEmpty", resourceCulture);
             }
         }
         
@@ -540,6 +570,12 @@ namespace Evvidex.GXtest.Common {
         public static string GetObjectFromListWrongFormat {
             get {
                 return ResourceManager.GetString("GetObjectFromListWrongFormat", resourceCulture);
+            }
+        }
+        
+        public static string GivenFilePathIncorrect {
+            get {
+                return ResourceManager.GetString("GivenFilePathIncorrect", resourceCulture);
             }
         }
         
@@ -771,6 +807,12 @@ namespace Evvidex.GXtest.Common {
             }
         }
         
+        public static string MockingDataFileSavedOn {
+            get {
+                return ResourceManager.GetString("MockingDataFileSavedOn", resourceCulture);
+            }
+        }
+        
         public static string MockNotRecorded {
             get {
                 return ResourceManager.GetString("MockNotRecorded", resourceCulture);
@@ -822,6 +864,12 @@ namespace Evvidex.GXtest.Common {
         public static string NoDBActivity {
             get {
                 return ResourceManager.GetString("NoDBActivity", resourceCulture);
+            }
+        }
+        
+        public static string NoFileDueNoQueries {
+            get {
+                return ResourceManager.GetString("NoFileDueNoQueries", resourceCulture);
             }
         }
         
@@ -993,6 +1041,12 @@ namespace Evvidex.GXtest.Common {
             }
         }
         
+        public static string QueriesRecorded {
+            get {
+                return ResourceManager.GetString("QueriesRecorded", resourceCulture);
+            }
+        }
+        
         public static string RandomCombStarted {
             get {
                 return ResourceManager.GetString("RandomCombStarted", resourceCulture);
@@ -1092,6 +1146,12 @@ namespace Evvidex.GXtest.Common {
         public static string RunTestAfterBuildDescr {
             get {
                 return ResourceManager.GetString("RunTestAfterBuildDescr", resourceCulture);
+            }
+        }
+        
+        public static string RunTestsListTask {
+            get {
+                return ResourceManager.GetString("RunTestsListTask", resourceCulture);
             }
         }
         
@@ -1548,6 +1608,12 @@ namespace Evvidex.GXtest.Common {
         public static string UnsupportedGenerator {
             get {
                 return ResourceManager.GetString("UnsupportedGenerator", resourceCulture);
+            }
+        }
+        
+        public static string UpdatingTestsObjectsError {
+            get {
+                return ResourceManager.GetString("UpdatingTestsObjectsError", resourceCulture);
             }
         }
         

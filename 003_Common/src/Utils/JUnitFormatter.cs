@@ -30,12 +30,12 @@ namespace Evvidex.GXtest.Common.Utils
 
                 foreach (var testRes in testsListResults)
                 {
-                    if (!testRes.Status)
+                    if (testRes.Result == Misc.Enums.ResultType.EXCEPTION)
                     {
                         ExceptionItem exc = new ExceptionItem
                         {
                             Message = testRes.ErrorMsg,
-                            StackTrace = testRes.Error,
+                            StackTrace = testRes.ErrorStack,
                             Result = Misc.Enums.ResultType.EXCEPTION
                         };
                         testRes.Items.Add(exc);

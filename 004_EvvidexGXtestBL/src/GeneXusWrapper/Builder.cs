@@ -4,7 +4,7 @@ using Evvidex.GXtest.BL.Package;
 using Evvidex.GXtest.BL.Tests;
 using Evvidex.GXtest.BL.Utils;
 using Evvidex.GXtest.Common.Misc;
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 using Artech.Architecture.Common.Objects;
 using Artech.Architecture.Common.Services;
 using Artech.Common;

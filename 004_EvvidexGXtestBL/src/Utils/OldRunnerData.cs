@@ -7,7 +7,7 @@ using Evvidex.GXtest.BL.Settings;
 using Evvidex.GXtest.BL.Tests;
 using Evvidex.GXtest.Common;
 using Evvidex.GXtest.Common.Misc;
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 using Evvidex.GXtest.Common.Utils;
 using Artech.Architecture.Common.Objects;
 using Artech.Common.Properties;

@@ -81,7 +81,7 @@ namespace EldeRen.Programs.gxtest
 
 		[  SoapElement( ElementName = "Port" )]
 		[XmlElement( ElementName = "Port"   )]
-		public short gxTpr_Port
+		public int gxTpr_Port
 		{
 			get {
 				return gxTv_SdtRestSettings_Port ;
@@ -150,7 +150,7 @@ namespace EldeRen.Programs.gxtest
 		#region Declaration
 
 		protected string gxTv_SdtRestSettings_Host;
-		protected short gxTv_SdtRestSettings_Port;
+		protected int gxTv_SdtRestSettings_Port;
 		protected bool gxTv_SdtRestSettings_Secure;
 		protected string gxTv_SdtRestSettings_Baseurl;
 		private static Hashtable mapper;
@@ -174,7 +174,7 @@ namespace EldeRen.Programs.gxtest
 			}
 		}
 		[DataMember(Name="Port", Order=1)]
-		public short gxTpr_Port {
+		public int gxTpr_Port {
 			get {
 				return sdt.gxTpr_Port;
 			}

@@ -9,6 +9,7 @@ using GeneXus.Data;
 using GeneXus.Search;
 using System.Runtime.Serialization;
 using System.Xml;
+using System.ServiceModel;
 namespace EldeRen.Programs.gxtest {
    [XmlRoot(ElementName="ExecutionData")]
    [XmlType(TypeName="ExecutionData" , Namespace="")]

@@ -1,4 +1,4 @@
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 using Evvidex.GXtest.Common.Utils;
 using OpenQA.Selenium;
 using System.Collections.Generic;
@@ -60,9 +60,11 @@ namespace Evvidex.GXtest.Webdriver
         {
             return (
                 (mode == CommandsSaveMode.Save_All) ||
-                (mode == CommandsSaveMode.Save_Assertions && result == ResultType.Assertion) ||
-                (mode == CommandsSaveMode.Save_Assertions_And_Retryables && (commandType == CommandType.Assert || result == ResultType.Assertion)) ||
-                (mode == CommandsSaveMode.Save_Only_Failures && result == ResultType.Failed)
+                (mode == CommandsSaveMode.Save_Assertions && (commandType == CommandType.Verify || result == ResultType.Assertion)) ||
+                (mode == CommandsSaveMode.Save_Assertions_And_Retryables && (commandType == CommandType.Assert || commandType == CommandType.Verify || result == ResultType.Assertion)) ||
+                (mode == CommandsSaveMode.Save_Only_Failures && (result == ResultType.Failed || result == ResultType.Error)) ||
+                (mode == CommandsSaveMode.OnWarning && result != ResultType.Passed) ||
+                (mode == CommandsSaveMode.OnVerifyAndError && (commandType == CommandType.Verify || result == ResultType.Failed || result == ResultType.Error))
             );
         }
 

@@ -1,6 +1,6 @@
 using System;
 using Evvidex.GXtest.Common.Misc;
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 using Evvidex.GXtest.Common.Results;
 using Evvidex.GXtest.Common.Utils;
 

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Net;
 using System.Reflection;
-using Evvidex.GXtest.Misc;
 using OpenQA.Selenium;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -12,6 +11,8 @@ using OpenQA.Selenium.Remote;
 
 namespace Evvidex.GXtest.Webdriver
 {
+    internal enum ScreenshotImageFormat { Png, Jpeg, Gif, Tiff, Bmp }
+
     public static class ImageUtils
     {
         private static readonly List<string> SupportedImageFormats = new List<string>
@@ -398,6 +399,12 @@ namespace Evvidex.GXtest.Webdriver
                 default:
                     return null;
             }
+        }
+
+        internal static void SaveAsFile(this Screenshot screenshot, string path, ScreenshotImageFormat format)
+        {
+            if (format == ScreenshotImageFormat.Png) screenshot.SaveAsFile(path);
+            else using (var stream = new MemoryStream(screenshot.AsByteArray)) using (Image image = Image.FromStream(stream)) image.Save(path, TransformToImageFormat((int)format));
         }
 
         internal static ScreenshotImageFormat GetFormat (string format)

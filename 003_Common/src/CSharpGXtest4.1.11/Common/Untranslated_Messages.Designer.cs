@@ -13,14 +13,14 @@ namespace Evvidex.GXtest.Common {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "16.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    public class Untranslated_Messages {
+    public class UntranslatedMsgs {
         
         private static global::System.Resources.ResourceManager resourceMan;
         
         private static global::System.Globalization.CultureInfo resourceCulture;
         
         [global::System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
-        internal Untranslated_Messages() {
+        internal UntranslatedMsgs() {
         }
         
         /// <summary>
@@ -30,7 +30,7 @@ namespace Evvidex.GXtest.Common {
         public static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Evvidex.GXtest.Common.Untranslated_Messages", typeof(Untranslated_Messages).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Evvidex.GXtest.Common.Untranslated_Messages", typeof(UntranslatedMsgs).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;
@@ -48,6 +48,24 @@ namespace Evvidex.GXtest.Common {
             }
             set {
                 resourceCulture = value;
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The operation context, the design model and the target model cannot be null..
+        /// </summary>
+        public static string ContextDesignTargetNull {
+            get {
+                return ResourceManager.GetString("ContextDesignTargetNull", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The design model cannot be null..
+        /// </summary>
+        public static string DesignModelNull {
+            get {
+                return ResourceManager.GetString("DesignModelNull", resourceCulture);
             }
         }
         
@@ -99,6 +117,15 @@ namespace Evvidex.GXtest.Common {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Error reading the coverage information: {0}.
+        /// </summary>
+        public static string ErrReadingCvgInfo {
+            get {
+                return ResourceManager.GetString("ErrReadingCvgInfo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to The error may be caused because the host application uses external types not defined as Structured Data Type..
         /// </summary>
         public static string ExtTypesNotSDT {
@@ -134,6 +161,33 @@ namespace Evvidex.GXtest.Common {
         public static string FolderStructureLoadingError {
             get {
                 return ResourceManager.GetString("FolderStructureLoadingError", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Invalid GXtest module version: &quot;{0}&quot;. The latest installed version will be used..
+        /// </summary>
+        public static string InvalidGXtestModuleVersion {
+            get {
+                return ResourceManager.GetString("InvalidGXtestModuleVersion", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Invalid test type for the execution set-up..
+        /// </summary>
+        public static string InvalidTestTypeOnSetUp {
+            get {
+                return ResourceManager.GetString("InvalidTestTypeOnSetUp", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to No module servers were found to look for the GXtest module..
+        /// </summary>
+        public static string NoModuleServersFound {
+            get {
+                return ResourceManager.GetString("NoModuleServersFound", resourceCulture);
             }
         }
         

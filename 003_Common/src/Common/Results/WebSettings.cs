@@ -1,6 +1,6 @@
 using System.Runtime.Serialization;
 using Evvidex.GXtest.Common.Misc;
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 
 namespace Evvidex.GXtest.Common.Results
 {

@@ -12,13 +12,28 @@ namespace Evvidex.GXtest.Common.Misc
             EXCEPTION,
             SKIPPED,
             CANCELLED,
+            Assertion,
+            Passed = OK,
+            Success = OK,
+            SUCCESS = OK,
+            Pass = OK,
+            Failed = ERROR,
+            Error = EXCEPTION,
+            Exception = EXCEPTION,
+            Warning = WARNING,
+            SuccessWithIssues = WARNING,
+            Skipped = SKIPPED,
+            Cancelled = CANCELLED,
+            Canceled = CANCELLED,
         }
 
         public enum CommandType
         {
             Action,
             Function,
-            Verify
+            Verify,
+            Assert,
+            Standard = Action
         }
 
         public enum AssertionType
@@ -36,7 +51,13 @@ namespace Evvidex.GXtest.Common.Misc
             Web = 1,
             Rest = 2,
             SD = 3,
-            None = 4
+            None = 4,
+            UnitTest = Unit,
+            WebTest = Web,
+            RestTest = Rest,
+            unit = Unit,
+            web = Web,
+            rest = Rest
         }
 
         public enum TestTypeExtended
@@ -56,7 +77,9 @@ namespace Evvidex.GXtest.Common.Misc
             Edge,
             IE,
             Remote,
-            Unknown
+            Unknown,
+            InternetExplorer = IE,
+            RemoteWebDriver = Remote
         }
 
         public enum ItemType
@@ -81,7 +104,12 @@ namespace Evvidex.GXtest.Common.Misc
             OnWarning,
             OnError,
             OnVerifyAndError,
-            Always
+            Always,
+            Save_Assertions,
+            Save_Assertions_And_Retryables,
+            Errors = OnError,
+            Save_Only_Failures = OnError,
+            Save_All = Always
         }
 
         public enum TestsBuildType

@@ -7,6 +7,18 @@ namespace Evvidex.GXtest.Common.Misc
         private const string MockDataFileSuffix = "_mockData.gxtest";
         private const string MockRecFlagFile = "mockFlag.gxtest";
         private const string MockCountFile = "lastMockRecCount.gxtest";
+        private const string MockingDataFileSuffix = "_mockingData.json";
+        private const string MockingSetFile = "mockingSET.json";
+        private const string CacheCountFile = "lastMockingRecordingCacheCount.txt";
+        private const string WebDriversPathCapability = "webdriverspath";
+        private const string BaseURLProperty = "BaseURL";
+        private const string DefaultBrowserProperty = "DefaultBrowser";
+        private const string FileUploadBasePathProperty = "FileUploadBasePath";
+        private const string HtmlModeProperty = "HtmlMode";
+        private const string ScreenshotModeProperty = "ScreenshotMode";
+        private const string WebArgsProperty = "TestWebArgs";
+        private const string RunAfterBuildProperty = "RunTestsAfterBuild";
+        private const string MockDataProperty = "GXtest_UseMockData";
         private const string ErrorElementTag = "a";
         private const string ExternalObjectNameWeb = "Webdriver";
         private const string ExternalObjectNameSD = "UITestSD";
@@ -17,11 +29,25 @@ namespace Evvidex.GXtest.Common.Misc
         public static string MockDataFileNameSuffix => MockDataFileSuffix;
         public static string MockRecFlagFileName => MockRecFlagFile;
         public static string MockCountFileName => MockCountFile;
+        public static string MockingDataFileNameSuffix => MockingDataFileSuffix;
+        public static string MockingSetFileName => MockingSetFile;
+        public static string CacheCountFileName => CacheCountFile;
+        public static string WebDriversPath => WebDriversPathCapability;
         public static string ErrorElementTagName => ErrorElementTag;
         
         public static string EXONameWeb => ExternalObjectNameWeb;
         public static string EXONameSD => ExternalObjectNameSD;
+        public static string EXOName_SD => ExternalObjectNameSD;
         public static string RestSettingsSDTName => RestSettingsSDT;
+
+        public static string BaseURLPropertyName => BaseURLProperty;
+        public static string DefaultBrowserPropName => DefaultBrowserProperty;
+        public static string FileUploadBasePathPropName => FileUploadBasePathProperty;
+        public static string HtmlMode => HtmlModeProperty;
+        public static string ScreenshotMode => ScreenshotModeProperty;
+        public static string WebArgsPropName => WebArgsProperty;
+        public static string RunAfterBuildPropName => RunAfterBuildProperty;
+        public static string MockDataPropName => MockDataProperty;
 
         public static readonly string SessionRunnerPrefix = "gxtest4";
         public static readonly string SessionIdEnvName = "GXTEST_SESSION_ID";

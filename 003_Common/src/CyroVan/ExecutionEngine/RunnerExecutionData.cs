@@ -11,6 +11,10 @@ namespace Evvidex.GXtest.Common.Execution
 
         public string TargetResultsFile { get; set; } = string.Empty;
 
+        public string InternalResultsFile { get; set; } = string.Empty;
+
+        public string DriversFolder { get; set; } = string.Empty;
+
         public string KBNamespace { get; set; } = string.Empty;
 
         public RestSettings RestSettings { get; set; } = new RestSettings();

@@ -16,7 +16,7 @@ using Evvidex.GXtest.BL.Utils;
 using Evvidex.GXtest.Common;
 using Evvidex.GXtest.Common.Execution;
 using Evvidex.GXtest.Common.Misc;
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 using Evvidex.GXtest.Common.Results;
 using Evvidex.GXtest.Common.Results.Assertions;
 using Evvidex.GXtest.Common.Results.Suite;

@@ -5,7 +5,7 @@ using Evvidex.GXtest.BL.GXObjects;
 using Evvidex.GXtest.BL.Package;
 using Evvidex.GXtest.Common.Execution;
 using Evvidex.GXtest.Common.Misc;
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 using Evvidex.GXtest.Common.Utils;
 using System.Collections.Generic;
 

@@ -10,7 +10,7 @@ using Evvidex.GXtest.BL.Mock;
 using Evvidex.GXtest.BL.GXObjects;
 using Artech.Common.Properties;
 using Artech.Udm.Framework;
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 using Evvidex.GXtest.Common;
 using Artech.Common.Properties.Categories;
 using Artech.Genexus.Common;

@@ -5,7 +5,7 @@ namespace Evvidex.GXtest.BL.Coverage
     using Evvidex.GXtest.BL.GeneXusWrapper;
     using Evvidex.GXtest.BL.Package;
     using Evvidex.GXtest.BL.Package.Properties;
-    using Evvidex.GXtest.Common.Misc.Enums;
+    using static Evvidex.GXtest.Common.Misc.Enums;
     using Artech.Architecture.Common.Descriptors;
     using Artech.Architecture.Common.Objects;
     using Artech.Common.Properties;

@@ -13,7 +13,7 @@ using Evvidex.GXtest.Common.Misc;
 using Artech.Architecture.Common.Objects;
 using Artech.Udm.Framework;
 using Artech.Common.Properties;
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 using Evvidex.GXtest.Common.Utils;
 using Artech.Genexus.Common.CustomTypes.RuleDefinition;
 using Artech.Genexus.Common.Types;

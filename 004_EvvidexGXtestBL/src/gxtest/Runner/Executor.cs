@@ -6,7 +6,7 @@ using Evvidex.GXtest.BL.Initializers;
 using Evvidex.GXtest.BL.GeneXusWrapper;
 using Artech.Udm.Framework;
 using Evvidex.GXtest.Common.Misc;
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 using Evvidex.GXtest.Common.Results;
 using Evvidex.GXtest.Common.Results.Suite;
 using System.IO;

@@ -1,7 +1,7 @@
 using Evvidex.GXtest.BL.Package;
 using Evvidex.GXtest.BL.Tests;
 using Evvidex.GXtest.Common;
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 using Evvidex.GXtest.Common.Results;
 using Evvidex.GXtest.Common.Results.Suite;
 using Artech.Architecture.Common.Services;

@@ -1,6 +1,6 @@
 using Evvidex.GXtest.BL.GeneXusWrapper;
 using Evvidex.GXtest.BL.TestExecution;
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 using Evvidex.GXtest.Common.Results;
 using Artech.Architecture.Common.Services;
 

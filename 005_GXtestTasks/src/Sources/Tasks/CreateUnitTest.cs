@@ -9,7 +9,7 @@ using Evvidex.GXtest.BL.TestGen;
 using Evvidex.GXtest.BL.TestGen.DataTypes;
 using Evvidex.GXtest.BL.Utils;
 using Evvidex.GXtest.Common;
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 using Artech.Common.Exceptions;
 using Artech.MsBuild.Common;
 using System;

@@ -8,7 +8,7 @@ using Evvidex.GXtest.Common;
 using Evvidex.GXtest.Common.Results.Suite;
 using Evvidex.GXtest.Common.Results.Tests;
 using System.Collections.Generic;
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 using System.Linq;
 
 namespace Evvidex.GXtest.UI.Utils

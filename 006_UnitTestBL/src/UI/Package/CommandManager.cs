@@ -16,7 +16,7 @@ using Evvidex.GXtest.BL.Utils;
 using Evvidex.GXtest.Common;
 using Evvidex.GXtest.Common.Exceptions;
 using Evvidex.GXtest.Common.Execution;
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 using Evvidex.GXtest.Common.Utils;
 using Evvidex.GXtest.UI.Utils;
 using Evvidex.GXtest.UI.Windows;

@@ -38,10 +38,9 @@ namespace Evvidex.GXtest.Webdriver.Drivers
                     options.LeaveBrowserRunning = bool.Parse(value);
                     break;
                 case "usespeccompliantprotocol":
-                    options.UseSpecCompliantProtocol = bool.Parse(value);
                     break;
                 case "browsercommandlinearguments":
-                    options.AddArguments(value);
+                    options.AddArguments(value.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
                     break;
                 default:
                     SetUnknownCapability(capability, value);

@@ -122,16 +122,16 @@ namespace Evvidex.GXtest.Webdriver.Drivers
                     {
                         case Enums.Browser.Chrome:
                             programName = "chromedriver";
-                            return new ChromeDriver(driversPath, (ChromeOptions)Convert.ChangeType(driverOptions.Options, typeof(ChromeOptions))!);
+                            return new ChromeDriver(GetDriversFolder(driversPath, programName), (ChromeOptions)Convert.ChangeType(driverOptions.Options, typeof(ChromeOptions))!);
                         case Enums.Browser.Firefox:
                             programName = "geckodriver";
-                            return new FirefoxDriver(driversPath, (FirefoxOptions)Convert.ChangeType(driverOptions.Options, typeof(FirefoxOptions))!);
+                            return new FirefoxDriver(GetDriversFolder(driversPath, programName), (FirefoxOptions)Convert.ChangeType(driverOptions.Options, typeof(FirefoxOptions))!);
                         case Enums.Browser.Edge:
                             programName = "msedgedriver";
-                            return new EdgeDriver(driversPath, (EdgeOptions)Convert.ChangeType(driverOptions.Options, typeof(EdgeOptions))!);
+                            return new EdgeDriver(GetDriversFolder(driversPath, programName), (EdgeOptions)Convert.ChangeType(driverOptions.Options, typeof(EdgeOptions))!);
                         case Enums.Browser.InternetExplorer:
                             programName = "IEDriverServer";
-                            return new InternetExplorerDriver(driversPath, (InternetExplorerOptions)Convert.ChangeType(driverOptions.Options, typeof(InternetExplorerOptions))!);
+                            return new InternetExplorerDriver(GetDriversFolder(driversPath, programName), (InternetExplorerOptions)Convert.ChangeType(driverOptions.Options, typeof(InternetExplorerOptions))!);
                         case Enums.Browser.Remote:
                             return new RemoteWebDriver(new Uri(remoteUrl), driverOptions.Options!);
                     }
@@ -141,7 +141,7 @@ namespace Evvidex.GXtest.Webdriver.Drivers
                     if (e is InvalidOperationException && e.Message.Contains("SessionNotCreated"))
                     {
                         Logger.GetLogger().LogError($"Could not start {browser} browser. Check the following article for compatibility issues: https://wiki.genexus.com/commwiki/servlet/wiki?46393");
-                        Utils.KillProcesses(programName);
+                        Evvidex.GXtest.Common.Utils.Utils.KillProcesses(programName);
                         throw;
                     } 
                     else
@@ -155,12 +155,23 @@ namespace Evvidex.GXtest.Webdriver.Drivers
                             Logger.GetLogger().LogDebug($"Could not start {browser} browser: {e.Message}. Retrying...");
                         }
                         retries++;
-                        Utils.KillProcesses(programName);
+                        Evvidex.GXtest.Common.Utils.Utils.KillProcesses(programName);
                     }
                 }
             }
             return null;
             
+        }
+
+        private static string GetDriversFolder(string driversPath, string programName)
+        {
+            // The drivers folder has no driver: use the one on the PATH (e.g. Debian's chromium-driver)
+            if (File.Exists(Path.Combine(driversPath, programName)) || File.Exists(Path.Combine(driversPath, programName + ".exe"))) return driversPath;
+            foreach (string folder in (Environment.GetEnvironmentVariable("PATH") ?? string.Empty).Split(Path.PathSeparator))
+            {
+                if (!string.IsNullOrEmpty(folder) && File.Exists(Path.Combine(folder, programName))) return folder;
+            }
+            return driversPath;
         }
 
         internal bool TryToSetCommonCapability(string capabilityName, string capabilityValue)
@@ -200,7 +211,7 @@ namespace Evvidex.GXtest.Webdriver.Drivers
                 case "javascriptenabled":
                 case "rotatable":
                 case "setwindowrect":
-                    driverOptions.Options!.AddAdditionalCapability(capabilityName, bool.Parse(capabilityValue));
+                    driverOptions.Options!.AddAdditionalOption(capabilityName, bool.Parse(capabilityValue));
                     break;
                 case "loggingpreferences":
                 case "loggingprefs":

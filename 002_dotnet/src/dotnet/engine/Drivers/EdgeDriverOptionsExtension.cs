@@ -38,13 +38,12 @@ namespace Evvidex.GXtest.Webdriver.Drivers
                     options.LeaveBrowserRunning = bool.Parse(value);
                     break;
                 case "usespeccompliantprotocol":
-                    options.UseSpecCompliantProtocol = bool.Parse(value);
                     break;
                 case "useinprivatebrowsing":
                     options.AddArgument("--inprivate");
                     break;
                 case "browsercommandlinearguments":
-                    options.AddArguments(value);
+                    options.AddArguments(value.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
                     break;
                 default:
                     SetUnknownCapability(capability, value);

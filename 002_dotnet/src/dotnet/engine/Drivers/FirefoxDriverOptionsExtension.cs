@@ -32,7 +32,7 @@ namespace Evvidex.GXtest.Webdriver.Drivers
                     options.LogLevel = (FirefoxDriverLogLevel)System.Enum.Parse(typeof(FirefoxDriverLogLevel), value);
                     break;
                 case "browsercommandlinearguments":
-                    options.AddArguments(value);
+                    options.AddArguments(value.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
                     break;
                 default:
                     SetUnknownCapability(capability, value);

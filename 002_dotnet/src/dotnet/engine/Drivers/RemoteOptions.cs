@@ -8,12 +8,6 @@ namespace Evvidex.GXtest.Webdriver.Drivers
     {
         Dictionary<string, object?> additionalCapabilities = new();
 
-        [Obsolete]
-        public override void AddAdditionalCapability(string capabilityName, object? capabilityValue)
-        {
-            additionalCapabilities[capabilityName] = capabilityValue;
-        }
-
         public override ICapabilities ToCapabilities()
         {
             IWritableCapabilities desiredCapabilities = this.GenerateDesiredCapabilities(false);

@@ -4,7 +4,7 @@ namespace Evvidex.GXtest.Webdriver.Inspector
 {
     internal class ControlNameFilterObject
     {
-        internal ControlNameFilterObject(string name, int row, string webComponent, bool table)
+        internal ControlNameFilterObject(string name, int row, string webComponent, bool table = false)
         {
             ControlName = name;
             Row = row;

@@ -1,4 +1,4 @@
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 using Evvidex.GXtest.Common.Results.Generic;
 using Evvidex.GXtest.Common.Results.Suite;
 using Evvidex.GXtest.Common.Results.Tests;

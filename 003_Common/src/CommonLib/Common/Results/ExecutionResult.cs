@@ -1,5 +1,5 @@
 using Evvidex.GXtest.Common.Execution;
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 using Evvidex.GXtest.Common.Results.Suite;
 using Evvidex.GXtest.Common.Results.Tests;
 using Evvidex.GXtest.Common.Utils;

@@ -1,4 +1,4 @@
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 using Evvidex.GXtest.Common.Results;
 using System;
 using System.Collections.Generic;
@@ -66,7 +66,7 @@ namespace Evvidex.GXtest.Common.Utils
 
         static void ValidationEventHandler(object sender, ValidationEventArgs e)
         {
-            if (Enum.TryParse<XmlSeverityType>("Error", out XmlSeverityType type) && type == XmlSeverityType.Error) throw new Exception(e.Message);
+            if (e.Severity == XmlSeverityType.Error) throw new Exception(e.Message);
             return;
         }
 
@@ -96,7 +96,7 @@ namespace Evvidex.GXtest.Common.Utils
 
         static XElement OrderElementsBy(XElement element, string attributeName)
         {
-            if (element.Name == "testcase") return element.DeepClone();
+            if (element.Name == "testcase") return new XElement(element);
             var elementsOrderedByAttribute = from e in (from e in element.Elements()
                                                         orderby (string)e.Attribute(attributeName)
                                                         select e)

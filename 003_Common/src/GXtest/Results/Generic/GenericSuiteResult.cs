@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 
 using Evvidex.GXtest.Common.Execution;
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 
 namespace Evvidex.GXtest.Common.Results.Generic
 {
@@ -39,7 +39,7 @@ namespace Evvidex.GXtest.Common.Results.Generic
 
 		#region Methods
 
-		public static GenericSuiteResult SkippedSuiteResult(Suite suite)
+		public static GenericSuiteResult SkippedSuiteResult(Execution.Suite suite)
 		{
 			List<GenericTestResult> skippedTests = new List<GenericTestResult>();
 			if (suite.Tests != null)

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using Evvidex.GXtest.Common.Results.Tests;
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 
 namespace Evvidex.GXtest.Common.Results.Suite
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 using Evvidex.GXtest.Common.Results.Suite;
 
 namespace Evvidex.GXtest.Common.Results.Tests
@@ -49,7 +49,7 @@ namespace Evvidex.GXtest.Common.Results.Tests
 				}
 
 				// WebAssertion or unit test assertion
-				return Items.Count(c => c is Assert.Assertion);
+				return Items.Count(c => c is Assertion);
 			}
 		}
 
@@ -67,7 +67,7 @@ namespace Evvidex.GXtest.Common.Results.Tests
 
 				// WebAssertion or unit test assertion
 				return Items.Count(
-					c => c is Assert.Assertion && c.Result == ResultType.ERROR);
+					c => c is Assertion && c.Result == ResultType.ERROR);
 			}
 		}
 
@@ -85,7 +85,7 @@ namespace Evvidex.GXtest.Common.Results.Tests
 
 				// WebAssertion or unit test assertion
 				return Items.Count(
-					c => c is Assert.Assertion && c.Result == ResultType.OK);
+					c => c is Assertion && c.Result == ResultType.OK);
 			}
 		}
 

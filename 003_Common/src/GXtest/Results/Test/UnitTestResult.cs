@@ -2,8 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using Evvidex.GXtest.Common.Results.Generic;
-using Evvidex.GXtest.Common.Results.Tests.Assert;
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 
 namespace Evvidex.GXtest.Common.Results.Tests
 {

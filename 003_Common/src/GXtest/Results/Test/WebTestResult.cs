@@ -3,9 +3,8 @@ using System.Text;
 using System.Xml.Serialization;
 using Evvidex.GXtest.Common.Results.Generic;
 using Evvidex.GXtest.Common.Results.Tests;
-using Evvidex.GXtest.Common.Results.Tests.Assert;
 
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 
 namespace Evvidex.GXtest.Common.Results.Tests
 {

@@ -1,7 +1,7 @@
 using Evvidex.GXtest.BL.GeneXusWrapper;
 using Evvidex.GXtest.BL.Objects;
 using Evvidex.GXtest.Common;
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 using Evvidex.GXtest.Common.Utils;
 using Evvidex.GXtest.BL.Utils;
 using Artech.Genexus.Common;

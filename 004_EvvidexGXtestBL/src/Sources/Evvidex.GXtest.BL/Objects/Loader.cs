@@ -9,7 +9,7 @@ using Evvidex.GXtest.BL.GXTestFramework;
 using Evvidex.GXtest.Common;
 using Evvidex.GXtest.Common.Misc;
 using Evvidex.GXtest.Common.Utils;
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 using Artech.Architecture.Common.Objects;
 using Artech.Genexus.Common;
 using Extensions = Evvidex.GXtest.BL.Utils.Extensions;

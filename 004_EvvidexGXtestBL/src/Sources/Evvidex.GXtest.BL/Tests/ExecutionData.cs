@@ -6,7 +6,7 @@ using Evvidex.GXtest.BL.Utils;
 using Evvidex.GXtest.Common;
 using Evvidex.GXtest.BL.License;
 using System.Linq;
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 using Evvidex.GXtest.Common.Utils;
 using Artech.Architecture.Common.Objects;
 using Artech.Udm.Framework;

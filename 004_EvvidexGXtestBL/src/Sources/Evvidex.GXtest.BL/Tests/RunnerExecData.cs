@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Evvidex.GXtest.Common;
 using Evvidex.GXtest.Common.Results;
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 using Artech.Architecture.Common.Objects;
 using Evvidex.GXtest.BL.GXObjects;
 using Evvidex.GXtest.BL.Utils;

@@ -4,7 +4,7 @@ namespace Evvidex.GXtest.BL.TestGen
     using Evvidex.GXtest.BL.Objects;
     using Evvidex.GXtest.BL.Utils;
     using Evvidex.GXtest.Common;
-    using Evvidex.GXtest.Common.Misc.Enums;
+    using static Evvidex.GXtest.Common.Misc.Enums;
     using Evvidex.GXtest.Common.Results;
     using Evvidex.GXtest.Common.Utils;
     using Evvidex.GXtest.Common.Utils.Extensions;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Evvidex.GXtest.Common;
 using Evvidex.GXtest.Common.Misc;
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 using Evvidex.GXtest.Common.Utils;
 using System.Linq;
 

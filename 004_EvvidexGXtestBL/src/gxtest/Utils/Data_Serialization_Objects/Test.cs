@@ -1,5 +1,5 @@
 using Evvidex.GXtest.Common.Misc;
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 using System;
 using System.Runtime.Serialization;
 

@@ -1,6 +1,6 @@
 using Evvidex.GXtest.Common.Execution;
 using Evvidex.GXtest.Common.Misc;
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 using Evvidex.GXtest.Common.Results;
 using Evvidex.GXtest.Common.Results.Generic;
 using Evvidex.GXtest.Common.Utils;
@@ -261,7 +261,7 @@ namespace NetCoreRunner
                 {
                     gxTpr_Host = uri.Host,
                     gxTpr_Secure = uri.Scheme == "https",
-                    gxTpr_Port = (short)uri.Port,
+                    gxTpr_Port = uri.Port,
                     gxTpr_Baseurl = uri.AbsolutePath,
                 };
                 Console.WriteLine($"STARTING REST test {name} with url {executionData.RestSettings.BaseURL} ...");

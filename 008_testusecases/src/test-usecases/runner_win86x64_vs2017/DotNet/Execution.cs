@@ -1,6 +1,6 @@
 using Evvidex.GXtest.Common.Execution;
 using Evvidex.GXtest.Common.Misc;
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 using Evvidex.GXtest.Common.Results;
 using Evvidex.GXtest.Common.Results.Generic;
 using Evvidex.GXtest.Common.Utils;
@@ -182,7 +182,7 @@ namespace DotNetRunner
                 SdtRestSettings restSettings = new SdtRestSettings();
                 restSettings.gxTpr_Host = requestURI.Host;
                 restSettings.gxTpr_Secure = (requestURI.Scheme == "https");
-                restSettings.gxTpr_Port = (short)requestURI.Port;
+                restSettings.gxTpr_Port = requestURI.Port;
                 restSettings.gxTpr_Baseurl = requestURI.AbsolutePath;
                 Console.WriteLine("STARTING REST test " + name + " with url " + this.executionData.RestSettings.BaseURL + " ...");
                 ClassLoader.Execute(name.ToLower(), executionData.KBNamespace, name.ToLower(), new object[0], "execute", new object[] { restSettings });

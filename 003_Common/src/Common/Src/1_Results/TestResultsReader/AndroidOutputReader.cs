@@ -1,4 +1,4 @@
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 using Evvidex.GXtest.Common.Results.Tests;
 using System;
 using System.Collections.Generic;

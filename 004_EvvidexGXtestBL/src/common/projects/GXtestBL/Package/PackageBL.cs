@@ -11,7 +11,7 @@ using Evvidex.GXtest.BL.Misc.Helpers;
 using Evvidex.GXtest.BL.Tests;
 using Evvidex.GXtest.BL.TestExecution;
 using Evvidex.GXtest.BL.Utils;
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 using Artech.Architecture.BL.Framework;
 using Artech.Architecture.BL.Framework.Packages;
 using Artech.Architecture.Common.Descriptors;

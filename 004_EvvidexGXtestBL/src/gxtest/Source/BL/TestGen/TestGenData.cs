@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 using Artech.Genexus.Common.Objects;
 using Evvidex.GXtest.Common.Utils;
 using Artech.Architecture.Common.Objects;

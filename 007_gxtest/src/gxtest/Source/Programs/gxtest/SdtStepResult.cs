@@ -5,6 +5,7 @@ using System.Web.Services.Protocols;
 using System.Xml.Serialization;
 using System.Xml;
 using System.ServiceModel;
+using System.Runtime.Serialization;
 using EldeRen.Programs;
 using GeneXus.Application;
 using GeneXus.Utils;
@@ -270,5 +271,183 @@ namespace EldeRen.Programs.gxtest
       protected string gxTv_SdtStepResult_Sourceline ;
       protected long gxTv_SdtStepResult_Linenumber ;
       #endregion
+   }
+   [DataContract(Name=@"StepResult", Namespace="")]
+   [GxUnWrappedJson()]
+   public class SdtStepResult_RESTInterface : GxGenericCollectionItem<SdtStepResult>, System.Web.SessionState.IRequiresSessionState
+   {
+      public SdtStepResult_RESTInterface( ) : base()
+      {	
+      }
+
+      public SdtStepResult_RESTInterface( SdtStepResult psdt ) : base(psdt)
+      {	
+      }
+
+      #region Json
+      [DataMember(Name="Type", Order=0)]
+      public  string gxTpr_Type
+      {
+         get { 
+            return sdt.gxTpr_Type;
+
+         }
+         set { 
+            sdt.gxTpr_Type = (string)(value);
+         }
+      }
+
+      [DataMember(Name="Name", Order=1)]
+      public  string gxTpr_Name
+      {
+         get { 
+            return sdt.gxTpr_Name;
+
+         }
+         set { 
+            sdt.gxTpr_Name = (string)(value);
+         }
+      }
+
+      [DataMember(Name="NameAndParams", Order=2)]
+      public  string gxTpr_Nameandparams
+      {
+         get { 
+            return sdt.gxTpr_Nameandparams;
+
+         }
+         set { 
+            sdt.gxTpr_Nameandparams = (string)(value);
+         }
+      }
+
+      [DataMember(Name="Result", Order=3)]
+      public  string gxTpr_Result
+      {
+         get { 
+            return sdt.gxTpr_Result;
+
+         }
+         set { 
+            sdt.gxTpr_Result = (string)(value);
+         }
+      }
+
+      [DataMember(Name="Expected", Order=4)]
+      public  string gxTpr_Expected
+      {
+         get { 
+            return sdt.gxTpr_Expected;
+
+         }
+         set { 
+            sdt.gxTpr_Expected = (string)(value);
+         }
+      }
+
+      [DataMember(Name="Screenshot", Order=5)]
+      public  string gxTpr_Screenshot
+      {
+         get { 
+            return sdt.gxTpr_Screenshot;
+
+         }
+         set { 
+            sdt.gxTpr_Screenshot = (string)(value);
+         }
+      }
+
+      [DataMember(Name="Obtained", Order=6)]
+      public  string gxTpr_Obtained
+      {
+         get { 
+            return sdt.gxTpr_Obtained;
+
+         }
+         set { 
+            sdt.gxTpr_Obtained = (string)(value);
+         }
+      }
+
+      [DataMember(Name="Html", Order=7)]
+      public  string gxTpr_Html
+      {
+         get { 
+            return sdt.gxTpr_Html;
+
+         }
+         set { 
+            sdt.gxTpr_Html = (string)(value);
+         }
+      }
+
+      [DataMember(Name="Info", Order=8)]
+      public  string gxTpr_Info
+      {
+         get { 
+            return sdt.gxTpr_Info;
+
+         }
+         set { 
+            sdt.gxTpr_Info = (string)(value);
+         }
+      }
+
+      [DataMember(Name="Elapsed", Order=9)]
+      public  string gxTpr_Elapsed
+      {
+         get { 
+            return StringUtil.LTrim( StringUtil.Str( (decimal)(sdt.gxTpr_Elapsed), 18, 0));
+
+         }
+         set { 
+            sdt.gxTpr_Elapsed = (long)(NumberUtil.Val( value, "."));
+         }
+      }
+
+      [DataMember(Name="SourceLine", Order=10)]
+      public  string gxTpr_Sourceline
+      {
+         get { 
+            return sdt.gxTpr_Sourceline;
+
+         }
+         set { 
+            sdt.gxTpr_Sourceline = (string)(value);
+         }
+      }
+
+      [DataMember(Name="LineNumber", Order=11)]
+      public  string gxTpr_Linenumber
+      {
+         get { 
+            return StringUtil.LTrim( StringUtil.Str( (decimal)(sdt.gxTpr_Linenumber), 18, 0));
+
+         }
+         set { 
+            sdt.gxTpr_Linenumber = (long)(NumberUtil.Val( value, "."));
+         }
+      }
+
+      #endregion
+
+      public SdtStepResult sdt
+      {
+         get { 
+            return (SdtStepResult)Sdt;
+         }
+         set { 
+            Sdt = value;
+         }
+      }
+
+      [OnDeserializing]
+      void checkSdt( StreamingContext ctx )
+      {
+         if ( sdt == null )
+         {
+            sdt = new SdtStepResult() ;
+         }
+      }
    }
 }

@@ -1,4 +1,4 @@
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;

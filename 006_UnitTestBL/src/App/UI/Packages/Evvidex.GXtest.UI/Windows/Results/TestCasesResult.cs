@@ -30,7 +30,7 @@ using Evvidex.GXtest.BL.Utils;
 using Evvidex.GXtest.UI.Utils;
 using Evvidex.GXtest.BL.Settings;
 using Evvidex.GXtest.BL.Tests;
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 using Evvidex.GXtest.Common.Results;
 using Evvidex.GXtest.Common.Results.Tests;
 using Evvidex.GXtest.Common.Results.Suite;

@@ -32,7 +32,7 @@ using Evvidex.GXtest.BL.Mocking;
 using Evvidex.GXtest.BL.Utils;
 using Evvidex.GXtest.BL.Settings;
 using Evvidex.GXtest.Common.Misc;
-using Evvidex.GXtest.Common.Misc.Enums;
+using static Evvidex.GXtest.Common.Misc.Enums;
 using Evvidex.GXtest.Common;
 using Evvidex.GXtest.UI.Editors.TestSuiteStructure;
 using Evvidex.GXtest.UI.Utils;

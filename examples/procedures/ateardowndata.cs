@@ -1,0 +1,47 @@
+using GeneXus.Application;
+using GeneXus.Procedure;
+using GeneXus.Data.NTier;
+using GeneXus.Utils;
+using System;
+using EldeRen.Programs.gxtest;
+namespace EldeRen.Programs {
+   public class ateardowndata : GXProcedure
+   {
+      public ateardowndata( )
+      {
+         context = new GxContext(  );
+         DataStoreUtil.LoadDataStores( context);
+         IsMain = true;
+         context.SetDefaultTheme("Carmine");
+      }
+
+      public ateardowndata( IGxContext context )
+      {
+         this.context = context;
+         IsMain = false;
+      }
+
+      public void execute( )
+      {
+         initialize();
+         executePrivate();
+      }
+
+      void executePrivate( )
+      {
+         new setsession(context ).execute(  "examplestate",  "cleaned") ;
+         cleanup();
+      }
+
+      public override void cleanup( )
+      {
+         ExitApp();
+      }
+
+      public override void initialize( )
+      {
+      }
+
+   }
+
+}
