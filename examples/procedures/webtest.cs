@@ -67,15 +67,15 @@ namespace EldeRen.Programs {
          AV8Webdriver.clickbylinktext("Second page");
          AV10Text = AV8Webdriver.gettitle();
          AV8Webdriver.verify((StringUtil.StrCmp(AV10Text, "Second page")==0), false, "Second page shown");
+         AV8Webdriver.takescreenshot("results/webtest_page2.png", 0);
          AV8Webdriver.goback();
          AV10Text = AV8Webdriver.gettextbyid("TEXTBLOCKNAME");
          AV8Webdriver.verify((StringUtil.StrCmp(AV10Text, "Name")==0), false, "Back on the form");
          AV8Webdriver.verify(false, false, "A verification that fails; the test goes on");
          AV8Webdriver.verify(false);
-         AV8Webdriver.takescreenshot("results/webtest_after.png", 0);
-         AV13Similarity = AV8Webdriver.compareimage("results/webtest_before.png", "results/webtest_after.png");
          AV10Text = AV8Webdriver.gettextfrompdf("web/invoice.pdf");
          AV8Webdriver.verify((StringUtil.StrCmp(AV10Text, "Invoice 42 paid")==0), false, "Text of the PDF");
+         AV13Similarity = AV8Webdriver.compareimage("results/webtest_before.png", "results/webtest_page2.png");
          AV8Webdriver.end();
          cleanup();
       }

@@ -24,6 +24,7 @@ namespace GXtest.Tests
             Directory.CreateDirectory(Path.Combine(WebFolder, "results"));
             Copy(Path.Combine(Examples, "bin"), Path.Combine(WebFolder, "bin"));
             Copy(Path.Combine(Examples, "data"), Path.Combine(WebFolder, "data"));
+            Copy(Path.Combine(Examples, "web"), Path.Combine(WebFolder, "web"));
             foreach (var json in Directory.GetFiles(Examples, "*.json")) File.Copy(json, Path.Combine(WebFolder, Path.GetFileName(json)));
         }
 

@@ -2274,7 +2274,7 @@ namespace Evvidex.GXtest.Webdriver
                 }
                 if (string.IsNullOrEmpty(command.Screenshot) && Utils.EvidenceMustBeSaved(screenshotMode, commandType, command.Result))
                 {
-                    string screenshotFileName = $"gxtestScreenshot_{command.Name}_{DateTime.Now:yyyyMMdd_hhmmsssfff}.png";
+                    string screenshotFileName = $"gxtestScreenshot_{command.Name}_{DateTime.Now:yyyyMMdd_hhmmssfff}.png";
                     string screenshotPath = Path.Combine(resultDir, screenshotFileName);
                     PrivateTakeScreenshot(screenshotPath, 0, fullPageScreenshot);
                     command.Screenshot = screenshotPath;
@@ -2282,7 +2282,7 @@ namespace Evvidex.GXtest.Webdriver
 
                 if (Utils.EvidenceMustBeSaved(htmlMode, commandType, command.Result))
                 {
-                    string htmlFileName = $"gxtestHtml_{command.Name}_{DateTime.Now:yyyyMMdd_hhmmsssfff}.html";
+                    string htmlFileName = $"gxtestHtml_{command.Name}_{DateTime.Now:yyyyMMdd_hhmmssfff}.html";
                     string htmlPath = Path.Combine(resultDir, htmlFileName);
                     File.WriteAllText(htmlPath, driver.PageSource);
                     command.Html = htmlPath;

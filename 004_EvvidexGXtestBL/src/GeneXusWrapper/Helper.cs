@@ -191,7 +191,7 @@ namespace Evvidex.GXtest.BL.GeneXusWrapper
             return enumValues;
         }
 
-        internal static EnumValues GetDomainEnumValues(Domain domain)
+        internal static EnumValues GetDomainEnumValues(this Domain domain)
         {
             var prop = domain.GetProperty("IDEnumDefinedValues");
             if (prop != null)
@@ -376,7 +376,7 @@ namespace Evvidex.GXtest.BL.GeneXusWrapper
             return new QualifiedName(input);
         }
 
-        public static Variable ConvertAttributeToVariable(Attribute attribute)
+        public static Variable ConvertAttributeToVariable(this Attribute attribute)
         {
             Variable varAttribute = new Variable(new Artech.Genexus.Common.Parts.VariablesPart(attribute))
             {
@@ -391,7 +391,7 @@ namespace Evvidex.GXtest.BL.GeneXusWrapper
             return varAttribute;
         }
 
-        public static Variable ConvertSDTItemEntityToVariable(SDTItemEntity field)
+        public static Variable ConvertSDTItemEntityToVariable(this SDTItemEntity field)
         {
             Variable varField = new Variable(new Artech.Genexus.Common.Parts.VariablesPart(field.KBObject))
             {

@@ -11,14 +11,13 @@ using Artech.Udm.Framework;
 using Artech.Genexus.Common;
 using Artech.Genexus.Common.CustomTypes;
 using Artech.Common.ImageManager;
-using Evvidex.GXtest.BL.GeneXusWrapper.Exceptions;
 using Evvidex.GXtest.BL.Objects;
 using Attribute = Artech.Genexus.Common.Objects.Attribute;
 using Evvidex.GXtest.BL.TestGen.DataTypes;
 using Artech.Common.Helpers.Errors;
 using Evvidex.GXtest.Common;
 using Evvidex.GXtest.BL.Package;
-using Evvidex.GXtest.BL.Package.Properties;
+using static Evvidex.GXtest.BL.Package.Properties;
 using Artech.Common.Collections;
 
 namespace Evvidex.GXtest.BL.GeneXusWrapper

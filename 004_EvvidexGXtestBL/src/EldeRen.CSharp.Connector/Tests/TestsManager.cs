@@ -18,13 +18,12 @@ using Evvidex.GXtest.Common.Execution;
 using Evvidex.GXtest.Common.Misc;
 using static Evvidex.GXtest.Common.Misc.Enums;
 using Evvidex.GXtest.Common.Results;
-using Evvidex.GXtest.Common.Results.Assertions;
 using Evvidex.GXtest.Common.Results.Suite;
 using Evvidex.GXtest.Common.Results.Tests;
 using Evvidex.GXtest.Common.Utils;
 using Evvidex.GXtest.BL.GXObjects;
 using Evvidex.GXtest.BL.TestGen;
-using Evvidex.GXtest.BL.Package.Properties;
+using static Evvidex.GXtest.BL.Package.Properties;
 
 namespace Evvidex.GXtest.BL.Tests
 {
@@ -140,7 +139,7 @@ namespace Evvidex.GXtest.BL.Tests
 			List<Procedure> webUiTests = TestObjectsHelper.GetEnabledWebUITestObjects(model);
 			foreach (Procedure test in webUiTests)
 			{
-				selection.AddTest(test, TestType.UITest, test.Key.ToString());
+				selection.AddTest(test, TestType.Web, test.Key.ToString());
 			}
 
 			return selection;
@@ -273,14 +272,14 @@ namespace Evvidex.GXtest.BL.Tests
 								Result = ResultType.Canceled
 							};
 							break;
-						case TestType.UITest:
+						case TestType.Web:
 							testResult = new WebTestResult
 							{
 								Name = test.Name,
 								Result = ResultType.Canceled
 							};
 							break;
-						case TestType.Mobile:
+						case TestType.SD:
 							break;
 						case TestType.Pbt:
 							break;

@@ -99,12 +99,12 @@ namespace Evvidex.GXtest.BL.Tests
 			switch (testType)
 			{
 				case TestType.UnitTest:
-				case TestType.UITest:
+				case TestType.Web:
 				case TestType.Rest:
 					runnerTests.Add(new Test(test.QualifiedNameString, testType));
 					AllKeys.Add(entityKey);
 					break;
-				case TestType.Mobile:
+				case TestType.SD:
 					mobileTestsNames.Add(test.QualifiedNameString);
 					break;
 			}

@@ -11,7 +11,6 @@ using Evvidex.GXtest.BL.Objects;
 using Evvidex.GXtest.BL.Package;
 using Evvidex.GXtest.BL.Settings;
 using Evvidex.GXtest.BL.Utils;
-using Evvidex.GXtest.BL.Patterns;
 using Evvidex.GXtest.Common;
 using Evvidex.GXtest.Common.Utils;
 using Evvidex.GXtest.BL.License;

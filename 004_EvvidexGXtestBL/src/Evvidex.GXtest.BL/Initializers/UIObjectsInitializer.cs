@@ -8,11 +8,9 @@ using Evvidex.GXtest.BL.GeneXusWrapper;
 using Evvidex.GXtest.BL.Settings;
 using Evvidex.GXtest.BL.Utils;
 using Evvidex.GXtest.BL.GXObjects;
-using Evvidex.GXtest.BL.Patterns;
 using Evvidex.GXtest.Common;
 using Evvidex.GXtest.Common.Utils;
 using System.Collections.Generic;
-using Evvidex.GXtest.BL.Queries;
 
 namespace Evvidex.GXtest.BL.Initializers
 {

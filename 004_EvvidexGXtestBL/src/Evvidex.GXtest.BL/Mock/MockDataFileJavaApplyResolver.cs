@@ -1,5 +1,5 @@
 using Artech.Common.Properties;
-using Evvidex.GXtest.BL.Package.Properties;
+using static Evvidex.GXtest.BL.Package.Properties;
 
 namespace Evvidex.GXtest.BL.Mock
 {
@@ -7,12 +7,12 @@ namespace Evvidex.GXtest.BL.Mock
     {
         public string[] GetDependencies()
 		{
-            return new string[] { Mocking.MockDataJavaPropertyName };
+            return new string[] { Package.Properties.Mocking.MockDataJavaPropertyName };
         }
 
         public bool IsApplicable(IPropertyBag properties)
         {
-            return properties.GetPropertyValue<bool>(Mocking.MockDataJavaPropertyName);
+            return properties.GetPropertyValue<bool>(Package.Properties.Mocking.MockDataJavaPropertyName);
            
         }
     }

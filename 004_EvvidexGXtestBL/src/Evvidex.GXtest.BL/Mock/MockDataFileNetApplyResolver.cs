@@ -1,5 +1,5 @@
 using Artech.Common.Properties;
-using Evvidex.GXtest.BL.Package.Properties;
+using static Evvidex.GXtest.BL.Package.Properties;
 
 namespace Evvidex.GXtest.BL.Mock
 {
@@ -7,12 +7,12 @@ namespace Evvidex.GXtest.BL.Mock
     {
         public string[] GetDependencies()
 		{
-            return new string[] { Mocking.MockDataNetPropertyName };
+            return new string[] { Package.Properties.Mocking.MockDataNetPropertyName };
         }
 
         public bool IsApplicable(IPropertyBag properties)
         {
-            return properties.GetPropertyValue<bool>(Mocking.MockDataNetPropertyName);
+            return properties.GetPropertyValue<bool>(Package.Properties.Mocking.MockDataNetPropertyName);
         }
     }
 }

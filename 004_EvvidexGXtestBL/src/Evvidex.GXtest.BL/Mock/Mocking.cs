@@ -10,7 +10,6 @@ using Artech.Common.Exceptions;
 using Artech.Common.Helpers.IO;
 using Artech.Genexus.Common.Entities;
 using Artech.Genexus.Common.Objects;
-using Artech.Genexus.Common.Objects.Procedure;
 using Evvidex.GXtest.Common.Misc;
 using Evvidex.GXtest.Common.Utils;
 using Evvidex.GXtest.Common;
@@ -27,7 +26,7 @@ namespace Evvidex.GXtest.BL.Mock
         const string NetFileName = "Evvidex.GXtest.Mock.dll";
         const string JavaFileName = "Evvidex.GXtest.Mock.jar";
 
-        public static bool SetUpRecordingMode(KBModel model, out string webDir, out string devConfigFilePath)
+        public static bool SetUpRecordingMode(KBModel model, ref string webDir, ref string devConfigFilePath)
         {
             try
             {

@@ -371,17 +371,17 @@ namespace Evvidex.GXtest.BL.Package
         {
             if (IsUnitTest(obj))
             {
-                return TestType.UNIT;
+                return TestType.Unit;
             }
 
             if (IsRestTest(obj))
             {
-                return TestType.REST;
+                return TestType.Rest;
             }
 
             if (IsUITestWeb(obj))
             {
-                return TestType.WEB;
+                return TestType.Web;
             }
 
             if (IsUITestSD(obj))
@@ -389,7 +389,7 @@ namespace Evvidex.GXtest.BL.Package
                 return TestType.SD;
             }
 
-            return TestType.NONE;
+            return TestType.None;
         }
 
         public static TestTypeExtended GetTestTypeExtended(KBObject obj)
@@ -610,5 +610,13 @@ namespace Evvidex.GXtest.BL.Package
         }
       
         #endregion
+    }
+
+    public static class TestObjectsExtensions
+    {
+        public static bool IsATest(this KBObject obj)
+        {
+            return TestObjectsHelper.IsATest(obj);
+        }
     }
 }

@@ -4,7 +4,7 @@ namespace Evvidex.GXtest.BL.Coverage
     using System.Runtime.CompilerServices;
     using Evvidex.GXtest.BL.GeneXusWrapper;
     using Evvidex.GXtest.BL.Package;
-    using Evvidex.GXtest.BL.Package.Properties;
+    using static Evvidex.GXtest.BL.Package.Properties;
     using static Evvidex.GXtest.Common.Misc.Enums;
     using Artech.Architecture.Common.Descriptors;
     using Artech.Architecture.Common.Objects;

@@ -5,7 +5,7 @@ namespace Evvidex.GXtest.BL.Coverage
     using System.Linq;
     using Evvidex.GXtest.BL.GeneXusWrapper;
     using Evvidex.GXtest.BL.Package;
-    using Evvidex.GXtest.BL.Package.Properties;
+    using static Evvidex.GXtest.BL.Package.Properties;
     using static Evvidex.GXtest.Common.Misc.Enums;
     using Artech.Architecture.Common.Objects;
     using Artech.Common.Properties;

@@ -40,6 +40,10 @@ namespace Evvidex.GXtest.BL.Objects
                     }
             };
         }
+        public static ProcedureDTO CreateUnitTestDTO(string procedureName)
+        {
+            return CreateUnitTestDTO(procedureName, Guid.NewGuid(), string.Empty, "Parm();", null);
+        }
         public static ProcedureDTO CreateRestTestDTO(string procedureName, Guid guid, string procedureSourceCode, string procedureRules, KBObjectDTO parentFolder)
         {
             return new ProcedureDTO(procedureName, guid, procedureSourceCode, procedureRules, parentFolder)
@@ -67,6 +71,10 @@ namespace Evvidex.GXtest.BL.Objects
                     }
             };
 
+        }
+        public KBObject ToKBObject(KBModel model)
+        {
+            return ToKBObject(model, model.RootModule);
         }
         public override KBObject ToKBObject(KBModel model, KBObject parent)
         {

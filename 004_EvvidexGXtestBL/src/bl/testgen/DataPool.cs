@@ -10,7 +10,6 @@ using Evvidex.GXtest.BL.TestGen.DataTypes;
 using Evvidex.GXtest.Common.Utils;
 using Evvidex.GXtest.BL.Utils;
 using Evvidex.GXtest.Common;
-using Evvidex.GXtest.BL.RestAPI;
 
 namespace Evvidex.GXtest.BL.TestGen
 {

@@ -15,7 +15,7 @@ using Artech.Udm.Framework;
 using Artech.Common.Properties;
 using static Evvidex.GXtest.Common.Misc.Enums;
 using Evvidex.GXtest.Common.Utils;
-using Artech.Genexus.Common.CustomTypes.RuleDefinition;
+using static Artech.Genexus.Common.CustomTypes.RuleDefinition;
 using Artech.Genexus.Common.Types;
 
 namespace Evvidex.GXtest.BL.TestGen
@@ -273,7 +273,7 @@ namespace Evvidex.GXtest.BL.TestGen
                 case TestType.Web:
                     InitializeWebTest(test);                    
                     break;
-                case TestType.Mobile:
+                case TestType.SD:
                     InitializeSDTest(test);
                     break;
             }

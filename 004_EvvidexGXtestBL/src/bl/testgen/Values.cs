@@ -121,8 +121,8 @@ namespace Evvidex.GXtest.BL.TestGen
         {
             bool dateOnly = var.Type == Artech.Genexus.Common.eDBType.DATE;
             List<string> dateTimesList = new List<string>();
-            dateTimesList.Add(GenUtils.GetStringFromDateTimeVar(RandomDateTime(), dateOnly, var));
-            dateTimesList.Add(GenUtils.GetStringFromDateTimeVar(DateTime.Now, dateOnly, var));
+            dateTimesList.Add(GenUtils.GetStringFromDateTimeVar(RandomDateTime(), !dateOnly, var));
+            dateTimesList.Add(GenUtils.GetStringFromDateTimeVar(DateTime.Now, !dateOnly, var));
             return dateTimesList;
         }
 

@@ -93,7 +93,7 @@ namespace Evvidex.GXtest.BL.TestGen
         private static List<SDTLevelDTO> GetSDTLevelsItemFromParam(ref ParamMap paramMap, List<string> fieldNames)
         {
             Parameter param = paramMap.Parameter;
-            Utils.NullCheckObjectAndThrowException(param.Object, string.Format(Messages.ParameterOnSelectedObjectVariableError, param.Name));
+            Evvidex.GXtest.Common.Utils.Utils.NullCheckObjectAndThrowException(param.Object, string.Format(Messages.ParameterOnSelectedObjectVariableError, param.Name));
 
             List<SDTLevelDTO> fields = new List<SDTLevelDTO>();
             List<SDTLevelDTO> substructureFields = new List<SDTLevelDTO>();
@@ -216,7 +216,7 @@ namespace Evvidex.GXtest.BL.TestGen
                 }
             }
             ISDTStructureItem targetSDTLevel = FindTargetLevel(root, path);
-            Utils.NullCheckObjectAndThrowException(targetSDTLevel, Messages.CUTFOSDTSubstructureNotFound);
+            Evvidex.GXtest.Common.Utils.Utils.NullCheckObjectAndThrowException(targetSDTLevel, Messages.CUTFOSDTSubstructureNotFound);
 
             return GetMirroredLevels(targetSDTLevel);
         }

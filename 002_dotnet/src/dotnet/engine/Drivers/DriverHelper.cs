@@ -98,6 +98,7 @@ namespace Evvidex.GXtest.Webdriver.Drivers
                     return Enums.Browser.Edge;
                 case "remote":
                 case "remoto":
+                case "remotewebdriver":
                     return Enums.Browser.Remote;
                     default: return Enums.Browser.Unknown;
             }

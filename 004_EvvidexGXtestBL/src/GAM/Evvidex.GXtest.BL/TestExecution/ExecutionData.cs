@@ -122,7 +122,7 @@ namespace Evvidex.GXtest.BL.TestExecution
             {
                 foreach (Test test in testSuite.Tests)
                 {
-                    if (test.TestType == Common.Misc.Enums.TestType.SCAPP_Mobile)
+                    if (test.TestType == Common.Misc.Enums.TestType.SD)
                     {
                         for (int i = 0; i < test.Iterations; i++)
                         {
@@ -135,7 +135,7 @@ namespace Evvidex.GXtest.BL.TestExecution
                         KeysToBuild.Add(testObject.Key);
                     }
                 }
-                bool thereIsAnyNonMobileTest = testSuite.Tests?.Count > 0 && !testSuite.Tests.TrueForAll(t => t.TestType == Common.Misc.Enums.TestType.SCAPP_Mobile);
+                bool thereIsAnyNonMobileTest = testSuite.Tests?.Count > 0 && !testSuite.Tests.TrueForAll(t => t.TestType == Common.Misc.Enums.TestType.SD);
                 if (thereIsAnyNonMobileTest)
                 {
                     if (!string.IsNullOrEmpty(testSuite.SetUpObjectName))

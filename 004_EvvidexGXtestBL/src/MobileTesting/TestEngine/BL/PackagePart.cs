@@ -5,7 +5,6 @@ using Artech.Architecture.Common.Objects;
 using Artech.Genexus.Common.Objects;
 using Artech.Genexus.Common;
 using Artech.Common.Framework.Diagnostics;
-using Artech.Genexus.Common.Objects.Procedure;
 using Artech.Common.Helpers;
 using Artech.Common.Collections;
 using Evvidex.GXtest.Common;

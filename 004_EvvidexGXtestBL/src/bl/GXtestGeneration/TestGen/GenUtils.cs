@@ -7,7 +7,6 @@ namespace Evvidex.GXtest.BL.TestGen
     using static Evvidex.GXtest.Common.Misc.Enums;
     using Evvidex.GXtest.Common.Results;
     using Evvidex.GXtest.Common.Utils;
-    using Evvidex.GXtest.Common.Utils.Extensions;
     using Artech.Architecture.Common.Objects;
     using Artech.Genexus.Common;
     using Artech.Genexus.Common.Objects;
@@ -185,7 +184,7 @@ namespace Evvidex.GXtest.BL.TestGen
         {
             if (GeneXusWrapper.Helper.IsBasic_eDBType(collectionlevel.Type))
             {
-                var collectionValues = collectionlevel.Copy(includeHeadline: true);
+                var collectionValues = collectionlevel.Copy(includeLevels: true);
 
                 // The Flatnames messes up the naming of the attributes in Stubs, so we must change the copied version
                 collectionValues.Name = string.IsNullOrEmpty(collectionlevel.SDTCollectionItemName)

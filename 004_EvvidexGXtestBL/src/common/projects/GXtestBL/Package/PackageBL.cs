@@ -6,8 +6,6 @@ using System.Runtime.InteropServices;
 using System.Xml.XPath;
 using Evvidex.GXtest.BL.GXObjects;
 using Evvidex.GXtest.BL.Initializers;
-using Evvidex.GXtest.BL.Misc;
-using Evvidex.GXtest.BL.Misc.Helpers;
 using Evvidex.GXtest.BL.Tests;
 using Evvidex.GXtest.BL.TestExecution;
 using Evvidex.GXtest.BL.Utils;
@@ -24,6 +22,7 @@ using Artech.Common.Diagnostics;
 using Artech.Genexus.Common;
 using Artech.Genexus.Common.Helpers;
 using Artech.Genexus.Common.Objects;
+using Attribute = System.Attribute;
 using Artech.GxClasses.Framework;
 using Artech.Udm.Framework;
 using Messages = Evvidex.GXtest.Common.Messages;
@@ -473,6 +472,10 @@ namespace Evvidex.GXtest.BL.Package
 
             PropertiesDefinition isGeneratedDataProviderPropsDef = new PropertiesDefinition(dataProviderPropDefKey);
             isGeneratedDataProviderPropsDef.AddDefinition(Properties.General.GeneratedObjectPropertyName, typeof(bool), false,
+                BrowsableAttribute.No);
+            testProcPropsDef.AddDefinition(Properties.General.GeneratedObjectPropertyName, typeof(bool), false,
+                BrowsableAttribute.No);
+            isIgnoredForTestCoverageTransPropsDef.AddDefinition(Properties.General.GeneratedObjectPropertyName, typeof(bool), false,
                 BrowsableAttribute.No);
 
             string domainPropDefKey = DefinitionsHelper.GetPropertiesDefinitionKey<Domain>();

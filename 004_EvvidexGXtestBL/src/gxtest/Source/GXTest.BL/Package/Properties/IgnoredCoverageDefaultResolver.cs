@@ -1,4 +1,4 @@
-using Evvidex.GXtest.BL.Package.Properties;
+using static Evvidex.GXtest.BL.Package.Properties;
 
 using Artech.Architecture.Common.Objects;
 using Artech.Common.Properties;

@@ -1,0 +1,11 @@
+namespace Evvidex.GXtest.Common.Utils
+{
+    /// <summary>
+    /// Values returned by VersionHelper.Compare(installedVersion, newVersion)
+    /// </summary>
+    public static class VersionCompareResult
+    {
+        public const int newVersionAvailable = -1;
+        public const int InstalledVersionIsTheNewest = 1;
+    }
+}
