@@ -64,7 +64,7 @@ namespace Evvidex.GXtest.Common.Results.Exporter
                 // Epoch will be calculated from the last suite data.
                 if (results.SuiteResults?.Count > 0)
                 {
-                    testSteps.Start = results.SuiteResults.Last(s => s.Result != ResultType.SKIPPED).End;
+                    testSteps.Start = results.SuiteResults.LastOrDefault(s => s.Result != ResultType.SKIPPED)?.End ?? results.Start;
                 }
 
                 results.SuiteResults.Add(testSteps);
@@ -257,7 +257,7 @@ namespace Evvidex.GXtest.Common.Results.Exporter
                 if (item is Step)
                 {
                     if ((item as Command) is Command && (
-                        (item as Command).Result == ResultType.ERROR || (item as Command).Result == ResultType.ERROR)
+                        (item as Command).Result == ResultType.ERROR || (item as Command).Result == ResultType.EXCEPTION)
                     )
                     {
                         // Record the error as step name.

@@ -36,7 +36,7 @@ namespace Evvidex.GXtest.Common.Results.Exporter
                 Console.Out.WriteLine("OK");
             }
 
-            if (Directory.Exists(target) || string.IsNullOrEmpty(targetDir))
+            if (Directory.Exists(target) || string.IsNullOrEmpty(target))
             {
                 var filename = Path.GetFileNameWithoutExtension(sourceResultsFile);
                 var timestamp = DateTime.Now.ToString("yyyy-MM-dd--HH-mm-ss");
@@ -71,7 +71,7 @@ namespace Evvidex.GXtest.Common.Results.Exporter
                 // Try to set better timestamp for suite wrapper (using last non-skipped suite end time or reusing execution start time)
                 if (results.SuiteResults?.Count > 0)
                 {
-                    standaloneTestsWrapper.Start = results.SuiteResults.Last(s => s.Result != Enums.ResultType.SKIPPED).End;
+                    standaloneTestsWrapper.Start = results.SuiteResults.LastOrDefault(s => s.Result != Enums.ResultType.SKIPPED)?.End ?? results.Start;
                 }
 
                 results.SuiteResults.Add(standaloneTestsWrapper);
