@@ -6,3 +6,6 @@ namespace GeneXus.Data.NTier.ADO { internal static class NamespacePlaceholder { 
 namespace GeneXus.Search { internal static class NamespacePlaceholder { } }
 namespace GeneXus.Web.Security { internal static class NamespacePlaceholder { } }
 namespace GeneXus.Xml { internal static class NamespacePlaceholder { } }
+namespace GeneXus.Storage { internal static class NamespacePlaceholder { } }
+namespace GxClasses.Exceptions { internal static class NamespacePlaceholder { } }
+namespace GxSDTParser { internal static class NamespacePlaceholder { } }

@@ -4,9 +4,9 @@ namespace Evvidex.GXtest.Common.Misc
 {
     public static class Constants
     {
-        private const string MockDataFileSuffix = "_mockData.gxtest";
-        private const string MockRecFlagFile = "mockFlag.gxtest";
-        private const string MockCountFile = "lastMockRecCount.gxtest";
+        private const string MockDataFileSuffix = "_mockingData.json";
+        private const string MockRecFlagFile = "mockingSET.json";
+        private const string MockCountFile = "lastMockingRecordingCacheCount.txt";
         private const string MockingDataFileSuffix = "_mockingData.json";
         private const string MockingSetFile = "mockingSET.json";
         private const string CacheCountFile = "lastMockingRecordingCacheCount.txt";
