@@ -20,7 +20,7 @@ namespace Evvidex.GXtest.BL.GeneXusWrapper
    {
       public static bool Build(KBModel design, IEnumerable<EntityKey> keys, TestsBuildType buildType)
       {
-         if (buildType == TestsBuildType.None)
+         if (buildType == TestsBuildType.NoBuild)
             return false;
          KBModel targetModel = design.Environment.TargetModel;
 
@@ -47,9 +47,9 @@ namespace Evvidex.GXtest.BL.GeneXusWrapper
       {
          switch (buildType)
          {
-            case TestsBuildType.None: break;
+            case TestsBuildType.NoBuild: break;
             case TestsBuildType.GenerateOnly: return BuildOptions.Generate;
-            case TestsBuildType.GenerateAndBuild: return BuildOptions.Build;
+            case TestsBuildType.Build: return BuildOptions.Build;
             case TestsBuildType.RegenerateSD: return BuildOptions.Generate | BuildOptions.Reorganize;
          }
          //Default

@@ -134,10 +134,7 @@ namespace Evvidex.GXtest.Common.Misc
             NoBuild,
             TheseOnly,
             GenerateOnly,
-            RegenerateSD,
-            None = NoBuild,
-            GenerateAndBuild = Build,
-            All = Build
+            RegenerateSD
         }
 
         public enum TestGenSource
@@ -177,8 +174,7 @@ namespace Evvidex.GXtest.Common.Misc
             Info = 2,
             Warn = 3,
             Error = 4,
-            Off = 5,
-            ErrorsEnabled = Error
+            Off = 5
         }
     }
 }

@@ -33,7 +33,7 @@ namespace Evvidex.GXtest.BL.Tests
 		{
 			List<string> uiTestsSD = new List<string>();
 
-			List<Procedure> uiTests = TestObjectsHelper.GetEnabledSDUITestObjects(designModel);
+			IEnumerable<Procedure> uiTests = TestObjectsHelper.GetEnabledSDUITestObjects(designModel);
 
 			foreach (Procedure test in uiTests)
 			{
@@ -124,7 +124,7 @@ namespace Evvidex.GXtest.BL.Tests
 		public static TestsSelection GetAllEnabledRestTestsSelection(KBModel model)
 		{
 			TestsSelection selection = new TestsSelection();
-			List<Procedure> restTests = TestObjectsHelper.GetEnabledRestTestObjects(model);
+			IEnumerable<Procedure> restTests = TestObjectsHelper.GetEnabledRestTestObjects(model);
 			foreach (Procedure test in restTests)
 			{
 				selection.AddTest(test, TestType.Rest, test.Key.ToString());
@@ -136,7 +136,7 @@ namespace Evvidex.GXtest.BL.Tests
 		public static TestsSelection GetAllEnabledWebUITestsSelection(KBModel model)
 		{
 			TestsSelection selection = new TestsSelection();
-			List<Procedure> webUiTests = TestObjectsHelper.GetEnabledWebUITestObjects(model);
+			IEnumerable<Procedure> webUiTests = TestObjectsHelper.GetEnabledWebUITestObjects(model);
 			foreach (Procedure test in webUiTests)
 			{
 				selection.AddTest(test, TestType.Web, test.Key.ToString());
@@ -148,7 +148,7 @@ namespace Evvidex.GXtest.BL.Tests
 		public static TestsSelection GetAllEnabledUnitTestsSelection(KBModel model)
 		{
 			TestsSelection selection = new TestsSelection();
-			List<Procedure> unitTests = TestObjectsHelper.GetEnabledUnitTestObjects(model);
+			IEnumerable<Procedure> unitTests = TestObjectsHelper.GetEnabledUnitTestObjects(model);
 			foreach (Procedure test in unitTests)
 			{
 				selection.AddTest(test, TestType.UnitTest, test.Key.ToString());
@@ -162,7 +162,7 @@ namespace Evvidex.GXtest.BL.Tests
 			TestsSelection selection = new TestsSelection();
 
 
-			List<Procedure> unitTests = TestObjectsHelper.GetEnabledTestObjects(module);
+			IEnumerable<Procedure> unitTests = TestObjectsHelper.GetEnabledTestObjects(module);
 
 			foreach (Procedure test in unitTests)
 			{

@@ -4,6 +4,7 @@ using Artech.Architecture.BL.Framework.Services;
 using Artech.Architecture.Common.Objects;
 using Artech.Architecture.Common.Services;
 using Artech.Genexus.Common.Objects;
+using Evvidex.GXtest.BL.Objects;
 using Evvidex.GXtest.BL.Settings;
 using Evvidex.GXtest.BL.Utils;
 using Evvidex.GXtest.Common;

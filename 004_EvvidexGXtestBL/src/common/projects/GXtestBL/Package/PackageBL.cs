@@ -26,12 +26,13 @@ using Attribute = System.Attribute;
 using Artech.GxClasses.Framework;
 using Artech.Udm.Framework;
 using Messages = Evvidex.GXtest.Common.Messages;
-using Resources = Evvidex.GXtest.BL.Resources.Resources;
 using static Evvidex.GXtest.Common.Messages;
 using Microsoft.Practices.CompositeUI.EventBroker;
 
 namespace Evvidex.GXtest.BL.Package
 {
+    using Resources = Evvidex.GXtest.BL.Resources.Resources;
+
     /// <summary>
     /// The GXtest business package implementation
     /// </summary>
@@ -123,7 +124,7 @@ namespace Evvidex.GXtest.BL.Package
                 typeof(Browser),
                 TestWebCat,
                 DefaultBrowserDescr,
-                Browser.ChromeHeadless) { DisplayName = Properties.Web.DefaultBrowserPropertyDisplayName };
+                Common.Misc.Enums.Browser.ChromeHeadless) { DisplayName = Properties.Web.DefaultBrowserPropertyDisplayName };
             defaultBrowserPropDefinition.Resolvers.Add(TestPropertiesApplyResolver.Design);
             defaultBrowserPropDefinition.AddFlag("ModelIniIfApply", "false");
             modelProps.Add(defaultBrowserPropDefinition);
@@ -193,7 +194,7 @@ namespace Evvidex.GXtest.BL.Package
                 typeof(WebLogLevel),
                 TestWebCat,
                 WebLogLevelPropDescr,
-                WebLogLevel.ErrorsEnabled) { DisplayName = Properties.Web.WebLogLevelPropertyDisplayName };
+                WebLogLevel.Error) { DisplayName = Properties.Web.WebLogLevelPropertyDisplayName };
             webLogLevelPropDefinition.Resolvers.Add(TestPropertiesApplyResolver.Prototype);
             webLogLevelPropDefinition.AddFlag("FlagExport", "false");
             webLogLevelPropDefinition.AddFlag("FlagImport", "false");
@@ -310,7 +311,7 @@ namespace Evvidex.GXtest.BL.Package
                 typeof(TestsBuildType),
                 TestCat,
                 string.Empty,
-                TestsBuildType.All)
+                TestsBuildType.Build)
             { DisplayName = "Tests Build Type" };
             testsBuildType.Resolvers.Add(TestPropertiesApplyResolver.Design);
             testsBuildType.AddFlag("FlagExport", "false");
