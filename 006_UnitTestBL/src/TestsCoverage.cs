@@ -17,7 +17,7 @@ using Evvidex.GXtest.BL.Coverage;
 using Evvidex.GXtest.Common.Misc;
 using Evvidex.GXtest.BL.Utils;
 using Evvidex.GXtest.UI.Utils;
-using Evvidex.GXtest.BL.Package.Properties;
+using static Evvidex.GXtest.BL.Package.Properties;
 using static Evvidex.GXtest.Common.Misc.Enums;
 
 namespace Evvidex.GXtest.UI.Windows

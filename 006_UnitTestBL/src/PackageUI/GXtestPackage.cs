@@ -8,7 +8,6 @@ using Evvidex.GXtest.BL.GeneXusWrapper;
 using Evvidex.GXtest.BL.GXObjects;
 using Evvidex.GXtest.BL.Initializers;
 using Evvidex.GXtest.BL.License;
-using Evvidex.GXtest.BL.Models;
 using Evvidex.GXtest.BL.Objects;
 using Evvidex.GXtest.BL.Package;
 using Evvidex.GXtest.BL.Settings;
@@ -139,6 +138,11 @@ namespace Evvidex.GXtest.UI.Package
 				{
 					SetUpAndBuild(data);
 				}
+				else
+				{
+					executor = new BL.TestExecution.Executor(data);
+					executor.SetUp();
+				}
 
 				LastRun = data;
 				TestCasesResult.GetInstance().RefreshTestResults(executor.RunTests());
@@ -198,9 +202,9 @@ namespace Evvidex.GXtest.UI.Package
 
 			LastRun = null;
 			
-			TestsExplorerWindow.ReloadTestNodes();
-			TestResultsWindow.LoadExecutionResultsFileNames();
-			TestsCoverageWindow.ClearResults();
+			TestsExplorerWindow?.ReloadTestNodes();
+			TestResultsWindow?.LoadExecutionResultsFileNames();
+			TestsCoverageWindow?.ClearResults();
 		}
 
 		[EventSubscription("event://KnowledgeBase/BeforeCloseKB")]
@@ -212,15 +216,15 @@ namespace Evvidex.GXtest.UI.Package
 				return;
 			}
 
-			TestsExplorerWindow.ClearTreeView();
-			TestResultsWindow.ClearResults();
-			TestResultsWindow.CloseComparerWindow();
-			TestResultsWindow.CloseScreenshotWindow();
-			TestResultsWindow.CloseExceptionsWindow();
-			TestsCoverageWindow.ClearResults();
+			TestsExplorerWindow?.ClearTreeView();
+			TestResultsWindow?.ClearResults();
+			TestResultsWindow?.CloseComparerWindow();
+			TestResultsWindow?.CloseScreenshotWindow();
+			TestResultsWindow?.CloseExceptionsWindow();
+			TestsCoverageWindow?.ClearResults();
 			LastRun = null;
-			UIServices.ToolWindows.CloseToolWindow(TestResultsWindow.Id);
-			UIServices.ToolWindows.CloseToolWindow(TestsCoverageWindow.Id);
+			UIServices.ToolWindows.CloseToolWindow(TestCasesResult.Guid);
+			UIServices.ToolWindows.CloseToolWindow(TestsCoverage.Guid);
 		}
 
 
@@ -233,7 +237,7 @@ namespace Evvidex.GXtest.UI.Package
 				return;
 			}
 
-			TestsExplorerWindow.CheckObjectModification(args.KBObject);
+			TestsExplorerWindow?.CheckObjectModification(args.KBObject);
 		}
 
 		[EventSubscription("event://Genexus/BuildCanceled")]
@@ -266,7 +270,7 @@ namespace Evvidex.GXtest.UI.Package
 				return;
 			}
 
-			TestResultsWindow.LoadExecutionResultsFileNames();
+			TestResultsWindow?.LoadExecutionResultsFileNames();
 		}
 
 		[EventSubscription("event://Genexus/AfterBuild")]
@@ -325,8 +329,9 @@ namespace Evvidex.GXtest.UI.Package
 				case Common.Misc.Enums.TestTypeExtended.UnitTest:
 				case Common.Misc.Enums.TestTypeExtended.RESTTest:
 				case Common.Misc.Enums.TestTypeExtended.UITestWeb:
+				case Common.Misc.Enums.TestTypeExtended.UITestSD:
 					bool createDriverVarAndInitTest = false;
-					if (type == Common.Misc.Enums.TestTypeExtended.UITestWeb && ExternalObject.Get(currentModel, new Artech.Architecture.Common.Objects.QualifiedName(Constants.EXONameSD)) == null)
+					if (type == Common.Misc.Enums.TestTypeExtended.UITestSD && ExternalObject.Get(currentModel, new Artech.Architecture.Common.Objects.QualifiedName(Constants.EXONameSD)) == null)
 					{
 						createDriverVarAndInitTest = true;
 						LastUITest = (Procedure)args.KBObject;
@@ -344,12 +349,6 @@ namespace Evvidex.GXtest.UI.Package
 					if (!createDriverVarAndInitTest)
 					TestObjectGen.InitializeTest((Procedure)args.KBObject);
 					break;
-				case Common.Misc.Enums.TestTypeExtended.UITestSD:
-					if (ModuleManager.NewGXtestModuleVersionIsAvailable(UIServices.KB.CurrentModel, out ModulePackage packageSD))
-					{
-						UIServices.Tasks.Run(new ImportModuleTask(packageSD));
-					}
-					break;
             }
         }
 
@@ -362,7 +361,7 @@ namespace Evvidex.GXtest.UI.Package
 				return;
 			}
 
-			TestsExplorerWindow.CheckObjectModification(args.KBObject);
+			TestsExplorerWindow?.CheckObjectModification(args.KBObject);
 
             foreach (KBObject kbObject in objectsToUpdate)
             {
@@ -404,7 +403,7 @@ namespace Evvidex.GXtest.UI.Package
 				return;
 			}
 
-			TestsExplorerWindow.ReloadTestNodes();
+			TestsExplorerWindow?.ReloadTestNodes();
 		}
 
 		public override IToolWindow CreateToolWindow(Guid toolWindowId)
@@ -421,6 +420,7 @@ namespace Evvidex.GXtest.UI.Package
                     TestsExplorerWindow = TestsExplorer.GetInstance();
 				}
 
+				TestsExplorerWindow.LoadIcons();
 				return TestsExplorerWindow;
 			}
 
@@ -500,7 +500,7 @@ namespace Evvidex.GXtest.UI.Package
 				if (Mocking.SetUpRecordingMode(currentModel, ref recordingPath, ref mocksPath))
 				{
 					LastRun = data;
-					TestResultsWindow.RefreshTestResults(executor.RunMockRecordingUnitTest());
+					TestCasesResult.GetInstance().RefreshTestResults(executor.RunMockRecordingUnitTest());
 					Mocking.DisableCache(mocksPath);
 					string summary;
                     Mocking.ProcessMockResults(currentModel, test.QualifiedNameString, recordingPath, out summary);
@@ -634,10 +634,10 @@ namespace Evvidex.GXtest.UI.Package
 
         public void Dispose()
         {
-			TestsExplorerWindow.Dispose();
-			ComparerDoc.Dispose();
-			TestResultsWindow.Dispose();
-			TestsCoverageWindow.Dispose();
+			TestsExplorerWindow?.Dispose();
+			ComparerDoc?.Dispose();
+			TestResultsWindow?.Dispose();
+			TestsCoverageWindow?.Dispose();
 		}
 	}
 

@@ -6,12 +6,9 @@ using Microsoft.Win32;
 using Artech.Architecture.UI.Framework.Services;
 
 using Evvidex.GXtest.BL.Settings;
-using Evvidex.GXtest.BL.Driver;
-using Evvidex.GXtest.BL.Driver.Commands;
 using Evvidex.GXtest.BL.Utils;
 using Evvidex.GXtest.Common.Misc;
 using static Evvidex.GXtest.Common.Misc.Enums;
-using Evvidex.GXtest.BL.Executions;
 
 namespace Evvidex.GXtest.UI.Utils
 {

@@ -16,7 +16,7 @@ namespace Evvidex.GXtest.BL.Initializers
 {
     public class UIObjectsInitializer
     {
-        private readonly static string UIObjectsFolder = Path.Combine(PathHelper.PackagesPath, "GXtestFiles\\UIObjects\\");
+        private readonly static string UIObjectsFolder = Path.Combine(PathHelper.PackagesPath, "GXtestFiles", "UIObjects");
 
 
         public static bool InitializeUIObjectsFiles(KBModel kbModel, KBModel targetModel)

@@ -20,7 +20,7 @@ namespace Evvidex.GXtest.BL.Mock
 	public static class Mocking
 	{
         internal static string MockFolderPath = Path.Combine(PathHelper.StartupPath, "Mock");
-        internal static string JavaMockConfigFilePath = Path.Combine(PathHelper.PackagesPath, @"GXtestFiles\Cache\java", ConfigFileName);
+        internal static string JavaMockConfigFilePath = Path.Combine(PathHelper.PackagesPath, "GXtestFiles", "Cache", "java", ConfigFileName);
 
         const string ConfigFileName = "CloudServices.dev.config";
         const string NetFileName = "Evvidex.GXtest.Mock.dll";
@@ -123,7 +123,7 @@ namespace Evvidex.GXtest.BL.Mock
         {
             if (KBManager.IsDotNetGenerator(generatorType) || KBManager.IsNetCoreGenerator(generatorType))
             {
-                File.Copy(Path.Combine(PathHelper.PackagesPath, @"GXtestFiles\Cache\net", ConfigFileName), devConfigFilePath, true);
+                File.Copy(Path.Combine(PathHelper.PackagesPath, "GXtestFiles", "Cache", "net", ConfigFileName), devConfigFilePath, true);
             }
             else if (KBManager.IsJavaGenerator(generatorType))
             {

@@ -77,7 +77,7 @@ namespace Evvidex.GXtest.BL.TestGen
                     }
                     else
                     {
-                        paramsToCombine = new List<List<string>>(testGenData.ParameterValues);
+                        paramsToCombine = GenUtils.CartesianProduct(testGenData.ParameterValues); // one parameter: a data set per value
                     }
                     break;
                 case Common.Misc.Enums.CombinationAlgorithm.None:

@@ -36,7 +36,7 @@ namespace Evvidex.GXtest.Tasks.NonPublic
                 {
                     SourceResultsFile = Path.Combine(KB.Location, Evvidex.GXtest.BL.Settings.ConfigSettings.TestResultFileName);
                 }
-                ExecutionResult executionResult = TestResultsReader.ReadResultsFromXML(SourceResultsFile, "");
+                ExecutionResult executionResult = TestResultsReader.ReadResultsFromXML(SourceResultsFile);
                 CommandsCollector commandsCollector = Utils.ReadFromFile(ProcessingFile);
                 Dictionary<string, EnvironmentCommands> envDict;
                 switch (Environment.ToLower())

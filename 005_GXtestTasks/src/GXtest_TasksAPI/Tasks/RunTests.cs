@@ -1,4 +1,3 @@
-using Evvidex.GXtest.BL.Genexus.WebExecutor;
 using Evvidex.GXtest.BL.GeneXusWrapper;
 using Evvidex.GXtest.BL.Initializers;
 using Evvidex.GXtest.BL.License;
@@ -18,7 +17,6 @@ using Artech.Common.Helpers.Encoding;
 using Evvidex.GXtest.Common.Results;
 using Evvidex.GXtest.BL.Package;
 using Evvidex.GXtest.Common.Execution;
-using Evvidex.GXtest.BL.Tools;
 
 namespace Evvidex.GXtest.Tasks
 {
@@ -156,7 +154,7 @@ namespace Evvidex.GXtest.Tasks
 
             if (!string.IsNullOrEmpty(Module))
             {
-                if (!(GeneXusWrapper.ObjectHandler.GetObject(KB.DesignModel, "Module", Module) is Artech.Architecture.Common.Objects.Module module))
+                if (!(ObjectHandler.GetObject(KB.DesignModel, "Module", Module) is Artech.Architecture.Common.Objects.Module module))
                     CommonServices.Output.AddErrorLine(String.Format(Evvidex.GXtest.Common.Messages.KBObjectNotFound, Module));
                 else
                     data.LoadFromTestsSelection(TestsManager.GetAllEnabledTestsSelection(module));
@@ -178,6 +176,12 @@ namespace Evvidex.GXtest.Tasks
             }
             
             LoadWebTestProperties(data);
+
+            if (!string.IsNullOrEmpty(RESTBaseURL))
+            {
+                data.RunnerExecData.RestSettings.BaseURL = RESTBaseURL;
+                data.RunnerExecData.RestSettings.BaseURLIsFixed = true;
+            }
 
             if(!string.IsNullOrEmpty(ResultsFile))
             {
@@ -208,7 +212,7 @@ namespace Evvidex.GXtest.Tasks
 
             if (Build)
             {
-                if (!Builder.Build(KB.DesignModel, data.KeysToBuild, TestsBuildType.Both) && !ContinueOnFailedBuild)
+                if (!Builder.Build(KB.DesignModel, data.KeysToBuild, TestsBuildType.Build) && !ContinueOnFailedBuild)
                     return false;
             }
 

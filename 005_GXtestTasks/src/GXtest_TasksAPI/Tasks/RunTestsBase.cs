@@ -60,7 +60,7 @@ namespace Evvidex.GXtest.Tasks
                     case TestTypeExtended.Procedure:
                         var proc = ProcedureHandler.GetProcedureObject(KB.DesignModel, item.ItemSpec);
                         if (proc is null) continue;
-                        selection.RunnerTests.Add(new Evvidex.GXtest.Common.Execution.Test(item.ItemSpec, TestType.Procedure));
+                        selection.RunnerTests.Add(new Evvidex.GXtest.Common.Execution.Test(item.ItemSpec, TestType.Unit));
                         selection.AllKeys.Add(proc.Key.ToString());
                         break;
                     case TestTypeExtended.RestTest:

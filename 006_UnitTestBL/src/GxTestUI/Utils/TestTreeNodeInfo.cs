@@ -1,5 +1,4 @@
 using System;
-using Evvidex.GXtest.BL.Objects.Tests;
 using Evvidex.GXtest.Common.Misc;
 using Artech.Architecture.Common.Objects;
 using Evvidex.GXtest.BL.Package;

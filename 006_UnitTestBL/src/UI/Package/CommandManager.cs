@@ -5,7 +5,7 @@ using Evvidex.GXtest.BL.Initializers;
 using Evvidex.GXtest.BL.License;
 using Evvidex.GXtest.BL.Objects;
 using Evvidex.GXtest.BL.Package;
-using Evvidex.GXtest.BL.Package.Properties;
+using static Evvidex.GXtest.BL.Package.Properties;
 using Evvidex.GXtest.BL.Settings;
 using Evvidex.GXtest.BL.TestExecution;
 using Evvidex.GXtest.BL.TestGen;
@@ -331,7 +331,7 @@ namespace Evvidex.GXtest.UI.Package
 
         private bool RecordTest(CommandData data)
         {
-            if (!CommandUtils.GetBrowsers().Contains("Google Chrome"))
+            if (!CommandUtils.GetBrowsers().Contains("Google Chrome", StringComparer.OrdinalIgnoreCase))
             {
                 ConsoleLog.AddErrorMessage(Common.Messages.ChromeNotInstalledForRecorder);
                 return false;

@@ -58,4 +58,12 @@ namespace Artech.Udm.Framework
 
         public void Dispose() { depth--; }
     }
+
+    /// <summary>A stored element of the model (what a KB object is): its key, its name, and saving it.</summary>
+    public interface Entity
+    {
+        EntityKey Key { get; }
+        string Name { get; }
+        void Save();
+    }
 }

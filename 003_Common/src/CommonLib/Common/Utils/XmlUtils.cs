@@ -225,7 +225,7 @@ namespace Evvidex.GXtest.Common.Utils
             else Console.WriteLine($"error: assets folder missing from file system. Expected location: {assetsFolderPath}");
 
             //copy all attachments to targetFolder and update references in the execution
-            execution = execution.DeepClone();
+            execution = (ExecutionResult)new XmlSerializer(typeof(ExecutionResult), ResultsUtils.resultTypes).Deserialize(new StringReader(ResultsUtils.ExecutionResultToXMLString(execution)));
             if (execution.HasAnyAttachment())
             {
                 execution.ReplaceAttachmentPaths(targetFolderPath);

@@ -250,6 +250,7 @@ namespace Evvidex.GXtest.BL.TestExecution
             {
                 RunnerExecData.TargetResultsFile = Path.Combine(DesignModel.KB.Location, Settings.ConfigSettings.TestResultFileName);
             }
+            RunnerExecData.InternalResultsFile = Path.Combine(TargetEnvWebDir, "gxtest4");
         }
 
         internal void LoadKBNamespace(GeneratorType generatorType)
@@ -272,11 +273,12 @@ namespace Evvidex.GXtest.BL.TestExecution
         {
             // For the deploy, the execution data file is created in the same directory where it's executed, we set the results file in the same path, so we clean all the other paths specified in the property.
             RunnerExecData.TargetResultsFile = Settings.ConfigSettings.TestResultFileName;
+            RunnerExecData.InternalResultsFile = "gxtest4";
         }
 
         internal void LoadRestTestProperties()
         {
-            if (RunnerExecData.AnyRestTest())
+            if (RunnerExecData.AnyRestTest() && !RunnerExecData.RestSettings.BaseURLIsFixed)
             {
                 string baseURL = TargetModel.GetPropertyValue<string>(Properties.Rest.RESTBaseURLPropertyName);
 

@@ -231,11 +231,11 @@ namespace Evvidex.GXtest.BL.TestExecution
                 {
                     GenexusBLServices.Run.InitializeExecutionEnvironment(executionData.TargetModel, null);
                 }
-                FileReaderUtils.CopyFolderContents(Path.Combine(PathHelper.PackagesPath, @"GXtestFiles\netcore"), targetBinDir, true);
-                FileReaderUtils.CopyFolderContents(Path.Combine(PathHelper.PackagesPath, @"GXtestFiles\UIObjects"), targetBinDir, false);
-                FileReaderUtils.CopyFolderContents(Path.Combine(PathHelper.PackagesPath, @"GXtestFiles\UIObjects\selenium-manager"), Path.Combine(targetBinDir, "selenium-manager"), true);
+                FileReaderUtils.CopyFolderContents(Path.Combine(PathHelper.PackagesPath, "GXtestFiles", "netcore"), targetBinDir, true);
+                FileReaderUtils.CopyFolderContents(Path.Combine(PathHelper.PackagesPath, "GXtestFiles", "UIObjects"), targetBinDir, false);
+                FileReaderUtils.CopyFolderContents(Path.Combine(PathHelper.PackagesPath, "GXtestFiles", "UIObjects", "selenium-manager"), Path.Combine(targetBinDir, "selenium-manager"), true);
                 LoadCoverageParameterIfEnabled();
-                process.StartInfo.FileName = "dotnet.exe";
+                process.StartInfo.FileName = "dotnet";
                 process.StartInfo.Arguments = ExecutionUtils.GetDotNetCommandParameters(executionDataFilePath, targetEnvWebPath);
             }
             else if (KBManager.IsDotNetGenerator(generatorType))
@@ -243,8 +243,8 @@ namespace Evvidex.GXtest.BL.TestExecution
                 string targetBinDir = Path.Combine(targetEnvWebPath, "bin");
                 CheckBuildModeProperty();
 
-                FileReaderUtils.CopyFolderContents(Path.Combine(PathHelper.PackagesPath, @"GXtestFiles\dotnet"), targetBinDir, true);
-                FileReaderUtils.CopyFolderContents(Path.Combine(PathHelper.PackagesPath, @"GXtestFiles\UIObjects"), targetBinDir, true);
+                FileReaderUtils.CopyFolderContents(Path.Combine(PathHelper.PackagesPath, "GXtestFiles", "dotnet"), targetBinDir, true);
+                FileReaderUtils.CopyFolderContents(Path.Combine(PathHelper.PackagesPath, "GXtestFiles", "UIObjects"), targetBinDir, true);
                 Copy32BitsRunnerIfAppropriate(targetEnvWebPath);
 
                 // Este dll se trata aparte porque necesitamos asegurarnos de que si se está ejecutando, se sobreescriba igual
@@ -253,6 +253,11 @@ namespace Evvidex.GXtest.BL.TestExecution
                 LoadCoverageParameterIfEnabled();
                 process.StartInfo.FileName = Path.Combine(targetBinDir, "GXtestRunner.exe");
                 process.StartInfo.Arguments = ExecutionUtils.GetNetFrameworkCommandParameters(executionDataFilePath);
+                if (System.Environment.OSVersion.Platform == PlatformID.Unix)
+                {
+                    process.StartInfo.Arguments = $"\"{process.StartInfo.FileName}\" {process.StartInfo.Arguments}";
+                    process.StartInfo.FileName = "mono";
+                }
             }
             else
             {
@@ -293,8 +298,8 @@ namespace Evvidex.GXtest.BL.TestExecution
             var msbuildParameters = executionData.TargetModel.GetAs<GxModel>().Generator.Properties.GetPropertyValueString("MSBUILD_COMPILER_OPTIONS");
             if (msbuildParameters.ToLower().Contains("/p:platformtarget=x86"))
             {
-                File.Copy(Path.Combine(PathHelper.PackagesPath, @"GXtestFiles\dotnet32\GXtestRunner.exe"),
-                          Path.Combine(targetEnvWebPath, @"bin\GXtestRunner.exe"), true);
+                File.Copy(Path.Combine(PathHelper.PackagesPath, "GXtestFiles", "dotnet32", "GXtestRunner.exe"),
+                          Path.Combine(targetEnvWebPath, "bin", "GXtestRunner.exe"), true);
             }
         }
         private void CheckBuildModeProperty()

@@ -85,7 +85,8 @@ namespace Artech.Architecture.Common.Descriptors
             Guid typeGuid = objectType.GetCustomAttribute<GuidAttribute>(false) != null ? objectType.GUID : new Guid(attribute.Id);
             KBObjectDescriptor descriptor = new KBObjectDescriptor(new Guid(attribute.Id), attribute.Name, attribute.Description, objectType, typeGuid)
             {
-                ModuleAssociation = attribute.ModuleAssociation
+                ModuleAssociation = attribute.ModuleAssociation,
+                Bitmap = LoadIcon(objectType, attribute.Icon)
             };
             lock (registry)
             {
@@ -116,6 +117,19 @@ namespace Artech.Architecture.Common.Descriptors
                     Register(type);
             }
         }
+
+        /// <summary>The kind's icon: the attribute's "Type, member" resource read from the kind's assembly, else a blank image.</summary>
+        private static Bitmap LoadIcon(Type objectType, string icon)
+        {
+            string[] parts = (icon ?? string.Empty).Split(',');
+            Type resources = parts.Length == 2 ? objectType.Assembly.GetType(parts[0].Trim()) : null;
+            object image = resources?.GetProperty(parts[1].Trim(), System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)?.GetValue(null);
+            return image as Bitmap ?? new Bitmap(16, 16);
+        }
+
+        /// <summary>The kind's icon as an image (the derived kinds set their own).</summary>
+        public Image Icon { get => icon ?? Bitmap; set => icon = value; }
+        private Image icon;
 
         public override string ToString() => Name;
     }

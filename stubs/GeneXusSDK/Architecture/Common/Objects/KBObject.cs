@@ -17,7 +17,7 @@ namespace Artech.Architecture.Common.Objects
     /// the model's objects when saved (with no parent it goes to the root module). Built-in properties:
     /// ObjectVisibility (string: Private, Internal, Public, PublicOnKnowledgeBase; default Private), IsGeneratedObject (bool).
     /// </summary>
-    public class KBObject : PropertiesObject, IKBObject
+    public class KBObject : PropertiesObject, IKBObject, Artech.Udm.Framework.Entity
     {
         public const string VisibilityProperty = "ObjectVisibility";
         private KBObject parent;

@@ -46,6 +46,9 @@ namespace Artech.Architecture.Common.Objects
             return objects.FirstOrDefault(o => (descriptor == null || IsOfKind(o, descriptor.Id)) && name.Matches(o));
         }
 
+        /// <summary>The object of the kind (type guid or kind id) with the qualified name.</summary>
+        public KBObject Get(Guid type, QualifiedName name) => objects.FirstOrDefault(o => IsOfKind(o, type) && name.Matches(o));
+
         public IEnumerable<KBObject> GetAll(Guid type) => objects.Where(o => IsOfKind(o, type)).ToList();
 
         /// <summary>The objects whose property (as read, defaults and resolvers included) equals the value.</summary>

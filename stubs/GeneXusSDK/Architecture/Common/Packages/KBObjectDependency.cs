@@ -23,6 +23,10 @@ namespace Artech.Architecture.Common.Packages
     {
     }
 
+}
+
+namespace Artech.Architecture.Common.Services
+{
     /// <summary>The IDE's services handed to a package when it is initialized.</summary>
     public interface IGxServiceProvider
     {

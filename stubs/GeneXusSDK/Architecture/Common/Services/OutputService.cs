@@ -17,6 +17,8 @@ namespace Artech.Architecture.Common.Services
         void AddWarningLine(string output, string text);
         void AddWarningLine(string text);
         void AddErrorLine(string output, string text);
+        void AddErrorLine(string text);
+        void AddText(string text);
     }
 
     public enum OutputLineKind
@@ -98,6 +100,15 @@ namespace Artech.Architecture.Common.Services
 
         public void AddErrorLine(string output, string text) => Write(output, OutputLineKind.Error, text);
 
+        /// <summary>Writes an error to the selected output.</summary>
+        public void AddErrorLine(string text) => Write(SelectedOutput, OutputLineKind.Error, text);
+
+        /// <summary>Writes text to the selected output (kept as a line of its own).</summary>
+        public void AddText(string text) => Write(SelectedOutput, OutputLineKind.Info, text);
+
+        /// <summary>Raised for every line written, e.g. to hand it on to a build log.</summary>
+        public event Action<OutputLine> LineWritten;
+
         private void Write(string output, OutputLineKind kind, string text)
         {
             OutputLine line = new OutputLine(output ?? DefaultOutput, kind, text ?? string.Empty);
@@ -108,6 +119,7 @@ namespace Artech.Architecture.Common.Services
                 lines.Add(line);
                 history.Add(line);
             }
+            LineWritten?.Invoke(line);
             if (WriteToConsole)
                 Console.WriteLine(line.ToString());
         }

@@ -15,7 +15,7 @@ namespace Artech.Genexus.Common.Entities
         SmartDevices
     }
 
-    /// <summary>A generator of an environment: its kind, its number and its properties (WebRoot, CSHARP_NAME_SPACE, PACKAGE, ...).</summary>
+    /// <summary>A generator of an environment: its kind, its number and its properties (WebRoot, CSHARP_NAME_SPACE, PACKAGE, PROTOTYPE_BUILD, MSBUILD_COMPILER_OPTIONS, ...).</summary>
     public class GxGenerator
     {
         public const int SmartDevicesId = 26;
@@ -34,6 +34,8 @@ namespace Artech.Genexus.Common.Entities
             definitions.AddDefinition("WebRoot", typeof(string), java ? "http://localhost:8080/servlet/" : "http://localhost/");
             definitions.AddDefinition("CSHARP_NAME_SPACE", typeof(string), "GeneXus.Programs");
             definitions.AddDefinition("PACKAGE", typeof(string), "com.genexus");
+            definitions.AddDefinition("PROTOTYPE_BUILD", typeof(string), "MSBuild");
+            definitions.AddDefinition("MSBUILD_COMPILER_OPTIONS", typeof(string), string.Empty);
             Properties = new PropertyManager(this, () => definitions);
         }
 

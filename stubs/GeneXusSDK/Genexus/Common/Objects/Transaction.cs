@@ -49,6 +49,9 @@ namespace Artech.Genexus.Common.Objects
     {
         public WebPanel(KBModel model) : base(model, ObjClass.WebPanel) { }
 
+        /// <summary>The kind of web panel: "WebPanel", "WebComponent" or "MasterPage".</summary>
+        public string TypeName { get; set; } = "WebPanel";
+
         public WebFormPart WebForm => Parts.Get<WebFormPart>();
         public RulesPart Rules => Parts.Get<RulesPart>();
         public VariablesPart Variables => Parts.Get<VariablesPart>();

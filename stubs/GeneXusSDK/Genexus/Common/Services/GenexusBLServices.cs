@@ -8,6 +8,8 @@ namespace Artech.Genexus.Common.Services
     public static class GenexusBLServices
     {
         public static IRunService Run { get; set; } = new RunService();
+
+        public static LanguageService Language { get; } = new LanguageService();
     }
 
     public interface IRunService

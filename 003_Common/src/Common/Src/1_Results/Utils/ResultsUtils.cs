@@ -50,7 +50,7 @@ namespace Evvidex.GXtest.Common.Results
             return fileNames;
         }
 
-        static readonly Type[] resultTypes = new Type[] {
+        internal static readonly Type[] resultTypes = new Type[] {
             typeof(UnitTestResult),
             typeof(WebTestResult),
             typeof(SDTestResult),

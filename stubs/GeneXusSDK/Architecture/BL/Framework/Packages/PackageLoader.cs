@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Artech.Architecture.Common.Descriptors;
 using Artech.Architecture.Common.Packages;
+using Artech.Architecture.Common.Services;
 using Microsoft.Practices.CompositeUI.EventBroker;
 
 namespace Artech.Architecture.BL.Framework.Packages

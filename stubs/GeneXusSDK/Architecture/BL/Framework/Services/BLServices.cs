@@ -34,6 +34,24 @@ namespace Artech.Architecture.BL.Framework.Services
 
     public class KnowledgeManager
     {
+        /// <summary>A copy of the object (same kind, parent and parts, properties copied), not yet saved, named after the original.</summary>
+        public KBObject Clone(KBObject source)
+        {
+            KBObject copy = (KBObject)System.Activator.CreateInstance(source.GetType(), source.Model);
+            copy.Name = source.Name;
+            copy.Description = source.Description;
+            copy.Parent = source.Parent;
+            foreach (KBObjectPart part in source.Parts)
+            {
+                KBObjectPart target = copy.Parts.Get(part.Type);
+                if (target != null)
+                    target.LoadData(new Artech.Common.BinaryStream(part.GetData()));
+            }
+            foreach (string property in source.PropertyManager.StoredPropertyNames)
+                copy.SetPropertyValue(property, source.GetPropertyValue(property));
+            return copy;
+        }
+
         /// <summary>Imports the objects of an export file (see KBImporter) into the model; false when the file cannot be read.</summary>
         public bool ImportFile(string path, KBModel model, ImportOptions options)
         {

@@ -36,14 +36,9 @@ using Evvidex.GXtest.Common.Results.Tests;
 using Evvidex.GXtest.Common.Results.Suite;
 using Evvidex.GXtest.Common.Results.Exporter;
 using Evvidex.GXtest.UI.Windows;
-using Evvidex.GXtest.Common.Configuration;
 using Evvidex.GXtest.Common.Execution;
 using Evvidex.GXtest.BL.GeneXusWrapper;
 using Evvidex.GXtest.BL.TestExecution;
-using Evvidex.GXtest.UI.Windows.Test.Comparer;
-using Evvidex.GXtest.UI.Windows.Viewer;
-using Evvidex.GXtest.UI.Windows.Viewer.Exceptions;
-using Evvidex.GXtest.UI.WizardRecord;
 using Evvidex.GXtest.BL.License;
 using Evvidex.GXtest.UI.Package;
 using Evvidex.GXtest.UI.Utils.SourceCodeMatcher;
@@ -641,7 +636,7 @@ namespace Evvidex.GXtest.UI
                 case ResultType.Warning:
                     return Evvidex.GXtest.UI.Windows.Resources.result_warning;
 
-                case ResultType.Error:
+                case ResultType.ERROR:
                     return Evvidex.GXtest.UI.Windows.Resources.result_error;
 
                 case ResultType.Exception:
@@ -666,7 +661,7 @@ namespace Evvidex.GXtest.UI
                     return Common.Messages.Passed;
                 case ResultType.Warning:
                     return Common.Messages.Warning;
-                case ResultType.Error:
+                case ResultType.ERROR:
                     return Common.Messages.Error;
                 case ResultType.Exception:
                     return Common.Messages.Exception;
@@ -1140,7 +1135,7 @@ namespace Evvidex.GXtest.UI
 
                 //Load Items
 
-                var items = res.Items != null ? new List<Item>(res.Items) : new List<Item>();
+                var items = test.Items != null ? new List<Item>(test.Items) : new List<Item>();
 
                 if (!string.IsNullOrEmpty(res.ErrorMsg))
                 {
