@@ -102,6 +102,30 @@ namespace KbHost
             return kb;
         }
 
+        /// <summary>
+        /// Unit tests for coverage (examples/coverage holds their run's results and trace): CalcTest calls Calc and Log,
+        /// CustomerListTest calls CustomerList, PriceTest (disabled) calls GetPrice; Log is ignored for test coverage.
+        /// </summary>
+        public static void AddCoverageTests(KBModel model)
+        {
+            var log = new Procedure(model) { Name = "Log" };
+            log.SetPropertyValue(Properties.KBObjects.IgnoreForTestCoveragePropertyName, true);
+            log.Save();
+            foreach (var (name, source, enabled) in new[] { ("CalcTest", "Calc(10, 'A', &Day, true, &Cust, &Total)\nLog()", true),
+                                                            ("CustomerListTest", "&Cust = CustomerList(3)", true),
+                                                            ("PriceTest", "GetPrice(1, &Total)", false) })
+            {
+                var test = new Procedure(model) { Name = name };
+                test.Variables.Add("Day", "Date");
+                test.Variables.Add("Cust", "Customer");
+                test.Variables.Add("Total", "Numeric(12.2)");
+                test.ProcedurePart.Source = source;
+                test.SetPropertyValue(TestObjectsHelper.UnitTestProperty, true);
+                test.SetPropertyValue(TestObjectsHelper.TestEnabledProperty, enabled);
+                test.Save();
+            }
+        }
+
         /// <summary>The generator's data as the IDE's "Create unit test" and "Create REST test" commands build it, from the model's properties.</summary>
         public static TestGenData GenData(KBModel model, string target, bool rest = false)
         {

@@ -50,18 +50,17 @@ static class Program
                 break;
             }
 
-        // The IDE opens a KB and starts the packages
+        // The IDE starts the package and restores its windows (menu commands), then the user opens a KB
         KnowledgeBase kb = CreateKB(Path.Combine(Path.GetTempPath(), "gxtest-idepackage-kb"));
-        KnowledgeBase.Current = kb;
         KBModel model = kb.DesignModel;
         PackageLoader.Load(new GXtestPackage());
-        EventTopics.Fire(EventTopics.KBOpened, null, new KBEventArgs(kb));
-        Console.WriteLine("Build type combo: " + string.Join(", ", ((ComboList)UIServices.Menu.GetMenuItem(GXtestPackage.Guid, "TestsBuildType")).Items.Select(i => i.Key)));
-
-        // The windows, opened from their menu commands
         Exec(CommandKeys.TestExplorerCommand);
         Exec(CommandKeys.TestResultsCommand);
         Exec(CommandKeys.TestsCoverageCommand);
+        KnowledgeBase.Current = kb;
+        EventTopics.Fire(EventTopics.KBOpened, null, new KBEventArgs(kb));
+        EventTopics.Fire("event://KnowledgeBase/AfterSetActiveVersion", null, new KBEventArgs(kb));
+        Console.WriteLine("Build type combo: " + string.Join(", ", ((ComboList)UIServices.Menu.GetMenuItem(GXtestPackage.Guid, "TestsBuildType")).Items.Select(i => i.Key)));
         Shot(shots, "TestsExplorer", UIServices.ToolWindows.GetForm(TestsExplorer.Guid));
         Shot(shots, "TestResults", UIServices.ToolWindows.GetForm(TestCasesResult.Guid));
         Shot(shots, "TestsCoverage", UIServices.ToolWindows.GetForm(TestsCoverage.Guid));
@@ -95,16 +94,18 @@ static class Program
         // Record a test: the recorder is a Chrome extension that is not here; what it would record goes to the clipboard
         RegisterChrome();
         string before = string.Join(",", model.Objects.Select(o => o.Name));
+        UIServices.Environment.Invoke(() => Clipboard.SetText("what the user copied before"));
         Exec(CommandKeys.RecordTest);
-        Console.WriteLine(Output.GetText("General"));
         Procedure recorded = null;
         WaitFor("RecordTest", () => (recorded = model.Objects.OfType<Procedure>().FirstOrDefault(p => !before.Split(',').Contains(p.Name))) != null);
+        Thread.Sleep(1000); // the user records in the browser
         UIServices.Environment.Invoke(() => Clipboard.SetText("&driver.Start()\n&driver.Go('http://localhost/home')\n&driver.Click('Enter')\n&driver.End()"));
         WaitFor("RecordTest source", () => recorded.ProcedurePart.Source.Contains("&driver.Go"));
         Console.WriteLine("Recorded into " + recorded.Name + ":\n" + recorded.ProcedurePart.Source);
 
         // Stop and the build-type combo
-        Console.WriteLine("StopTestsExecution: " + UIServices.Commands.QueryState(CommandKeys.StopTestsExecution) + " " + Exec(CommandKeys.StopTestsExecution));
+        Console.WriteLine("StopTestsExecution: state " + UIServices.Commands.QueryState(CommandKeys.StopTestsExecution));
+        Exec(CommandKeys.StopTestsExecution);
         ((ComboList)UIServices.Menu.GetMenuItem(GXtestPackage.Guid, "TestsBuildType")).Select("NoBuild");
         Console.WriteLine("TestsBuildType property: " + model.GetPropertyValue(Properties.General.TestsBuildTypePropertyName));
 
@@ -132,8 +133,8 @@ static class Program
         Shot(shots, "TestSuiteEditor", UIServices.DocumentManager.GetForm(suite));
 
         Console.WriteLine();
-        Console.WriteLine("Output (GXtest):");
-        foreach (OutputLine line in Output.History.Where(l => l.Output == "GXtest" || l.Kind == OutputLineKind.Error || l.Output == "General"))
+        Console.WriteLine("Errors in the output panes:");
+        foreach (OutputLine line in Output.History.Where(l => l.Kind == OutputLineKind.Error))
             Console.WriteLine("  " + line);
         Console.WriteLine("Screenshots in " + shots);
         return 0;
@@ -242,18 +243,21 @@ static class Program
             Console.WriteLine($"  ({name} is not open)");
             return;
         }
-        UIServices.Environment.Invoke(() =>
+        Rectangle bounds = UIServices.Environment.Invoke(() =>
         {
             form.BringToFront();
             form.Activate();
             form.Refresh();
-            Application.DoEvents();
-            using (Bitmap bitmap = new Bitmap(form.Width, form.Height))
-            {
-                form.DrawToBitmap(bitmap, new Rectangle(0, 0, form.Width, form.Height));
-                bitmap.Save(Path.Combine(folder, name + ".png"), ImageFormat.Png);
-            }
+            return form.Bounds;
         });
+        Thread.Sleep(500);
+        UIServices.Environment.DoEvents();
+        using (Bitmap bitmap = new Bitmap(bounds.Width, bounds.Height))
+        {
+            using (Graphics graphics = Graphics.FromImage(bitmap))
+                graphics.CopyFromScreen(bounds.Location, Point.Empty, bounds.Size);
+            bitmap.Save(Path.Combine(folder, name + ".png"), ImageFormat.Png);
+        }
         Console.WriteLine($"  screenshot {name}.png");
     }
 }

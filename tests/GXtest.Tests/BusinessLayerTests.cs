@@ -43,6 +43,7 @@ namespace GXtest.Tests
         public BusinessLayerTests()
         {
             DemoKb.StartPackage();
+            Artech.Common.Helpers.IO.PathHelper.PackagesPath = null;   // the IDE's own packages folder
             model = DemoKb.Create(folder).DesignModel;
             outputMark = Output.History.Count;
         }

@@ -229,14 +229,13 @@ namespace GXtest.Tests
                 var runner = generator == GeneratorType.NET ? "GXtestRunner.exe" : "GXtestRunner.dll";
                 Assert.True(File.Exists(Path.Combine(Web(kb), "bin", runner)));
                 Assert.True(File.Exists(Path.Combine(Web(kb), "bin", "gxtest_waiter.js")));
-                Assert.Equal(new[] { "DataPoolTest", "SuiteStateTest", "UnitTestFail", "UnitTestPass" }, result.TestResults.Select(t => t.Name).OrderBy(n => n));
+                Assert.Equal(new[] { "DataPoolTest", "UnitTestFail", "UnitTestPass" }, result.TestResults.Select(t => t.Name).OrderBy(n => n));
                 Assert.Empty(result.SuiteResults);
                 Assert.Single(Directory.GetFiles(Path.Combine(Web(kb), "..", "TestResults"), "TestResults--*.xml"));
 
                 var totals = Totals(result);
-                Assert.True(false, string.Join(",", result.TestResults.Select(t => t.Name + ":" + (int)t.Result + ":" + t.ErrorMsg)));
-                Assert.Equal(4, totals.ExecutedCount);
-                Assert.Equal(3, totals.SuccessCount);
+                Assert.Equal(3, totals.ExecutedCount);
+                Assert.Equal(2, totals.SuccessCount);
                 Assert.Equal(1, totals.ErrorCount);
                 Assert.Equal(0, totals.SkippedCount);
             }
@@ -259,7 +258,7 @@ namespace GXtest.Tests
 
             var byType = new ExecutionData(model, new TestsSelection());
             typeof(RunTests).Assembly.GetType("Evvidex.GXtest.Tasks.Helpers.ExecutionDataExtension").GetMethod("LoadTestsOfType").Invoke(null, new object[] { byType, "unit" });
-            Assert.Equal(new[] { "DataPoolTest", "SuiteStateTest", "Tests.UnitTestFail", "UnitTestPass" }, byType.RunnerExecData.Tests.Select(t => t.Name).OrderBy(n => n));
+            Assert.Equal(new[] { "DataPoolTest", "Tests.UnitTestFail", "UnitTestPass" }, byType.RunnerExecData.Tests.Select(t => t.Name).OrderBy(n => n));
             Assert.Empty(byType.RunnerExecData.Suites);
 
             var byModule = new ExecutionData(model, TestsManager.GetAllEnabledTestsSelection(tests));
@@ -270,6 +269,27 @@ namespace GXtest.Tests
             Assert.Equal("UnitTestPass", byName.RunnerExecData.Tests.Single().Name);
             Assert.Equal(TestType.Unit, byName.RunnerExecData.Tests.Single().TestType);
             Assert.Equal(new[] { "SuiteStateTest" }, byName.RunnerExecData.Suites.Single().Tests.Select(t => t.Name));
+        }
+
+        [Fact]
+        public void FixedRestBaseUrlIsKeptWhenDefaultsAreLoaded()
+        {
+            var kb = OpenKB();
+            var rest = new Procedure(kb.DesignModel) { Name = "RestTest" };
+            rest.SetPropertyValue(TestObjectsHelper.RestTestProperty, true);
+            rest.Save();
+            var selection = new TestsSelection();
+            selection.AddTest(rest);
+
+            var automatic = new ExecutionData(kb.DesignModel, selection);
+            automatic.LoadDefaultProperties(GeneratorType.NETCore3);
+            Assert.False(string.IsNullOrEmpty(automatic.RunnerExecData.RestSettings.BaseURL));
+
+            var fixedUrl = new ExecutionData(kb.DesignModel, selection);
+            fixedUrl.RunnerExecData.RestSettings.BaseURL = "http://localhost:40080/api/v1";
+            fixedUrl.RunnerExecData.RestSettings.BaseURLIsFixed = true;
+            fixedUrl.LoadDefaultProperties(GeneratorType.NETCore3);
+            Assert.Equal("http://localhost:40080/api/v1", fixedUrl.RunnerExecData.RestSettings.BaseURL);
         }
 
         [Theory]

@@ -45,7 +45,10 @@ namespace GXtest.Examples
             TestSuite suite = new TestSuite(model) { Name = "StateSuite" };
             suite.SetupObject = new KBObjectReference(setUp);
             suite.TeardownObject = new KBObjectReference(tearDown);
-            suite.Definition.Steps.Add(new TestSuiteStep(suite.Definition) { Test = UnitTest(model, "SuiteStateTest"), Iterations = 2 });
+            Procedure suiteTest = UnitTest(model, "SuiteStateTest");
+            suiteTest.SetPropertyValue(TestObjectsHelper.TestEnabledProperty, false);   // runs in its suite only (it needs the set-up)
+            suiteTest.Save();
+            suite.Definition.Steps.Add(new TestSuiteStep(suite.Definition) { Test = suiteTest, Iterations = 2 });
             suite.Save();
 
             // the build: the compiled objects in <web>/bin, the application's data in <web>/data

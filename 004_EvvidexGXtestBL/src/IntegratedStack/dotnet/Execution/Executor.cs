@@ -339,12 +339,12 @@ namespace Evvidex.GXtest.BL.TestExecution
             if (coverageData == null || !runningWithCoverage) return;
             try
             {
+                if (File.Exists(coverageData.DefaultTraceFilePath))
+                {
+                    File.Copy(coverageData.DefaultTraceFilePath, coverageData.CoverageFilePath);
+                }
                 if (coverageData.RestoreDefaultFile)
                 {
-                    if (File.Exists(coverageData.DefaultTraceFilePath))
-                    {
-                        File.Copy(coverageData.DefaultTraceFilePath, coverageData.CoverageFilePath);
-                    }
                     if (File.Exists(FileReaderUtils.BackUpFilePath))
                     {
                         File.Copy(FileReaderUtils.BackUpFilePath, coverageData.DefaultTraceFilePath, true);

@@ -44,8 +44,13 @@ namespace Artech.Architecture.BL.Framework.Services
             foreach (KBObjectPart part in source.Parts)
             {
                 KBObjectPart target = copy.Parts.Get(part.Type);
-                if (target != null)
-                    target.LoadData(new Artech.Common.BinaryStream(part.GetData()));
+                if (target is Artech.Genexus.Common.Parts.VariablesPart variables)
+                {
+                    foreach (Artech.Genexus.Common.Variable variable in ((Artech.Genexus.Common.Parts.VariablesPart)part).Variables)
+                        variables.Add(variable.Name, Artech.Genexus.Common.Types.DataType.ToText(variable), variable.IsCollection);
+                }
+                else if (target != null)
+                    target.LoadData(part.GetData());
             }
             foreach (string property in source.PropertyManager.StoredPropertyNames)
                 copy.SetPropertyValue(property, source.GetPropertyValue(property));
