@@ -35,6 +35,10 @@ namespace Evvidex.GXtest.Webdriver.Drivers
                 case Enums.Browser.Chrome:
                     driverOptions = new ChromeDriverOptionsExtension();
                     break;
+                case Enums.Browser.ChromeHeadless:
+                    driverOptions = new ChromeDriverOptionsExtension();
+                    driverOptions.SetCapability("browsercommandlinearguments", "--headless");
+                    break;
                 case Enums.Browser.Firefox:
                     driverOptions = new FirefoxDriverOptionsExtension();
                     break;
@@ -70,6 +74,8 @@ namespace Evvidex.GXtest.Webdriver.Drivers
 
             switch (browser.Trim().ToLower())
             {
+                case "chromeheadless":
+                    return Enums.Browser.ChromeHeadless;
                 case "chrome":
                 case "ch":
                 case "c":
@@ -122,6 +128,7 @@ namespace Evvidex.GXtest.Webdriver.Drivers
                     switch (browser)
                     {
                         case Enums.Browser.Chrome:
+                        case Enums.Browser.ChromeHeadless:
                             programName = "chromedriver";
                             return new ChromeDriver(GetDriversFolder(driversPath, programName), (ChromeOptions)Convert.ChangeType(driverOptions.Options, typeof(ChromeOptions))!);
                         case Enums.Browser.Firefox:
