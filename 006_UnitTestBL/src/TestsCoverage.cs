@@ -178,11 +178,11 @@ namespace Evvidex.GXtest.UI.Windows
                 {
                     row.DefaultCellStyle.ForeColor = System.Drawing.Color.DarkGray;
                 }
-                else if (status == CoverageStatus.Covered)
+                else if (status == CoverageStatus.NotCovered)
                 {
                     row.DefaultCellStyle.ForeColor = System.Drawing.Color.DarkRed;
                 }
-                else if (status == CoverageStatus.Garbage)
+                else if (status == CoverageStatus.Covered)
                 {
                     row.DefaultCellStyle.ForeColor = System.Drawing.Color.DarkGreen;
                 }

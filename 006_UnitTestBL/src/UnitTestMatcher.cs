@@ -146,7 +146,7 @@ internal class AssertionMatcher : SourceCodeMatcher
 
 	public (int row, int column) GetByIndex()
 	{
-		var executedAssertions = executedSteps.Select(x => x.Name).ToList();
+		var executedAssertions = executedSteps.FindAll(x => x is Assertion).Select(x => x.Name).ToList();
 		var executedAssertionsOnly = executedSteps.FindAll(x => x is Assertion);
 		var executedIndex = executedAssertionsOnly.FindIndex(x => x == assertion);
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -20,16 +21,22 @@ using Artech.Genexus.Common.Objects;
 using Artech.Genexus.Common.Types;
 using Evvidex.GXtest.BL.GXObjects;
 using Evvidex.GXtest.BL.Package;
+using Evvidex.GXtest.BL.TestGen.DataTypes;
+using Evvidex.GXtest.Common.Results;
+using Evvidex.GXtest.Common.Results.Suite;
+using Evvidex.GXtest.Common.Results.Tests;
 using Evvidex.GXtest.UI;
 using Evvidex.GXtest.UI.Package;
 using Evvidex.GXtest.UI.Windows;
 using GeneXus.Packages.ModuleManager;
 using Microsoft.Practices.CompositeUI.EventBroker;
 using Microsoft.Win32;
+using static Evvidex.GXtest.Common.Misc.Enums;
 
 /// <summary>
 /// Does what the GeneXus IDE does with the GXtest package, and no more: opens a KB, starts the packages, raises the
-/// IDE's events, runs the package's commands as its menus would, opens its windows and edits a test suite.
+/// IDE's events, runs the package's commands as its menus would, opens its windows and edits a test suite; creates a unit test
+/// with typed parameter values, shows the runners' results in Test Results with its viewers, and works Tests Coverage.
 /// Usage: IdePackage [screenshots folder]   (under xvfb-run)
 /// </summary>
 static class Program
@@ -132,11 +139,19 @@ static class Program
         Console.WriteLine("Suite steps: " + string.Join(", ", ((TestSuite)suite).Definition.Steps.Select(s => s.Test.Name + (s.ContinueOnError ? "" : " (stop on error)"))));
         Shot(shots, "TestSuiteEditor", UIServices.DocumentManager.GetForm(suite));
 
+        // Create a unit test with typed parameter values, then the results of a run, then the coverage (the pointer away from the
+        // windows: under Mono a tooltip they show on hovering a disabled button ends the UI thread)
+        UIServices.Environment.Invoke(() => Cursor.Position = new Point(1279, 1023));
+        Procedure generated = CreateUnitTestWithTypedValues(model, shots);
+        ShowTestResults(kb, generated, shots);
+        ShowTestsCoverage(model, shots);
+
         Console.WriteLine();
         Console.WriteLine("Errors in the output panes:");
         foreach (OutputLine line in Output.History.Where(l => l.Kind == OutputLineKind.Error))
             Console.WriteLine("  " + line);
         Console.WriteLine("Screenshots in " + shots);
+        UIServices.Environment.Invoke(() => Application.ExitThread());   // the IDE closes: its windows' loop ends before the process
         return 0;
     }
 
@@ -195,6 +210,326 @@ static class Program
         test.ProcedurePart.Source = source;
         test.Save();
         return test;
+    }
+
+    /// <summary>
+    /// "Create unit test" when the parameter values come from the user (Prompt): the dialog lists the target's parameters and the
+    /// user types the values of the data sets. The command then goes on to Generator.Generate, which the licence check stops; the
+    /// generator's steps behind the check then make the test and its data pool from the dialog's values.
+    /// </summary>
+    static Procedure CreateUnitTestWithTypedValues(KBModel model, string shots)
+    {
+        Procedure calc = new Procedure(model) { Name = "Discount" };
+        calc.Variables.Add("Amount", "Numeric(10.2)");
+        calc.Variables.Add("Rate", "Numeric(4.2)");
+        calc.Variables.Add("Customer", "Character(20)");
+        calc.Variables.Add("Total", "Numeric(12.2)");
+        calc.Rules.Source = "parm(in:&Amount, in:&Rate, in:&Customer, out:&Total);";
+        calc.ProcedurePart.Source = "&Total = &Amount * (1 - &Rate / 100)";
+        calc.Save();
+        model.SetPropertyValue(Properties.Unit.Generation.ParameterValuesSourcePropertyName, TestGenSource.CAATFO);
+        int lines = Output.History.Count;
+        System.Threading.Tasks.Task<bool> command = System.Threading.Tasks.Task.Run(() => UIServices.Commands.Exec(CommandKeys.CreateUnitTestObject, calc));
+        CUTFOInputValues dialog = null;
+        WaitFor("the parameter values dialog", () => (dialog = UIServices.Environment.Invoke(() => Application.OpenForms.OfType<CUTFOInputValues>().FirstOrDefault())) != null);
+        UIServices.Environment.Invoke(() =>
+        {
+            TypeValues(dialog, "Amount", "100, 250.5");
+            TypeValues(dialog, "Rate", "10");
+            TypeValues(dialog, "Customer", "'Ana', 'Bob'");
+        });
+        Shot(shots, "CUTFOInputValues", dialog);
+        UIServices.Environment.Invoke(() => Find<Button>(dialog, "okButton").PerformClick());
+        command.Wait();
+        WaitFor("CreateUnitTestObject", () => Output.History.Skip(lines).Any(l => l.Kind == OutputLineKind.Error));
+        Console.WriteLine("CreateUnitTestObject with typed values: " + string.Join(" | ", Output.History.Skip(lines).Where(l => l.Kind == OutputLineKind.Error)));
+
+        // Behind the licence check: the generation data as the command makes it, the dialog's values, then the generator's steps
+        TestGenData data = KbHost.DemoKb.GenData(model, "Discount");
+        UIServices.Environment.Invoke(() =>
+        {
+            using (CUTFOInputValues typed = new CUTFOInputValues(data))
+            {
+                DataGridView grid = Find<DataGridView>(typed, "parametersGrid");
+                Console.WriteLine("The dialog lists: " + string.Join(", ", grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value + " " + r.Cells[1].Value)));
+                TypeValues(typed, "Amount", "100, 250.5");
+                TypeValues(typed, "Rate", "10");
+                TypeValues(typed, "Customer", "'Ana', 'Bob'");
+                typed.RetrieveTestGenData(ref data);
+            }
+        });
+        KbHost.DemoKb.GenerateBehindLicenceCheck(data);
+        Console.WriteLine($"Generated {data.Test.QualifiedNameString}, data pool {data.DataProvider.Name}:\n{data.DataProvider.DataProviderSource.Source}");
+        return (Procedure)data.Test;
+    }
+
+    /// <summary>What the user types in the dialog's grid: the values of a parameter, separated by commas.</summary>
+    static void TypeValues(Form dialog, string parameter, string values)
+    {
+        DataGridView grid = Find<DataGridView>(dialog, "parametersGrid");
+        DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().First(r => parameter.Equals(r.Cells[0].Value));
+        grid.CurrentCell = row.Cells[2];
+        row.Cells[2].Value = values;
+    }
+
+    /// <summary>
+    /// Test Results. A run from the IDE ends with GXtestPackage.RunTests handing the executor's results to the window (after the
+    /// licence check, which refuses here): the runners run the examples' execution files in a web folder, as the executor does, and
+    /// the results are kept in the KB's TestResults history as the executor keeps them.
+    /// </summary>
+    static void ShowTestResults(KnowledgeBase kb, Procedure generated, string shots)
+    {
+        KBModel model = kb.DesignModel;
+        AddRunnerTests(model);
+        string web = Path.Combine(Path.GetTempPath(), "gxtest-idepackage-web");
+        ExecutionResult past = RunRunner(web, "mono", "web.json");
+        ExecutionResult last = RunRunner(web, "dotnet", "suites.json");
+        ExecutionResult unit = RunRunner(web, "mono", "unit.json");
+        last.TestResults.AddRange(unit.TestResults);
+        last.End = unit.End;
+        // The generated test cannot be built here (no GeneXus generator): its result is the one the runtime gives for its first data set
+        UnitTestResult generatedResult = new UnitTestResult { Name = generated.QualifiedNameString, Result = ResultType.ERROR, Start = unit.End, ElapsedTime = 5 };
+        generatedResult.Items.Add(new Assertion { Name = "AssertNumericEquals", Type = AssertionType.Numeric, Expected = "0", Obtained = "90", ErrorMsg = "1.ExpectedTotal: ", Result = ResultType.ERROR });
+        last.TestResults.Add(generatedResult);
+        string history = Path.Combine(kb.Location, model.Environment.TargetModel.TargetPath, "TestResults");
+        Directory.CreateDirectory(history);
+        foreach (ExecutionResult run in new[] { past, last })
+            ResultsUtils.SaveExecutionResultToFile(run, Path.Combine(history, $"TestResults--{run.Start:yyyy-MM-dd--HH-mm-ss}.xml"));
+
+        TestCasesResult window = TestCasesResult.GetInstance();
+        Form form = UIServices.ToolWindows.GetForm(TestCasesResult.Guid);
+        window.RefreshTestResults(last);
+        UIServices.Environment.DoEvents();
+        UIServices.Environment.Invoke(() => Console.WriteLine("Test Results: " + DescribeResults(window)));
+        Shot(shots, "TestResults-run", form);
+
+        // The steps of the failed unit test; a filter button hides the passed tests
+        TreeView tree = Find<TreeView>(window, "testResultsTree");
+        DataGridView steps = Find<DataGridView>(window, "stepsGrid");
+        UIServices.Environment.Invoke(() =>
+        {
+            tree.SelectedNode = FindNode(tree.Nodes, "UnitTestFail");
+            Console.WriteLine("Steps of UnitTestFail: " + DescribeSteps(steps));
+        });
+        Shot(shots, "TestResults-steps", form);
+        UIServices.Environment.Invoke(() =>
+        {
+            Button passed = window.Controls.Find("firstPictureBtn", true).OfType<Button>().First();
+            passed.PerformClick();
+            Console.WriteLine($"Filter {passed.Tag} off: " + string.Join(", ", tree.Nodes.Cast<TreeNode>().Select(n => n.Text)));
+        });
+        Shot(shots, "TestResults-filtered", form);
+        UIServices.Environment.Invoke(() => window.Controls.Find("firstPictureBtn", true).OfType<Button>().First().PerformClick());
+
+        // The diff of the failed assertion, then the jump to its line (a double-click on the step)
+        UIServices.Environment.Invoke(() =>
+        {
+            tree.SelectedNode = FindNode(tree.Nodes, "UnitTestFail");
+            Raise(steps, "OnCellContentClick", new DataGridViewCellEventArgs(5, 0));
+        });
+        Shot(shots, "AssertionResultViewer", ViewerForm<AssertionResultViewer>());
+        UIServices.Environment.Invoke(() => Raise(steps, "OnCellDoubleClick", new DataGridViewCellEventArgs(2, 0)));
+        Procedure unitTestFail = Procedure.Get(model, new QualifiedName("UnitTestFail"));
+        UIServices.Environment.Invoke(() => Console.WriteLine("Jump to the source: " + UIServices.Environment.ActiveDocument?.Object.Name + " selects '"
+            + AllControls(UIServices.DocumentManager.GetForm(unitTestFail)).OfType<TextBox>().Select(t => t.SelectedText).FirstOrDefault(t => t.Length > 0) + "'"));
+        Shot(shots, "TestResults-jump", UIServices.DocumentManager.GetForm(unitTestFail));
+
+        // "Set as expected" on the generated test's failed assertion (ticked)
+        int mark = Output.History.Count;
+        UIServices.Environment.Invoke(() =>
+        {
+            tree.SelectedNode = FindNode(tree.Nodes, generated.QualifiedNameString);
+            Console.WriteLine($"Steps of {generated.QualifiedNameString}: " + DescribeSteps(steps));
+            window.Controls.Find("setAsExpectedBtn", true).OfType<Button>().First().PerformClick();
+        });
+        Console.WriteLine("Set as expected: " + string.Join(" | ", Output.History.Skip(mark)));
+        Console.WriteLine("Data pool now:\n" + model.Objects.OfType<DataProvider>().First(d => d.Name == generated.Name + "Data").DataProviderSource.Source);
+
+        // The HTML export (what the button does once the save dialog has the path)
+        string report = Path.Combine(shots, "TestResults.html");
+        mark = Output.History.Count;
+        UIServices.Environment.Invoke(() => Call(window, "ExportTests", report));
+        Console.WriteLine("HTML export: " + string.Join(" | ", Output.History.Skip(mark)) + (File.Exists(report) ? $" ({new FileInfo(report).Length} bytes)" : string.Empty));
+
+        // A past results file from the combo: the web test with a step's screenshot and the exception's stack trace
+        UIServices.Environment.Invoke(() =>
+        {
+            ComboBox combo = Find<ComboBox>(window, "executionResultCombo");
+            Console.WriteLine("Results files: " + string.Join(", ", combo.Items.Cast<object>()));
+            combo.SelectedIndex = 1;
+            Console.WriteLine("Past run: " + DescribeResults(window));
+            tree.SelectedNode = FindNode(tree.Nodes, "WebTest");
+            Console.WriteLine("Steps of WebTest: " + steps.Rows.Count + " rows");
+        });
+        Shot(shots, "TestResults-past", form);
+        UIServices.Environment.Invoke(() => Raise(steps, "OnCellContentClick", new DataGridViewCellEventArgs(5, steps.Rows.Cast<DataGridViewRow>().First(r => r.Tag is Command c && File.Exists(c.Screenshot)).Index)));
+        Shot(shots, "ScreenshotViewer", ViewerForm<ScreenshotViewer>());
+        UIServices.Environment.Invoke(() =>
+        {
+            tree.SelectedNode = FindNode(tree.Nodes, "WebTestMissing");
+            Raise(steps, "OnCellContentClick", new DataGridViewCellEventArgs(5, steps.Rows.Cast<DataGridViewRow>().First(r => r.Tag is ExceptionItem).Index));
+        });
+        Shot(shots, "ExceptionsViewer", ViewerForm<ExceptionsViewer>());
+
+        // Repeat all and repeat failed, on the last run: both stop at the licence check
+        UIServices.Environment.Invoke(() => Find<ComboBox>(window, "executionResultCombo").SelectedIndex = 0);
+        foreach (string button in new[] { "repeatExecution", "repeatFailedButton" })
+        {
+            mark = Output.History.Count;
+            UIServices.Environment.Invoke(() => window.Controls.Find(button, true).OfType<Button>().First().PerformClick());
+            WaitFor(button, () => Output.History.Skip(mark).Any(l => l.Kind == OutputLineKind.Error));
+            Thread.Sleep(300);
+            UIServices.Environment.DoEvents();
+            Console.WriteLine(button + ": " + string.Join(" | ", Output.History.Skip(mark)));
+        }
+    }
+
+    /// <summary>The tests the examples' execution files run, as they are in the KB (the runners' tests are built from these).</summary>
+    static void AddRunnerTests(KBModel model)
+    {
+        foreach (var (name, kind, source) in new[]
+        {
+            ("UnitTestPass", TestObjectsHelper.UnitTestProperty, "&Total = 2 + 3\nAssertNumericEquals(5, &Total, 'Sum of two numbers')"),
+            ("UnitTestFail", TestObjectsHelper.UnitTestProperty, "&Total = 2 + 3\n&Name = Trim('  GXtest ')\nAssertNumericEquals(6, &Total, 'Sum is wrong on purpose')"),
+            ("DataPoolTest", TestObjectsHelper.UnitTestProperty, "&DataPool = ReadCSV('data/products.csv', ',', true)"),
+            ("SuiteStateTest", TestObjectsHelper.UnitTestProperty, "&State = GetSessionValue('state')"),
+            ("RestTest", TestObjectsHelper.RestTestProperty, "&Price = GetPrice(1)"),
+            ("WebTest", TestObjectsHelper.UITestWebProperty, "&driver.Start()\n&driver.Go(&Page)\n&driver.TypeByID('vNAME', 'Ana')\n&driver.End()"),
+            ("WebTestMissing", TestObjectsHelper.UITestWebProperty, "&driver.Start()\n&driver.Go(&Page)\n&driver.ClickByID('BUTTONDELETE')\n&driver.End()"),
+        })
+        {
+            Procedure test = Test(model, model.RootModule, name, kind, source);
+            test.Variables.Add("Total", "Numeric(10.2)");
+            test.Save();
+        }
+    }
+
+    /// <summary>Runs a runner on an execution file of the examples in the web folder; its results file as the executor reads it.</summary>
+    static ExecutionResult RunRunner(string web, string runtime, string executionFile)
+    {
+        string examples = Path.Combine(Artech.Common.Helpers.IO.PathHelper.PackagesPath, "..", "examples");
+        if (!Directory.Exists(Path.Combine(web, "bin")))
+        {
+            foreach (string folder in new[] { "bin", "data", "web" })
+            {
+                Directory.CreateDirectory(Path.Combine(web, folder));
+                foreach (string file in Directory.GetFiles(Path.Combine(examples, folder)))
+                    File.Copy(file, Path.Combine(web, folder, Path.GetFileName(file)), true);
+            }
+            Directory.CreateDirectory(Path.Combine(web, "results"));
+        }
+        File.Copy(Path.Combine(examples, executionFile), Path.Combine(web, executionFile), true);
+        string gxtestFiles = Path.Combine(Artech.Common.Helpers.IO.PathHelper.PackagesPath, "GXtestFiles");
+        var start = new System.Diagnostics.ProcessStartInfo(runtime, runtime == "mono"
+            ? $"\"{Path.Combine(gxtestFiles, "dotnet", "GXtestRunner.exe")}\" {executionFile}"
+            : $"\"{Path.Combine(gxtestFiles, "netcore", "GXtestRunner.dll")}\" {executionFile}")
+        { WorkingDirectory = web, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+        using (var process = System.Diagnostics.Process.Start(start))
+        {
+            process.ErrorDataReceived += (s, e) => { };
+            process.BeginErrorReadLine();
+            process.StandardOutput.ReadToEnd();
+            process.WaitForExit();
+        }
+        ExecutionResult result = TestResultsReader.ReadResultsFromXML(Path.Combine(web, "results", Path.GetFileNameWithoutExtension(executionFile) + ".xml"));
+        Console.WriteLine($"Runner {executionFile}: {result.ResultsCount} results, {result.Start:HH:mm:ss}");
+        return result;
+    }
+
+    static string DescribeResults(TestCasesResult window)
+    {
+        TreeView tree = Find<TreeView>(window, "testResultsTree");
+        var filters = new[] { "first", "second", "third", "fourth", "fifth", "sixth" }
+            .Select(n => window.Controls.Find(n + "PictureBtn", true).OfType<Button>().First()).Where(b => b.Visible)
+            .Select(b => b.Tag + " " + window.Controls.Find(b.Name.Replace("PictureBtn", "Label"), true)[0].Text.Trim());
+        return $"{Find<Label>(window, "testsRanLabel").Text} {Find<Label>(window, "testsRan").Text}; filters {string.Join(", ", filters)}; tree "
+            + string.Join(", ", AllNodes(tree.Nodes).Select(n => $"{n.Text} [icon {n.ImageIndex}]"));
+    }
+
+    static string DescribeSteps(DataGridView steps)
+    {
+        return string.Join("; ", steps.Rows.Cast<DataGridViewRow>().Select(r => string.Join(" ", r.Cells.Cast<DataGridViewCell>()
+            .Where(c => c.OwningColumn.Visible && (c.Value is string || c.Value is bool || c.Value is int)).Select(c => c.Value))));
+    }
+
+    static IEnumerable<TreeNode> AllNodes(TreeNodeCollection nodes) => nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(AllNodes(n.Nodes)));
+
+    static IEnumerable<Control> AllControls(Control control) => control == null ? Enumerable.Empty<Control>() : control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(AllControls(c)));
+
+    static TreeNode FindNode(TreeNodeCollection nodes, string name) => AllNodes(nodes).First(n => ((RunnableResult)n.Tag).Name == name);
+
+    static T Find<T>(Control root, string name) where T : Control => root.Controls.Find(name, true).OfType<T>().First();
+
+    /// <summary>The form of the viewer the window opened (a tool window of its own).</summary>
+    static Form ViewerForm<T>() => UIServices.ToolWindows.GetForm(UIServices.ToolWindows.ToolWindows.OfType<T>().Cast<IToolWindow>().First().Id);
+
+    /// <summary>What the control does on a user's click (the protected On... that raises the event).</summary>
+    static void Raise(Control control, string method, EventArgs args)
+    {
+        control.GetType().GetMethod(method, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null, new[] { args.GetType() }, null).Invoke(control, new object[] { args });
+    }
+
+    static object Call(object target, string method, params object[] args)
+    {
+        return target.GetType().GetMethod(method, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(target, args);
+    }
+
+    /// <summary>
+    /// Tests Coverage: Load computes each testable object's status, the filter and search narrow the grid, Ignore (ticked rows) and
+    /// the context menu's Ignore/Unignore switch "Ignore for test coverage", Open opens the object.
+    /// </summary>
+    static void ShowTestsCoverage(KBModel model, string shots)
+    {
+        TestsCoverage window = TestsCoverage.GetInstance();
+        Form form = UIServices.ToolWindows.GetForm(TestsCoverage.Guid);
+        DataGridView grid = Find<DataGridView>(window, "objectsGrid");
+        Func<string> describe = () => UIServices.Environment.Invoke(() => $"coverage {Find<Label>(window, "coverageValue").Text}, {Find<Label>(window, "totalObjectsValue").Text} objects: "
+            + string.Join(", ", grid.Rows.Cast<DataGridViewRow>().Select(r => $"{r.Cells[2].Value} {r.Cells[4].Value} ({r.DefaultCellStyle.ForeColor.Name})")));
+        Action load = () =>
+        {
+            UIServices.Environment.Invoke(() => Find<Label>(window, "coverageValue").Text = string.Empty);
+            UIServices.Environment.Invoke(() => Find<Button>(window, "LoadDataButton").PerformClick());
+            WaitFor("coverage", () => UIServices.Environment.Invoke(() => Find<Label>(window, "coverageValue").Text.Length > 0 && window.Enabled));
+        };
+        load();
+        Console.WriteLine("Tests Coverage: " + describe());
+        Shot(shots, "TestsCoverage-loaded", form);
+        UIServices.Environment.Invoke(() => Find<ComboBox>(window, "statusFilterComboBox").SelectedIndex = 2);
+        Console.WriteLine("Filter not covered: " + describe());
+        UIServices.Environment.Invoke(() => Find<TextBox>(window, "searchBox").Text = "Price");
+        Console.WriteLine("And search 'Price': " + describe());
+        Shot(shots, "TestsCoverage-filtered", form);
+        UIServices.Environment.Invoke(() =>
+        {
+            Find<TextBox>(window, "searchBox").Text = string.Empty;
+            Find<ComboBox>(window, "statusFilterComboBox").SelectedIndex = 0;
+        });
+
+        // Tick GetPrice and press Ignore; then Unignore it from the context menu; then Open it
+        UIServices.Environment.Invoke(() =>
+        {
+            grid.Rows.Cast<DataGridViewRow>().First(r => "GetPrice".Equals(r.Cells[2].Value)).Cells[0].Value = true;
+            Find<Button>(window, "ignoreButton").PerformClick();
+        });
+        WaitFor("coverage", () => UIServices.Environment.Invoke(() => window.Enabled));
+        Console.WriteLine("Ignore GetPrice: " + describe());
+        Shot(shots, "TestsCoverage-ignored", form);
+        UIServices.Environment.Invoke(() =>
+        {
+            grid.ClearSelection();
+            grid.Rows.Cast<DataGridViewRow>().First(r => "GetPrice".Equals(r.Cells[2].Value)).Selected = true;
+            grid.ContextMenuStrip.Items["ignoreUningnoreToolStripMenuItem"].PerformClick();
+        });
+        Thread.Sleep(500);
+        WaitFor("coverage", () => UIServices.Environment.Invoke(() => window.Enabled));
+        Console.WriteLine("Unignore GetPrice: " + describe());
+        UIServices.Environment.Invoke(() =>
+        {
+            grid.ClearSelection();
+            grid.Rows.Cast<DataGridViewRow>().First(r => "GetPrice".Equals(r.Cells[2].Value)).Selected = true;
+            grid.ContextMenuStrip.Items["openToolStripMenuItem"].PerformClick();
+        });
+        Console.WriteLine("Open: " + UIServices.Environment.ActiveDocument?.Object.Name);
     }
 
     /// <summary>Runs a command as a menu does, on the selection given.</summary>

@@ -63,7 +63,7 @@ namespace Evvidex.GXtest.UI
                 string expected = assertion.Expected;
                 string obtained = assertion.Obtained;
 
-                if (assertion.Result == Common.Misc.Enums.ResultType.OBTAINED || assertion.Result == Common.Misc.Enums.ResultType.DIFFERENT)
+                if (assertion.Result != Common.Misc.Enums.ResultType.OK)
                 {
                     if (type == Common.Misc.Enums.StringType.JSON)
                     {

@@ -54,19 +54,5 @@ namespace Evvidex.GXtest.UI.Windows
             }
             testGenData.TestCasesCount = (uint)dataSetsCount.Value;
         }
-
-        /// <summary>
-        /// What the user types: the values of a parameter, separated by the separator
-        /// </summary>
-        internal void SetValues(string parameterName, string values)
-        {
-            foreach (DataGridViewRow row in parametersGrid.Rows)
-            {
-                if (string.Equals(row.Cells[nameColumn.Index].Value?.ToString(), parameterName, StringComparison.OrdinalIgnoreCase))
-                {
-                    row.Cells[valuesColumn.Index].Value = values;
-                }
-            }
-        }
     }
 }

@@ -128,6 +128,7 @@ namespace Evvidex.GXtest.UI.Package
                 if (!result.OK)
                 {
                     ConsoleLog.AddErrorMessage(result.Message);
+                    TestCasesResult.GetInstance().EnableRepeatExecutionButtons();
                     return;
                 }
 

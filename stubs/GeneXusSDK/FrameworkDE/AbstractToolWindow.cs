@@ -13,8 +13,9 @@ namespace Artech.FrameworkDE
         private string toolName;
         private Icon icon;
 
-        /// <summary>The tool window's id: the [Guid] of its class.</summary>
-        public virtual Guid Id => GetType().GUID;
+        /// <summary>The tool window's id: the [Guid] of its class; a class without one (the viewers) gets one of its own from its name, as .NET gives it (Mono gives none).</summary>
+        public virtual Guid Id => GetType().GUID != Guid.Empty ? GetType().GUID
+            : new Guid(System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(GetType().AssemblyQualifiedName)));
 
         public Control Control => this;
 

@@ -245,10 +245,10 @@ namespace Evvidex.GXtest.UI.Utils
 					return 0;
 
 				case ResultType.Failed:
-					return 1;
+					return 2;
 				
 				case ResultType.Error:
-					return 2;
+					return 3;
 
 				case ResultType.Timeout:
 					return 3;
@@ -257,6 +257,9 @@ namespace Evvidex.GXtest.UI.Utils
 					return 4;
 
 				case ResultType.Skipped:
+					return 4;
+
+				case ResultType.Cancelled:
 					return 5;
 
 				default:

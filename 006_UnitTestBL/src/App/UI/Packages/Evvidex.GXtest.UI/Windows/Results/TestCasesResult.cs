@@ -131,7 +131,7 @@ namespace Evvidex.GXtest.UI
                 return;
             }
             repeatExecution.Enabled = true;
-            if (ExecutionResults.Count(ResultType.Error, ResultType.Exception) > 0)
+            if (ExecutionResults.Count(ResultType.ERROR, ResultType.Exception) > 0)
             {
                 repeatFailedButton.Enabled = true;
             }
@@ -248,7 +248,7 @@ namespace Evvidex.GXtest.UI
             testsRan.Text = message;
 
             //Show result types to filter
-            List<ResultType> results2Show = new List<ResultType> { ResultType.Success, ResultType.Error, ResultType.Exception, ResultType.Warning, ResultType.Skipped, ResultType.Cancelled };
+            List<ResultType> results2Show = new List<ResultType> { ResultType.Success, ResultType.ERROR, ResultType.Exception, ResultType.Warning, ResultType.Skipped, ResultType.Cancelled };
             var picBtnList = new List<Button> { firstPictureBtn, secondPictureBtn,
                 thirdPictureBtn, fourthPictureBtn, fifthPictureBtn, sixthPictureBtn };
             var pictLablesList = new List<Label> { firstLabel, secondLabel,
@@ -307,7 +307,7 @@ namespace Evvidex.GXtest.UI
             this.repeatExecution.Enabled = true;
             this.exportTestsButton.Enabled = true;
 
-            if (results.Count(ResultType.Error, ResultType.Exception) > 0)
+            if (results.Count(ResultType.ERROR, ResultType.Exception) > 0)
             {
                 repeatFailedButton.Enabled = true;
             }
@@ -449,7 +449,6 @@ namespace Evvidex.GXtest.UI
 
             //Compute width with the icon results with its numbers
             int mustWidthWithIcons = (firstPictureBtn.Visible?firstPictureBtn.Width + firstLabel.Width:0)
-                + (firstPictureBtn.Visible?firstPictureBtn.Width + firstLabel.Width:0)
                 + (secondPictureBtn.Visible?secondPictureBtn.Width + secondLabel.Width:0)
                 + (thirdPictureBtn.Visible?thirdPictureBtn.Width +thirdLabel.Width:0)
                 + (fourthPictureBtn.Visible?fourthPictureBtn.Width + fourthLabel.Width:0)
@@ -484,7 +483,7 @@ namespace Evvidex.GXtest.UI
             List<ResultType> resultTypesOrdered = new List<ResultType>()
             {
                 ResultType.Exception,
-                ResultType.Error,
+                ResultType.ERROR,
                 ResultType.Warning,
                 ResultType.Success,
                 ResultType.Skipped
@@ -917,7 +916,7 @@ namespace Evvidex.GXtest.UI
             {
                 var exportSucess = ToHTML.ExportResults(this.ExecutionResults, path,
                     Path.Combine(Artech.Common.Helpers.IO.PathHelper.PackagesPath, ConfigSettings.HTMLReportTemplate),
-                    CultureInfo.DefaultThreadCurrentUICulture.TwoLetterISOLanguageName.ToLower());
+                    CultureInfo.DefaultThreadCurrentUICulture?.TwoLetterISOLanguageName.ToLower());
                 if (exportSucess)
                 {
                     ConsoleLog.AddInfoMessage(string.Format(Common.Messages.ExecutionReportOK, path));
@@ -1102,7 +1101,7 @@ namespace Evvidex.GXtest.UI
                     {
                         this.execDetailLabel.Text = test is RestTestResult ? Common.Messages.RestTestExecDetails : Common.Messages.UnitTestExecDetails;
                         //enabled only if unit test has failures
-                        this.checkboxColumn.Visible = test.Items.Any(x => x.Result == ResultType.Error);
+                        this.checkboxColumn.Visible = test.Items.Any(x => x.Result == ResultType.ERROR);
                         this.setAsExpectedBtn.Enabled = this.checkboxColumn.Visible;
                         this.ImageResultColumn.Visible = true;
                         this.ExpandDetailsColumn.Visible = true;
@@ -1282,7 +1281,7 @@ namespace Evvidex.GXtest.UI
                     {
                         ResultType.Success,
                         ResultType.Warning,
-                        ResultType.Error,
+                        ResultType.ERROR,
                         ResultType.Exception,
                         ResultType.Skipped
                     };
@@ -1348,13 +1347,13 @@ namespace Evvidex.GXtest.UI
             {
                 foreach (SuiteResult suiteResult in this.ExecutionResults.SuiteResults)
                 {
-                    if (!getOnlyFailed || suiteResult.Result == ResultType.Error || suiteResult.Result == ResultType.Exception)
+                    if (!getOnlyFailed || suiteResult.Result == ResultType.ERROR || suiteResult.Result == ResultType.Exception)
                         testsSelection.Suites.Add(suiteResult.Name);
                 }
 
                 foreach (TestResult testResult in this.ExecutionResults.TestResults)
                 {
-                    if (!getOnlyFailed || testResult.Result == ResultType.Error || testResult.Result == ResultType.Exception)
+                    if (!getOnlyFailed || testResult.Result == ResultType.ERROR || testResult.Result == ResultType.Exception)
                     {
                         Procedure procedure = ProcedureHandler.GetProcedureObject(Artech.Architecture.UI.Framework.Services.UIServices.KB.CurrentModel, testResult.Name);
                         if (procedure == null)
@@ -1672,7 +1671,7 @@ namespace Evvidex.GXtest.UI
             // testsRanTable
             // 
             resources.ApplyResources(this.testsRanTable, "testsRanTable");
-            this.testsRanTable.Controls.Add(this.testsRan, 0, 0);
+            this.testsRanTable.Controls.Add(this.testsRan, 1, 0);
             this.testsRanTable.Controls.Add(this.testsRanLabel, 0, 0);
             this.testsRanTable.Name = "testsRanTable";
             // 
