@@ -31,6 +31,8 @@ namespace KbHost
         private static void Main(string[] args)
         {
             string folder = args.Length > 0 ? args[0] : Path.Combine(Path.GetTempPath(), "gxtest-kb-" + Guid.NewGuid().ToString("N"));
+            // the IDE's packages folder: the build lays GXtestFiles (and the KbHost build the SD export file) under out/
+            Artech.Common.Helpers.IO.PathHelper.PackagesPath = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "..", "out"));
             DemoKb.StartPackage();
             Console.WriteLine("== Package started; object kinds: " + KBObjectDescriptor.Get<TestSuite>().Name + ", " + string.Join(", ", KBObjectDescriptor.GetAll().OfType<KBObjectDerivedDescriptor>().Select(d => d.Name)));
             KBModel model = DemoKb.Create(folder).DesignModel;

@@ -143,6 +143,7 @@ namespace GXtest.Tests
             Assert.Contains("&HttpClient.Execute(!\"POST\", GetPrice.Type)", data.Test.ProcedurePart.Source);
             Assert.Contains("AssertNumericEquals(&TestCaseData.ExpectedPrice, &TestCaseData.Price", data.Test.ProcedurePart.Source);
             Assert.Equal(5, data.DataProvider.DataProviderSource.Source.Split(new[] { "TestCaseId =" }, StringSplitOptions.None).Length - 1);
+            Assert.Equal(5, data.DataProvider.DataProviderSource.Source.Split(new[] { "ExpectedStatusCode = 200" }, StringSplitOptions.None).Length - 1);
         }
 
         [Theory]

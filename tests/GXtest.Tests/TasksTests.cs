@@ -50,7 +50,7 @@ namespace GXtest.Tests
             File.WriteAllText(Path.Combine(Folder, "web.xml"), WebResults);
 
             var start = new ProcessStartInfo("dotnet", "msbuild -nologo -nr:false \"" + Path.Combine(RunnerHost.Examples, "msbuild", "tasks.proj") +
-                "\" -t:Export;Missing;Commands;Licensed;Compare" + $" \"-p:ResultsFile={results}\" \"-p:ExpectedFile={Path.Combine(Folder, "expected", "suites.xml")}\"" +
+                "\" -t:Export;Missing;Commands;Licensed;Execution;Compare" + $" \"-p:ResultsFile={results}\" \"-p:ExpectedFile={Path.Combine(Folder, "expected", "suites.xml")}\"" +
                 $" \"-p:WebResultsFile={Path.Combine(Folder, "web.xml")}\" \"-p:OutDir={Out}/\"")
             { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
             using (var process = Process.Start(start))
@@ -125,6 +125,12 @@ namespace GXtest.Tests
             Assert.Contains("\"Click(control, row)\",0,0,0,0,1,0,0,0,0,0,0,0", csv);
             Assert.Contains("\"Type(control, row)\",0,0,0,0,1,0,0,0,0,0,0,0", csv);
             Assert.Contains("\"Go\",0,0,0,0,1,0,0,0,0,0,0,0", csv);
+        }
+
+        [Fact]
+        public void CreateTestsExecutionFileWritesItsJsonUnderDotnetMsbuild()
+        {
+            Assert.StartsWith("{\"TargetResultsFile\":\"TestResults.xml\"", File.ReadAllText(Path.Combine(run.Out, "execution.json")));
         }
 
         [Fact]

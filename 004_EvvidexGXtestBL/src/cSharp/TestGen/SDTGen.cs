@@ -35,7 +35,7 @@ namespace Evvidex.GXtest.BL.TestGen
             rootLevel.Levels.Add(testCaseIdField);
             fieldNames.Add(testCaseIdField.Name);
 
-            SDTLevelDTO expectedStatusCodeLevel = new SDTLevelDTO("ExpectedStatusCode", "Expected status code", eDBType.INT32, string.Empty, 4, 0, false, new List<SDTLevelDTO>());
+            SDTLevelDTO expectedStatusCodeLevel = new SDTLevelDTO("ExpectedStatusCode", "Expected status code", eDBType.NUMERIC, string.Empty, 4, 0, false, new List<SDTLevelDTO>());
 
             rootLevel.Levels.Add(expectedStatusCodeLevel);
             fieldNames.Add(expectedStatusCodeLevel.Name);

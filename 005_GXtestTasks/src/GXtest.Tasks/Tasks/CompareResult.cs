@@ -41,7 +41,7 @@ namespace Evvidex.GXtest.Tasks.NonPublic
                     if (Directory.Exists(testResultFileToCompareDirectory))
                     {
                         testResultFileToCompareDirectory = (Directory.GetParent(testResultFileToCompareDirectory)).ToString();
-                        File.Copy(TestResultFile, Path.Combine(testResultFileToCompareDirectory, Path.GetFileName(TestResultFile)));
+                        File.Copy(TestResultFile, Path.Combine(testResultFileToCompareDirectory, Path.GetFileName(TestResultFile)), true);
                     }
                     if (File.Exists(TestResultFileToCompare))
                     {

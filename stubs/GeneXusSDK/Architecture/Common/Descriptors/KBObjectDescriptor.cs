@@ -34,7 +34,10 @@ namespace Artech.Architecture.Common.Descriptors
         public string Name { get; }
         public string Description { get; set; }
         public string HelpString { get; set; }
-        public Bitmap Bitmap { get; set; }
+        /// <summary>The kind's icon, read when first asked for (a task that never shows it loads no image).</summary>
+        public Bitmap Bitmap { get => bitmap ?? (bitmap = LoadIcon(ObjectType, iconResource)); set => bitmap = value; }
+        private Bitmap bitmap;
+        private string iconResource;
         public Type ObjectType { get; }
         public ModuleAssociation ModuleAssociation { get; protected set; }
 
@@ -86,7 +89,7 @@ namespace Artech.Architecture.Common.Descriptors
             KBObjectDescriptor descriptor = new KBObjectDescriptor(new Guid(attribute.Id), attribute.Name, attribute.Description, objectType, typeGuid)
             {
                 ModuleAssociation = attribute.ModuleAssociation,
-                Bitmap = LoadIcon(objectType, attribute.Icon)
+                iconResource = attribute.Icon
             };
             lock (registry)
             {
@@ -111,7 +114,10 @@ namespace Artech.Architecture.Common.Descriptors
             if (builtInsLoaded)
                 return;
             builtInsLoaded = true;
-            foreach (Type type in typeof(KBObjectDescriptor).Assembly.GetTypes())
+            Type[] types;
+            try { types = typeof(KBObjectDescriptor).Assembly.GetTypes(); }
+            catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }   // no WinForms under `dotnet msbuild`
+            foreach (Type type in types)
             {
                 if (typeof(KBObject).IsAssignableFrom(type) && type.GetCustomAttribute<KBObjectDescriptorAttribute>(false) != null)
                     Register(type);
