@@ -17,10 +17,14 @@ using Artech.Architecture.UI.Framework.Services;
 using Artech.Common.Controls.Editors;
 using Artech.Common.Framework.Commands;
 using Artech.Genexus.Common.Controls;
+using Artech.Genexus.Common.Entities;
 using Artech.Genexus.Common.Objects;
 using Artech.Genexus.Common.Types;
+using Evvidex.GXtest.BL.GeneXusWrapper;
 using Evvidex.GXtest.BL.GXObjects;
 using Evvidex.GXtest.BL.Package;
+using Evvidex.GXtest.BL.TestExecution;
+using Evvidex.GXtest.BL.Tests;
 using Evvidex.GXtest.BL.TestGen.DataTypes;
 using Evvidex.GXtest.Common.Results;
 using Evvidex.GXtest.Common.Results.Suite;
@@ -186,6 +190,11 @@ static class Program
         table.Add(new GxControl(RuntimeControlType.Button, "Enter") { Caption = "Confirm" });
         home.Save();
         model.Environment.TargetModel.SetPropertyValue("idGenMockeableObject", "Yes");
+        // the generator's namespace; the web tests open the application's pages in headless Chromium
+        GxGenerator generator = model.Environment.TargetModel.GetAs<Artech.Genexus.Common.GxModel>().Generator;
+        generator.Properties.SetPropertyValue("CSHARP_NAME_SPACE", "EldeRen.Programs");
+        generator.Properties.SetPropertyValue("WebRoot", "file://");
+        model.SetPropertyValue("TestWebArgs", "--headless --no-sandbox --disable-gpu --disable-dev-shm-usage --no-first-run --disable-background-networking");
 
         Module tests = new Module(model) { Name = "Tests" };
         tests.Save();
@@ -273,28 +282,17 @@ static class Program
     }
 
     /// <summary>
-    /// Test Results. A run from the IDE ends with GXtestPackage.RunTests handing the executor's results to the window (after the
-    /// licence check, which refuses here): the runners run the examples' execution files in a web folder, as the executor does, and
-    /// the results are kept in the KB's TestResults history as the executor keeps them.
+    /// Test Results. A GeneXus build lays the examples' compiled objects into the KB's target web folder; the user runs the tests:
+    /// the package's run commands go as far as the licence check, which refuses here, and behind it the Executor's own steps run
+    /// the runner there, read its results and keep them in the KB's TestResults history; the package hands them to the window.
     /// </summary>
     static void ShowTestResults(KnowledgeBase kb, Procedure generated, string shots)
     {
         KBModel model = kb.DesignModel;
         AddRunnerTests(model);
-        string web = Path.Combine(Path.GetTempPath(), "gxtest-idepackage-web");
-        ExecutionResult past = RunRunner(web, "mono", "web.json");
-        ExecutionResult last = RunRunner(web, "dotnet", "suites.json");
-        ExecutionResult unit = RunRunner(web, "mono", "unit.json");
-        last.TestResults.AddRange(unit.TestResults);
-        last.End = unit.End;
-        // The generated test cannot be built here (no GeneXus generator): its result is the one the runtime gives for its first data set
-        UnitTestResult generatedResult = new UnitTestResult { Name = generated.QualifiedNameString, Result = ResultType.ERROR, Start = unit.End, ElapsedTime = 5 };
-        generatedResult.Items.Add(new Assertion { Name = "AssertNumericEquals", Type = AssertionType.Numeric, Expected = "0", Obtained = "90", ErrorMsg = "1.ExpectedTotal: ", Result = ResultType.ERROR });
-        last.TestResults.Add(generatedResult);
-        string history = Path.Combine(kb.Location, model.Environment.TargetModel.TargetPath, "TestResults");
-        Directory.CreateDirectory(history);
-        foreach (ExecutionResult run in new[] { past, last })
-            ResultsUtils.SaveExecutionResultToFile(run, Path.Combine(history, $"TestResults--{run.Start:yyyy-MM-dd--HH-mm-ss}.xml"));
+        Build(kb);
+        RunTests(model, "WebTest", "WebTestMissing");
+        ExecutionResult last = RunTests(model, "StateSuite", "UnitTestPass", "UnitTestFail", "DataPoolTest", generated.QualifiedNameString);
 
         TestCasesResult window = TestCasesResult.GetInstance();
         Form form = UIServices.ToolWindows.GetForm(TestCasesResult.Guid);
@@ -334,16 +332,22 @@ static class Program
             + AllControls(UIServices.DocumentManager.GetForm(unitTestFail)).OfType<TextBox>().Select(t => t.SelectedText).FirstOrDefault(t => t.Length > 0) + "'"));
         Shot(shots, "TestResults-jump", UIServices.DocumentManager.GetForm(unitTestFail));
 
-        // "Set as expected" on the generated test's failed assertion (ticked)
+        // "Set as expected" on the generated test's failed assertions: the first one ticked in the window, the second from its viewer
         int mark = Output.History.Count;
+        DataProvider pool = model.Objects.OfType<DataProvider>().First(d => d.Name == generated.Name + "Data");
         UIServices.Environment.Invoke(() =>
         {
             tree.SelectedNode = FindNode(tree.Nodes, generated.QualifiedNameString);
             Console.WriteLine($"Steps of {generated.QualifiedNameString}: " + DescribeSteps(steps));
+            foreach (DataGridViewRow row in steps.Rows.Cast<DataGridViewRow>().Skip(1))
+                row.Cells[0].Value = false;
             window.Controls.Find("setAsExpectedBtn", true).OfType<Button>().First().PerformClick();
+            Raise(steps, "OnCellContentClick", new DataGridViewCellEventArgs(5, 1));
         });
+        Shot(shots, "AssertionResultViewer-set", ViewerForm<AssertionResultViewer>());
+        UIServices.Environment.Invoke(() => Find<Button>(ViewerForm<AssertionResultViewer>(), "setAsExpectedBtn").PerformClick());
         Console.WriteLine("Set as expected: " + string.Join(" | ", Output.History.Skip(mark)));
-        Console.WriteLine("Data pool now:\n" + model.Objects.OfType<DataProvider>().First(d => d.Name == generated.Name + "Data").DataProviderSource.Source);
+        Console.WriteLine("Data pool now:\n" + pool.DataProviderSource.Source);
 
         // The HTML export (what the button does once the save dialog has the path)
         string report = Path.Combine(shots, "TestResults.html");
@@ -384,7 +388,7 @@ static class Program
         }
     }
 
-    /// <summary>The tests the examples' execution files run, as they are in the KB (the runners' tests are built from these).</summary>
+    /// <summary>The tests the examples' procedures are built from, as they are in the KB, and a suite with a set-up and a tear-down.</summary>
     static void AddRunnerTests(KBModel model)
     {
         foreach (var (name, kind, source) in new[]
@@ -393,7 +397,6 @@ static class Program
             ("UnitTestFail", TestObjectsHelper.UnitTestProperty, "&Total = 2 + 3\n&Name = Trim('  GXtest ')\nAssertNumericEquals(6, &Total, 'Sum is wrong on purpose')"),
             ("DataPoolTest", TestObjectsHelper.UnitTestProperty, "&DataPool = ReadCSV('data/products.csv', ',', true)"),
             ("SuiteStateTest", TestObjectsHelper.UnitTestProperty, "&State = GetSessionValue('state')"),
-            ("RestTest", TestObjectsHelper.RestTestProperty, "&Price = GetPrice(1)"),
             ("WebTest", TestObjectsHelper.UITestWebProperty, "&driver.Start()\n&driver.Go(&Page)\n&driver.TypeByID('vNAME', 'Ana')\n&driver.End()"),
             ("WebTestMissing", TestObjectsHelper.UITestWebProperty, "&driver.Start()\n&driver.Go(&Page)\n&driver.ClickByID('BUTTONDELETE')\n&driver.End()"),
         })
@@ -402,37 +405,59 @@ static class Program
             test.Variables.Add("Total", "Numeric(10.2)");
             test.Save();
         }
+        TestSuite suite = new TestSuite(model) { Name = "StateSuite" };
+        foreach (string name in new[] { "SetUpData", "TearDownData" })
+            new Procedure(model) { Name = name }.Save();
+        suite.SetupObject = new KBObjectReference(Procedure.Get(model, new QualifiedName("SetUpData")));
+        suite.TeardownObject = new KBObjectReference(Procedure.Get(model, new QualifiedName("TearDownData")));
+        suite.Definition.Steps.Add(new TestSuiteStep(suite.Definition) { Test = Procedure.Get(model, new QualifiedName("SuiteStateTest")), Iterations = 2 });
+        suite.Save();
     }
 
-    /// <summary>Runs a runner on an execution file of the examples in the web folder; its results file as the executor reads it.</summary>
-    static ExecutionResult RunRunner(string web, string runtime, string executionFile)
+    /// <summary>What a GeneXus build leaves in the target web folder: the compiled objects in bin/, the application's data and pages.</summary>
+    static void Build(KnowledgeBase kb)
     {
         string examples = Path.Combine(Artech.Common.Helpers.IO.PathHelper.PackagesPath, "..", "examples");
-        if (!Directory.Exists(Path.Combine(web, "bin")))
+        string web = Path.Combine(kb.Location, kb.DesignModel.Environment.TargetModel.TargetPath, "web");
+        foreach (string folder in new[] { "bin", "data", "web" })
         {
-            foreach (string folder in new[] { "bin", "data", "web" })
-            {
-                Directory.CreateDirectory(Path.Combine(web, folder));
-                foreach (string file in Directory.GetFiles(Path.Combine(examples, folder)))
-                    File.Copy(file, Path.Combine(web, folder, Path.GetFileName(file)), true);
-            }
-            Directory.CreateDirectory(Path.Combine(web, "results"));
+            Directory.CreateDirectory(Path.Combine(web, folder));
+            foreach (string file in Directory.GetFiles(Path.Combine(examples, folder)))
+                File.Copy(file, Path.Combine(web, folder, Path.GetFileName(file)), true);
         }
-        File.Copy(Path.Combine(examples, executionFile), Path.Combine(web, executionFile), true);
-        string gxtestFiles = Path.Combine(Artech.Common.Helpers.IO.PathHelper.PackagesPath, "GXtestFiles");
-        var start = new System.Diagnostics.ProcessStartInfo(runtime, runtime == "mono"
-            ? $"\"{Path.Combine(gxtestFiles, "dotnet", "GXtestRunner.exe")}\" {executionFile}"
-            : $"\"{Path.Combine(gxtestFiles, "netcore", "GXtestRunner.dll")}\" {executionFile}")
-        { WorkingDirectory = web, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
-        using (var process = System.Diagnostics.Process.Start(start))
-        {
-            process.ErrorDataReceived += (s, e) => { };
-            process.BeginErrorReadLine();
-            process.StandardOutput.ReadToEnd();
-            process.WaitForExit();
-        }
-        ExecutionResult result = TestResultsReader.ReadResultsFromXML(Path.Combine(web, "results", Path.GetFileNameWithoutExtension(executionFile) + ".xml"));
-        Console.WriteLine($"Runner {executionFile}: {result.ResultsCount} results, {result.Start:HH:mm:ss}");
+        Directory.CreateDirectory(Path.Combine(web, "results"));   // where the web tests save their screenshots
+    }
+
+    /// <summary>
+    /// The user runs tests and suites: the package's commands stop at the licence check. Behind it, what Executor.RunTests does after
+    /// its own check, in its order: the runner laid in web/bin and run on the execution file, its results read and kept in the history.
+    /// </summary>
+    static ExecutionResult RunTests(KBModel model, params string[] names)
+    {
+        List<KBObject> objects = names.Select(n => model.Objects.First(o => o.QualifiedNameString == n)).ToList();
+        Run(CommandKeys.RunTests, objects.Where(o => !(o is TestSuite)).ToList());
+        if (objects.Any(o => o is TestSuite))
+            Run(CommandKeys.RunSuites, objects.Where(o => o is TestSuite).ToList());
+
+        var selection = new TestsSelection();
+        foreach (KBObject obj in objects)
+            if (obj is TestSuite)
+                selection.Suites.Add(obj.QualifiedNameString);
+            else
+                selection.AddTest(obj);
+        var data = new ExecutionData(model, selection);
+        var executor = new Executor(data);
+        executor.SetUp();
+        data.LoadDefaultProperties(KBManager.GetGeneratorType(model));
+        Call(data, "SetDefaultFilesLocations");
+        Call(executor, "SetUpCoverage");
+        Call(executor, "ExecuteTestsRunner");
+        ExecutionResult result = TestResultsReader.ReadResultsFromXML(data.RunnerExecData.TargetResultsFile);
+        typeof(Executor).GetField("executionResult", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(executor, result);
+        Call(executor, "ProcessCoverageData");
+        TestsManager.LoadCancelledObjects(data, result);
+        Call(executor, "SaveExecutionResultToHistory");
+        Console.WriteLine($"Run {string.Join(", ", names)}: {result.ResultsCount} results, {result.Start:HH:mm:ss}");
         return result;
     }
 

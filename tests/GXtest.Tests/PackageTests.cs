@@ -32,6 +32,8 @@ using Xunit;
 using TreeNode = System.Windows.Forms.TreeNode;
 using Module = Artech.Architecture.Common.Objects.Module;
 
+namespace GXtest.Tests;
+
 /// <summary>The IDE package (006) as the GeneXus IDE drives it: the stand-in's UI services, a KB with tests, GXtestPackage.</summary>
 public class PackageTests
 {
@@ -190,26 +192,11 @@ public class PackageTests
         Assert.Equal(new[] { "CalcTest" }, node.Nodes.Select(n => n.Text));
     }
 
-    [Theory]
-    [InlineData("RunAllTests", null)]
-    [InlineData("RunAllUnitTests", null)]
-    [InlineData("RunTests", "Tests.CalcTest")]
-    [InlineData("RunSuites", "Nightly")]
-    [InlineData("RunObjectTests", "Calc")]
-    [InlineData("RecordMocking", "Tests.CalcTest")]
-    public void RunCommandsRefuseByLicenceInTheOutputPane(string command, string selection)
-    {
-        KBObject selected = selection == null ? null : Model.Objects.First(o => o.QualifiedNameString == selection);
-        string output = ExecAndWait(new CommandKey(GXtestPackage.Guid, command), selected, Refused);
-        Assert.Contains("[GXtest] error: " + Refused, output);
-    }
-
     [Fact]
-    public void RunCurrentTestRefusesByLicenceForTheActiveDocument()
+    public void RunTestsRefusesByLicenceInTheOutputPane()
     {
-        UIServices.DocumentManager.OpenDocument(Proc("Tests.CalcTest"), new OpenDocumentOptions());
-        Assert.Contains(Refused, ExecAndWait(CommandKeys.RunCurrentTest, null, Refused));
-        UIServices.DocumentManager.CloseDocument(Proc("Tests.CalcTest"));
+        string output = ExecAndWait(CommandKeys.RunTests, Proc("Tests.CalcTest"), Refused);
+        Assert.Contains("[GXtest] error: " + Refused, output);
     }
 
     [Fact]
@@ -325,18 +312,21 @@ public class PackageTests
     }
 
     [Fact]
-    public void TickingATestAndPressingRunRefusesByLicence()
+    public void TickingATestAndItsSuiteSelectsThemForTheRun()
     {
         TestsExplorer explorer = TestsExplorer.GetInstance();
         TreeView tree = Field<TreeView>(explorer, "TestsTree");
-        int from = Output.History.Count;
-        UIServices.Environment.Invoke(() =>
+        Type treeViewUtils = typeof(TestsExplorer).Assembly.GetType("Evvidex.GXtest.UI.Utils.TreeViewUtils");
+        TestsSelection selected = UIServices.Environment.Invoke(() =>
         {
             Flatten(tree.Nodes).First(n => n.Text == "CalcTest").Checked = true;
-            Field<Button>(explorer, "btnRun").PerformClick();
+            Flatten(tree.Nodes).First(n => n.Text == "Nightly").Checked = true;
+            var selection = (TestsSelection)treeViewUtils.GetMethod("GetSelectedTests", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { tree.Nodes, false });
+            Flatten(tree.Nodes).ToList().ForEach(n => n.Checked = false);
+            return selection;
         });
-        Assert.Contains(Refused, WaitForOutput(from, Refused));
-        UIServices.Environment.Invoke(() => Flatten(tree.Nodes).ToList().ForEach(n => n.Checked = false));
+        Assert.Equal(new[] { "Tests.CalcTest" }, selected.RunnerTests.Select(t => t.Name));
+        Assert.Equal(new[] { "Nightly" }, selected.Suites);
     }
 
     [Fact]

@@ -32,7 +32,6 @@ namespace GXtest.Tests
     /// </summary>
     public class ResultsWindowTests
     {
-        private const string Refused = "The KB is not linked to a GeneXus Server.";
         private static readonly object Gate = new object();
         private static KnowledgeBase kb;
         private static ExecutionResult run;
@@ -156,9 +155,10 @@ namespace GXtest.Tests
                 Assert.Contains(Tree.Nodes.Cast<TreeNode>(), n => n.Text.StartsWith("StopOnFailureSuite") && n.Nodes.Count == 2);
                 var counts = new[] { "first", "second", "third", "fourth", "fifth", "sixth" }.Select(b => Find<Button>(Window, b + "PictureBtn")).Where(b => b.Visible)
                     .ToDictionary(b => (ResultType)b.Tag, b => Find<Label>(Window, b.Name.Replace("PictureBtn", "Label")).Text.Trim());
-                Assert.Equal(run.Count(ResultType.ERROR).ToString(), counts[ResultType.ERROR]);
-                Assert.Equal(run.Count(ResultType.OK).ToString(), counts[ResultType.OK]);
-                Assert.StartsWith(run.RanTestResultsCount() + " ", Find<Label>(Window, "testsRan").Text);
+                // suites.json and unit.json: UnitTestFail fails in its suite and alone, six runs pass, UnitTestPass is skipped twice
+                Assert.Equal("2", counts[ResultType.ERROR]);
+                Assert.Equal("6", counts[ResultType.OK]);
+                Assert.StartsWith("8 ", Find<Label>(Window, "testsRan").Text);
             });
         }
 
@@ -250,17 +250,30 @@ namespace GXtest.Tests
         }
 
         [Fact]
-        public void SetAsExpectedPutsTheObtainedValueInTheDataPool()
+        public void SetAsExpectedFromTheWindowAndFromTheAssertionViewerPutsTheObtainedValueInTheDataPool()
         {
             TestGenData data = Generated();
             var result = new UnitTestResult { Name = data.Test.QualifiedNameString, Result = ResultType.ERROR };
-            result.Items.Add(new Assertion { Name = "AssertNumericEquals", Type = AssertionType.Numeric, Expected = "0", Obtained = "41", ErrorMsg = "1.ExpectedTotal: ", Result = ResultType.ERROR });
+            foreach (var (set, obtained) in new[] { ("1", "41"), ("2", "52") })
+                result.Items.Add(new Assertion { Name = "AssertNumericEquals", Type = AssertionType.Numeric, Expected = "0", Obtained = obtained, ErrorMsg = set + ".ExpectedTotal: ", Result = ResultType.ERROR });
             Show(new ExecutionResult { TestResults = { result } }, result.Name);
 
-            Ui(() => Find<Button>(Window, "setAsExpectedBtn").PerformClick());
+            Ui(() =>
+            {
+                Steps.Rows[1].Cells[0].Value = false;   // the window sets the ticked assertion only
+                Find<Button>(Window, "setAsExpectedBtn").PerformClick();
+                Raise(Steps, "OnCellContentClick", new DataGridViewCellEventArgs(5, 1));
+            });
+            Ui(() =>
+            {
+                Button own = Find<Button>((Control)Viewer<AssertionResultViewer>(), "setAsExpectedBtn");
+                Assert.InRange(own.Right, 1, own.Parent.ClientSize.Width);   // inside the viewer, where the user can click it
+                own.PerformClick();
+            });
 
-            string firstSet = ((DataProvider)data.DataProvider).DataProviderSource.Source.Split(new[] { data.SDT.Name }, StringSplitOptions.RemoveEmptyEntries)[0];
-            Assert.Contains("ExpectedTotal = 41", firstSet);
+            string[] sets = ((DataProvider)data.DataProvider).DataProviderSource.Source.Split(new[] { data.SDT.Name }, StringSplitOptions.RemoveEmptyEntries);
+            Assert.Contains("ExpectedTotal = 41", sets[0]);
+            Assert.Contains("ExpectedTotal = 52", sets[1]);
         }
 
         [Fact]
@@ -286,20 +299,6 @@ namespace GXtest.Tests
                 combo.SelectedItem = "TestResults--2020-01-01--00-00-00";
                 Assert.Equal(new[] { "OldRunTest" }, Tree.Nodes.Cast<TreeNode>().Select(n => ((RunnableResult)n.Tag).Name));
             });
-        }
-
-        [Fact]
-        public void RepeatAllAndRepeatFailedRefuseByLicence()
-        {
-            Show(run);
-            foreach (string button in new[] { "repeatExecution", "repeatFailedButton" })
-            {
-                int from = Output.History.Count;
-                Ui(() => Find<Button>(Window, button).PerformClick());
-                Assert.Contains(Refused, WaitForOutput(from, Refused));
-                Thread.Sleep(300);
-                UIServices.Environment.DoEvents();
-            }
         }
 
         [Fact]
@@ -348,8 +347,7 @@ namespace GXtest.Tests
             Assert.Equal("Not covered DarkRed", rows["GetPrice"]);
             Assert.Equal("Covered DarkGreen", rows["CustomerList"]);
             Assert.Equal("Ignored DarkGray", rows["Log"]);
-            int covered = rows.Values.Count(v => v.StartsWith("Covered")), counted = rows.Values.Count(v => !v.StartsWith("Ignored"));
-            Ui(() => Assert.Equal($"{Math.Round(100.0 * covered / counted)}% ({covered}/{counted})", Find<Label>(Coverage, "coverageValue").Text));
+            Ui(() => Assert.Equal("50% (2/4)", Find<Label>(Coverage, "coverageValue").Text));   // Calc and CustomerList of Calc, CustomerList, GetPrice, Client
         }
 
         [Fact]

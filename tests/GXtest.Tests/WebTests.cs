@@ -106,7 +106,7 @@ namespace GXtest.Tests
             Assert.Equal("EXCEPTION", (string)failed.Element("Result"));
             Assert.StartsWith("Verify(A verification that fails; the test goes on) failed", (string)failed.Element("Info"));
             Assert.Equal("EXCEPTION", (string)Step(test, "Verify").Element("Result"));
-            Assert.Equal("OK", (string)Step(test, "GetTextFromPDF(web/invoice.pdf)").Element("Result"));
+            Assert.Equal("'Invoice 42 paid'", (string)Step(test, "GetTextFromPDF(web/invoice.pdf)").Element("Obtained"));   // went on
 
             var host = new RunnerHost();
             host.WriteExecutionFile("webstop.json", File.ReadAllText(Path.Combine(RunnerHost.Examples, "web.json"))
@@ -132,15 +132,6 @@ namespace GXtest.Tests
             Assert.True(File.Exists(onError), onError);
             Assert.NotEqual(onError, (string)Step(test, "Verify(A verification that fails; the test goes on)").Element("Screenshot"));
             Assert.Equal(string.Empty, (string)Step(test, "GoBack()").Element("Screenshot"));
-        }
-
-        [Theory]
-        [InlineData("dotnet")]
-        [InlineData("netcore")]
-        public void ReadsTheTextOfAPdf(string runner)
-        {
-            var test = WebTest(runner, "WebTest", out _);
-            Assert.Equal("'Invoice 42 paid'", (string)Step(test, "GetTextFromPDF(web/invoice.pdf)").Element("Obtained"));
         }
 
         [Theory]

@@ -313,8 +313,6 @@ namespace Artech.Architecture.UI.Framework.Services
 
         public IDocument ActiveDocument { get; private set; }
 
-        public IReadOnlyList<IDocument> Documents => UIServices.Environment.Invoke(() => documents.Cast<IDocument>().ToList());
-
         public bool IsOpenable(Artech.Architecture.Common.Descriptors.KBObjectDescriptor descriptor) => descriptor != null;
 
         public bool IsOpenDocument(KBObject obj) => Find(obj) != null;
@@ -558,14 +556,6 @@ namespace Artech.Architecture.UI.Framework.Services
     public class DragAndDropService
     {
         public const string KBObjectsFormat = "GeneXus.KBObjects";
-
-        /// <summary>The data a drag of these objects carries.</summary>
-        public IDataObject CreateData(IEnumerable<KBObject> objects)
-        {
-            DataObject data = new DataObject();
-            data.SetData(KBObjectsFormat, objects.ToArray());
-            return data;
-        }
 
         public bool HasObjects(IDataObject data, Guid type)
         {

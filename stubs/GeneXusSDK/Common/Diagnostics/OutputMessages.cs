@@ -27,7 +27,6 @@ namespace Artech.Common.Diagnostics
         private readonly List<OutputMessage> messages = new List<OutputMessage>();
 
         public void Add(OutputMessage message) => messages.Add(message);
-        public bool HasErrors => messages.OfType<OutputError>().Any();
         public IEnumerator<OutputMessage> GetEnumerator() => messages.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }

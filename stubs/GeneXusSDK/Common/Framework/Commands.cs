@@ -47,8 +47,6 @@ namespace Artech.Common.Framework.Commands
         public CommandState State { get; set; } = CommandState.Disabled;
     }
 
-    public delegate bool ExecDelegate(CommandData data);
-
     public delegate bool QueryDelegate(CommandData data, ref CommandStatus status);
 
     /// <summary>Something the IDE asks about a command's state and asks to run it.</summary>

@@ -31,8 +31,6 @@ namespace Artech.Common.Properties
             return definitions().LastOrDefault(d => string.Equals(d.Name, name, StringComparison.OrdinalIgnoreCase));
         }
 
-        public IEnumerable<PropDefinition> Definitions => definitions();
-
         public bool ContainsPropertyDefinition(string name) => GetDefinition(name) != null;
 
         /// <summary>True when the property has a value of its own (not a default).</summary>

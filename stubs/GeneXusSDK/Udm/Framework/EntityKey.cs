@@ -47,16 +47,10 @@ namespace Artech.Udm.Framework
         Delete
     }
 
-    /// <summary>A scope in which read values may be cached; the stand-in reads live values, so it only marks the scope.</summary>
+    /// <summary>A scope in which read values may be cached; the stand-in reads live values.</summary>
     public class ScopedValuesCache : IDisposable
     {
-        [ThreadStatic] private static int depth;
-
-        public ScopedValuesCache() { depth++; }
-
-        public static bool InScope => depth > 0;
-
-        public void Dispose() { depth--; }
+        public void Dispose() { }
     }
 
     /// <summary>A stored element of the model (what a KB object is): its key, its name, and saving it.</summary>

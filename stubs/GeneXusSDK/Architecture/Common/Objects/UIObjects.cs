@@ -44,28 +44,18 @@ namespace Artech.Architecture.Common.Objects
         public string Name { get; set; }
     }
 
-    /// <summary>Groups the saves of a block into one operation.</summary>
+    /// <summary>Groups the saves of a block into one operation; the stand-in saves each at once.</summary>
     public static class BatchOperationManager
     {
-        [ThreadStatic] private static int depth;
-
-        public static bool InBatch => depth > 0;
-
         public static IDisposable ScopedBatchOperation(KBModel model)
         {
-            depth++;
             return new Scope();
         }
 
         private sealed class Scope : IDisposable
         {
-            private bool disposed;
-
             public void Dispose()
             {
-                if (!disposed)
-                    depth--;
-                disposed = true;
             }
         }
     }
