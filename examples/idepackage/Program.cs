@@ -334,7 +334,6 @@ static class Program
 
         // "Set as expected" on the generated test's failed assertions: the first one ticked in the window, the second from its viewer
         int mark = Output.History.Count;
-        DataProvider pool = model.Objects.OfType<DataProvider>().First(d => d.Name == generated.Name + "Data");
         UIServices.Environment.Invoke(() =>
         {
             tree.SelectedNode = FindNode(tree.Nodes, generated.QualifiedNameString);
@@ -347,7 +346,7 @@ static class Program
         Shot(shots, "AssertionResultViewer-set", ViewerForm<AssertionResultViewer>());
         UIServices.Environment.Invoke(() => Find<Button>(ViewerForm<AssertionResultViewer>(), "setAsExpectedBtn").PerformClick());
         Console.WriteLine("Set as expected: " + string.Join(" | ", Output.History.Skip(mark)));
-        Console.WriteLine("Data pool now:\n" + pool.DataProviderSource.Source);
+        Console.WriteLine("Data pool now:\n" + model.Objects.OfType<DataProvider>().First(d => d.Name == generated.Name + "Data").DataProviderSource.Source);
 
         // The HTML export (what the button does once the save dialog has the path)
         string report = Path.Combine(shots, "TestResults.html");
