@@ -182,6 +182,8 @@ namespace Evvidex.GXtest
                     string json = Utils.FormatJson(JSONHelper.Serialize(mocking_cache, Encoding.Default, new Type[] { typeof(DBNull) }));
                     File.WriteAllText(CacheFileSET, json);
                 }
+                else
+                    File.WriteAllText(CacheFileSET, string.Empty);
                 File.WriteAllText(CacheCount, mocking_cache.Count.ToString());
             }
             catch (Exception e)
@@ -189,6 +191,7 @@ namespace Evvidex.GXtest
                 GXLogging.Debug(log, "Error saving mocking data: " + e.Message);
                 Utils.Log("Error saving mocking data: " + e.Message);
             }
+            mocking_cache.Clear();
         }
         private void LoadData(string testName)
         {
