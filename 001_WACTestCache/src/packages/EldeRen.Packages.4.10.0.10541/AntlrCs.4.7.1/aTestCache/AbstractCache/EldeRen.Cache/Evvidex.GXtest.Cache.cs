@@ -113,6 +113,7 @@ namespace Evvidex.GXtest.Cache
                         else if(string.Equals(cacheid, _testCacheName) && string.Equals(key, "TestExecutionEnded"))
                         {
                             SaveData();
+                            _cache.Clear();
                         }
 
                         break;
