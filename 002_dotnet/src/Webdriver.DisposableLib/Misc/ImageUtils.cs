@@ -376,10 +376,9 @@ namespace Evvidex.GXtest.Webdriver
 
         internal static Image ScreenshotToImage(Screenshot screenshot)
         {
-            using (var memoryStream = new MemoryStream(screenshot.AsByteArray))
-            {
-                return Image.FromStream(memoryStream);
-            }
+            // The stream must remain open for the lifetime of the returned image.
+            var memoryStream = new MemoryStream(screenshot.AsByteArray);
+            return Image.FromStream(memoryStream);
         }
 
         internal static ImageFormat TransformToImageFormat(int originalFormat)
