@@ -115,7 +115,7 @@ internal class ElementFinder
             {
                 Logger.GetLogger().LogDebug($"Specific selector provided: '"+options.Selector+"'");
                 var selectors = options.Selector.Split(new[] { '=' },2);
-                SearchOptions newOptions = SearchOptions.CreateSearchOptions(Utils.Convert(selectors[0]), selectors[1]);
+                SearchOptions newOptions = SearchOptions.CreateSearchOptions(Utils.Convert(selectors[0]), selectors[1], options.Row);
                 return GXGetElementBy(newOptions);
             }
             else
