@@ -78,7 +78,7 @@ namespace Evvidex.GXtest.Webdriver
                 case "TakeScreenshotByLinkText":
                 case "TakeScreenshotByCSS":
                 case "TakeScreenshotByXPath":
-                    imgPath = Path.GetFullPath(command.NameAndParams.Split('(')[1].Split(',')[1].TrimEnd(')'));
+                    imgPath = Path.GetFullPath(command.NameAndParams.Substring(command.NameAndParams.LastIndexOf(',') + 1).TrimEnd(')'));
                     break;
                 case "TakeScreenshotByControlName":
                     if (command.NameAndParams.TrimEnd(')').Split('(')[1].Split(',').Count() == 2)
@@ -599,7 +599,7 @@ namespace Evvidex.GXtest.Webdriver
         {
             try
             {
-                return (double)((IJavaScriptExecutor)driver).ExecuteScript("return window.devicePixelRatio");
+                return Convert.ToDouble(((IJavaScriptExecutor)driver).ExecuteScript("return window.devicePixelRatio"));
             }
             catch
             {
@@ -1452,7 +1452,7 @@ namespace Evvidex.GXtest.Webdriver
                 Logger.GetLogger().LogWarn("Type failed. " + e.Message);
             }
 
-            if (!normalTypeOk || element.GetAttribute("value") != text)
+            if (!normalTypeOk || (!keysMap.ContainsKey(text ?? string.Empty) && element.GetAttribute("value") != text))
             {
                 if (managedByWebDriver)
                 {
@@ -2342,7 +2342,7 @@ namespace Evvidex.GXtest.Webdriver
             {
                 return (string)driver.Capabilities.GetCapability("browserVersion");
             }
-            return driver.Capabilities.GetCapability("browserVersion").ToString();
+            return driver.Capabilities.GetCapability("browserVersion")?.ToString() ?? string.Empty;
         }
 
         public void Click(string controlName)
@@ -2780,7 +2780,7 @@ namespace Evvidex.GXtest.Webdriver
                 throw new Exception($"Table {tableName} has no column with name '{columnName}'");
             }
             int index = headers.IndexOf(columnHeader) + 1;
-            ReadOnlyCollection<IWebElement> columnElements = element.FindElements(By.XPath($"/tbody/tr/td[{index}]"));
+            ReadOnlyCollection<IWebElement> columnElements = element.FindElements(By.XPath($"./tbody/tr/td[{index}]"));
 
             List<string> actualColumnValues = new List<string>();
             foreach (IWebElement columnElement in columnElements)
@@ -2790,7 +2790,7 @@ namespace Evvidex.GXtest.Webdriver
             List<string> orderedListValues = new List<string>(actualColumnValues);
             orderedListValues.Sort();
 
-            if (ascendant)
+            if (!ascendant)
             {
                 orderedListValues.Reverse();
             }
