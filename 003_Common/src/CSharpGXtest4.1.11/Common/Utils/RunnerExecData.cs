@@ -54,8 +54,8 @@ namespace Evvidex.GXtest.Common.Utils
             var hashCode = 857749156;
             hashCode = hashCode * -1521134295 + Browser.GetHashCode();
             hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(BaseURL);
-            hashCode = hashCode * -1521134295 + EqualityComparer<List<string>>.Default.GetHashCode(UnitTests);
-            hashCode = hashCode * -1521134295 + EqualityComparer<List<string>>.Default.GetHashCode(UITests);
+            hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(UnitTests == null ? "" : ListUtils.ToString(UnitTests, ""));
+            hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(UITests == null ? "" : ListUtils.ToString(UITests, ""));
             return hashCode;
         }
     }
