@@ -97,6 +97,7 @@ namespace Evvidex.GXtest.Common.Utils
         static XElement OrderElementsBy(XElement element, string attributeName)
         {
             if (element.Name == "testcase") return new XElement(element);
+            if (!element.HasElements) return new XElement(element);
             var elementsOrderedByAttribute = from e in (from e in element.Elements()
                                                         orderby (string)e.Attribute(attributeName)
                                                         select e)
