@@ -38,7 +38,7 @@ namespace Evvidex.GXtest.Common.Utils
                 }
                 while (result.Count(x => x == '{') > result.Count(y => y == '}'))
                 {
-                    Regex regexObjectExtended = new Regex(result + @"[\n\t\r]*[^}]*}", RegexOptions.Multiline);
+                    Regex regexObjectExtended = new Regex(Regex.Escape(result) + @"[\n\t\r]*[^}]*}", RegexOptions.Multiline);
                     result = regexObjectExtended.Match(testCaseString).Value;
                 }
                 if (!result.EndsWith("}"))
@@ -431,8 +431,8 @@ namespace Evvidex.GXtest.Common.Utils
         /// the other 2 strings are values surrunding the diffs.</returns>
         public static (int line, int column, string diffStringFirst, string diffStringSecond) FindFirstDifferences(string first, string second)
         {
-            var splitFirst = first.Split(new char[] { '\r', '\n' });
-            var splitSecond = second.Split(new char[] { '\r', '\n' });
+            var splitFirst = first.Split(new string[] { "\r\n", "\r", "\n" }, StringSplitOptions.None);
+            var splitSecond = second.Split(new string[] { "\r\n", "\r", "\n" }, StringSplitOptions.None);
             int minLength = Math.Min(splitFirst.Length, splitSecond.Length);
 
             for (int i = 0; i < minLength; i++)
@@ -654,9 +654,9 @@ namespace Evvidex.GXtest.Common.Utils
             else if (IsLiteralBoolean(first))
             {
                 var firstBool = bool.Parse(first);
-                var secondBool = bool.Parse(second);
+                var secondEquals = bool.TryParse(second, out bool secondBool);
 
-                return firstBool == secondBool;
+                return secondEquals && firstBool == secondBool;
             }
             return false;
         }
