@@ -13,7 +13,7 @@ namespace Evvidex.GXtest.Common.Results
             }
 
             string temp = method.Remove(0, methodName.Length);
-            string[] parameters = temp.Remove(temp.Length - 1).Remove(0, 1).Split(',');
+            string[] parameters = temp.Length == 0 ? new string[] { "" } : temp.Remove(temp.Length - 1).Remove(0, 1).Split(',');
             for (int i = 0; i < parameters.Length; i++)
             {
                 parameters[i] = parameters[i].TrimStart();
