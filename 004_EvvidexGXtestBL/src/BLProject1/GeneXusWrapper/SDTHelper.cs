@@ -154,7 +154,8 @@ namespace Evvidex.GXtest.BL.GeneXusWrapper
                 throw new ArgumentException("'obtained' cannot be null or empty", "obtained");
             }
 
-            obtained = JsonHelper.FormatJson(obtained);
+            if (level.IsCollection || (level.Type != eDBType.IMAGE && level.Type != eDBType.VIDEO && level.Type != eDBType.AUDIO))
+                obtained = JsonHelper.FormatJson(obtained);
             StringBuilder auxiliarLoadCode = new StringBuilder();
 
             // adds the levels code in the data provider code
@@ -239,7 +240,7 @@ namespace Evvidex.GXtest.BL.GeneXusWrapper
                     }
                     else
                     {
-                        if (value.Contains(":"))
+                        if (value.Contains(":") && level.Type != eDBType.IMAGE && level.Type != eDBType.VIDEO && level.Type != eDBType.AUDIO)
                         {
                             value = value.TrimEnd(',');
                             auxiliarLoadCode.AppendLine(ConvertToDataProviderLine(value));
@@ -253,13 +254,13 @@ namespace Evvidex.GXtest.BL.GeneXusWrapper
                             switch (level.Type)
                             {
                                 case eDBType.IMAGE:
-                                    value = "{\nImageURI = '" + value + "'\n}";
+                                    value = "{\nImageURI = '" + value.Trim('\"', '\'') + "'\n}";
                                     break;
                                 case eDBType.VIDEO:
-                                    value = "{\nVideoURI = '" + value + "'\n}";
+                                    value = "{\nVideoURI = '" + value.Trim('\"', '\'') + "'\n}";
                                     break;
                                 case eDBType.AUDIO:
-                                    value = "{\nAudioURI = '" + value + "'\n}";
+                                    value = "{\nAudioURI = '" + value.Trim('\"', '\'') + "'\n}";
                                     break;
                             }
 
