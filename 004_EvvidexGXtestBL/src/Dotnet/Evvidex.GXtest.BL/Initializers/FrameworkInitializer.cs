@@ -23,7 +23,7 @@ namespace Evvidex.GXtest.BL.Initializers
             {
                 if (initialize)
                 {
-                    Initialize(designModel);
+                    return Initialize(designModel) && AllFrameworkObjectsArePresent(designModel, false);
                 }
                 else
                 {
