@@ -349,7 +349,7 @@ namespace Evvidex.GXtest.BL.TestGen
                     default:
                         assertFunction = "AssertBoolEquals";
                         expectedValue = "true";
-                        obtainedValue = $"&{expected} = &{obtained}";
+                        obtainedValue = $"{expected} = {obtained}";
                         break;
                 }
             }
