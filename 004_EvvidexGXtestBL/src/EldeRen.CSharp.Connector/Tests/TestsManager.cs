@@ -238,7 +238,7 @@ namespace Evvidex.GXtest.BL.Tests
 		public static void LoadCancelledObjects(ExecutionData data, ExecutionResult results)
 		{
 			int currentResultsSize = results.ResultsCount;
-			int? testObjectRequested = data.SDTests?.Count + data.RunnerExecData.Tests?.Count + data.RunnerExecData?.Suites.Count;
+			int? testObjectRequested = (data.SDTests?.Count ?? 0) + data.RunnerExecData.Tests?.Count + data.RunnerExecData?.Suites.Count;
 			if (currentResultsSize < testObjectRequested)
 			{
 				for (int i = results.SuiteResults.Count; i < data.RunnerExecData.Suites.Count; ++i)
