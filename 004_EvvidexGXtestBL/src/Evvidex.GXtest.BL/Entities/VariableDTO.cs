@@ -177,7 +177,6 @@ namespace Evvidex.GXtest.BL.Objects
         public override int GetHashCode()
         {
             int hashCode = 59755515;
-            hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(Name);
             hashCode = hashCode * -1521134295 + Length.GetHashCode();
             hashCode = hashCode * -1521134295 + Decimals.GetHashCode();
             hashCode = hashCode * -1521134295 + Type.GetHashCode();
@@ -185,7 +184,7 @@ namespace Evvidex.GXtest.BL.Objects
             hashCode = hashCode * -1521134295 + IsDomainBased.GetHashCode();
             hashCode = hashCode * -1521134295 + IsAttributeBased.GetHashCode();
             hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(CompositeTypeName);
-            hashCode = hashCode * -1521134295 + EqualityComparer<List<KeyValuePair<string, string>>>.Default.GetHashCode(Properties);
+            hashCode = hashCode * -1521134295 + (Properties == null ? 0 : Properties.Aggregate(0, (h, p) => h + (EqualityComparer<string>.Default.GetHashCode(p.Key) ^ EqualityComparer<string>.Default.GetHashCode(p.Value))));
             return hashCode;
         }
         #endregion
