@@ -284,7 +284,7 @@ namespace Evvidex.GXtest.BL.GeneXusWrapper
         {
             var parsLevels = new List<SDTLevelDTO>();
             var rulesPart = GetRulesPart(target);
-            if (rulesPart.Signatures != null && rulesPart.Signatures.Count > 0 && rulesPart.Signatures[0].Parameters != null)
+            if (rulesPart != null && rulesPart.Signatures != null && rulesPart.Signatures.Count > 0 && rulesPart.Signatures[0].Parameters != null)
             {
                 foreach (var parameter in rulesPart.Signatures[0].Parameters)
                 {
