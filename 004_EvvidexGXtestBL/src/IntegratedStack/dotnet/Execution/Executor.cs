@@ -488,7 +488,7 @@ namespace Evvidex.GXtest.BL.TestExecution
                 ConsoleLog.AddErrorMessage(e.Message, true, true);
                 ExceptionManager.LogException(e);
                 runResult = false;
-                return null;
+                return new List<SDTestResult>();
             }
         }
         #endregion
