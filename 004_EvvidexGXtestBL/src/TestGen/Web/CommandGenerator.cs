@@ -253,7 +253,7 @@ namespace Evvidex.GXtest.BL.TestGen.Web
                     return GetTypeCommandsForValues(new List<string>() { "true", "false" });
 
                 case eDBType.SDT:
-                    return GetCommandsForInputVariable(var.Type, var);
+                    return string.Format(Ark.WebGenVarTypeNotSupported, var.Name, var.Type);
 
                 default:
                     return string.Format(Ark.WebGenVarTypeNotSupported, var.Name, var.Type);
