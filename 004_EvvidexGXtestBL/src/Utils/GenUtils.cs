@@ -226,6 +226,10 @@ namespace Evvidex.GXtest.BL.Utils
                         {
                             continue;
                         }
+                        if (string.IsNullOrEmpty(replaceThis))
+                        {
+                            continue;
+                        }
                         string itemNew = testCaseIds[0].Replace(replaceThis, forThis);
                         customDataList[index] = itemNew;
                     }

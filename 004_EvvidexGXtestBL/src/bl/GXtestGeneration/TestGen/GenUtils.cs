@@ -510,6 +510,11 @@ namespace Evvidex.GXtest.BL.TestGen
                     continue;
                 }
 
+                if (string.IsNullOrEmpty(replacementTarget))
+                {
+                    continue;
+                }
+
                 string processedDataProvider;
 
                 if (string.IsNullOrEmpty(replacementSource) || !matches[0].Contains(replacementSource))
@@ -554,10 +559,10 @@ namespace Evvidex.GXtest.BL.TestGen
                         replacementSource = StringUtils.MatchSimpleField(assertionData.FieldToModify, matchedTestCase);
                         replacementTarget = assertionData.FieldToModify + " = " + GetStringFromDateTime(obtainedDate, assertion.Obtained.Contains(":"));
                     }
-                    else
+                    else if (DateTime.TryParse(assertion.Obtained, Thread.CurrentThread.CurrentUICulture, DateTimeStyles.AdjustToUniversal, out obtainedDate))
                     {
                         replacementSource = string.Empty;
-                        replacementTarget = assertionData.FieldToModify + " = " + GetStringFromDateTime(DateTime.Parse(assertion.Obtained, Thread.CurrentThread.CurrentUICulture, DateTimeStyles.AdjustToUniversal), assertion.Obtained.Contains(":"));
+                        replacementTarget = assertionData.FieldToModify + " = " + GetStringFromDateTime(obtainedDate, assertion.Obtained.Contains(":"));
                     }
                     break;
                 }
