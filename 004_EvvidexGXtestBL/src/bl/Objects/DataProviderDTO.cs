@@ -78,7 +78,7 @@ namespace Evvidex.GXtest.BL.Objects
             var hashCode = -762172230;
             hashCode = hashCode * -1521134295 + base.GetHashCode();
             hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(Source);
-            hashCode = hashCode * -1521134295 + EqualityComparer<List<KeyValuePair<string, string>>>.Default.GetHashCode(Properties);
+            hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(Name);
             return hashCode;
         }
     }
