@@ -162,8 +162,7 @@ namespace Evvidex.GXtest.BL.Objects
             hashCode = hashCode * -1521134295 + base.GetHashCode();
             hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(Source);
             hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(Rules);
-            hashCode = hashCode * -1521134295 + EqualityComparer<List<VariableDTO>>.Default.GetHashCode(Variables);
-            hashCode = hashCode * -1521134295 + EqualityComparer<List<KeyValuePair<string, string>>>.Default.GetHashCode(Properties);
+            hashCode = hashCode * -1521134295 + (Variables == null ? 0 : Variables.Aggregate(17, (h, v) => h * 31 + (v == null ? 0 : v.GetHashCode())));
             return hashCode;
         }
     }
