@@ -115,9 +115,9 @@ namespace Evvidex.GXtest.BL.Objects
         public override int GetHashCode()
         {
             var hashCode = -1411110969;
-            hashCode = hashCode * -1521134295 + base.GetHashCode();
-            hashCode = hashCode * -1521134295 + EqualityComparer<List<KeyValuePair<string, string>>>.Default.GetHashCode(Properties);
-            hashCode = hashCode * -1521134295 + EqualityComparer<SDTLevelDTO>.Default.GetHashCode(Root);
+            hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(Name);
+            hashCode = hashCode * -1521134295 + Guid.GetHashCode();
+            hashCode = hashCode * -1521134295 + (Properties == null ? 0 : Properties.Count);
             return hashCode;
         }
     }
