@@ -308,7 +308,6 @@ namespace Evvidex.GXtest.BL.TestGen
                     Artech.Genexus.Common.Parts.SDT.SDTLevel Root2 = sdt.SDTStructure.Root;
                     if (Root2.Items.Count == root.Levels.Count)
                     {
-                        TestGenData.SDT = sdt;
                         int i = 0;
                         foreach (IStructureItem element in Root2.Items)
                         {
@@ -324,7 +323,10 @@ namespace Evvidex.GXtest.BL.TestGen
                             i++;
                         }
                         if (i == Root2.Items.Count)
+                        {
+                            TestGenData.SDT = sdt;
                             return sdt;
+                        }
                     }
                 }
             }
