@@ -188,6 +188,7 @@ namespace Evvidex.GXtest.BL.TestGen
             var body = new StringBuilder();
             var bodyDefinition = new StringBuilder();
             var inParams = paramMaps.FindAll(x => x.Parameter.Accessor == ParameterAccess.PARM_IN || x.Parameter.Accessor == ParameterAccess.PARM_INOUT);
+            var jsonParams = inParams.FindAll(x => x.Variable == null);
 
             foreach (var paramMap in inParams)
             {
@@ -199,11 +200,11 @@ namespace Evvidex.GXtest.BL.TestGen
                 { 
                     var jsonForParam = Helper.GetJsonFromParam(paramMap.Parameter, paramMap.Fields[0].Field, sdtVariable.Name);
 
-                    if (inParams.Count == 1)
+                    if (jsonParams.Count == 1)
                         bodyDefinition.AppendLine("&" + BodyVar + " = '{ " + jsonForParam + " }'");
-                    else if (inParams.IndexOf(paramMap) == 0)
+                    else if (jsonParams.IndexOf(paramMap) == 0)
                         bodyDefinition.AppendLine("&" + BodyVar + " = '{ " + jsonForParam + ",'");
-                    else if (inParams.IndexOf(paramMap) != inParams.Count - 1)
+                    else if (jsonParams.IndexOf(paramMap) != jsonParams.Count - 1)
                         bodyDefinition.AppendLine("&" + BodyVar + " += '" + jsonForParam + ",'");
                     else
                         bodyDefinition.AppendLine("&" + BodyVar + " += '" + jsonForParam + " }'");
