@@ -60,7 +60,11 @@ namespace Evvidex.GXtest.BL.TestGen
             }
             if (integerPart.ToString().StartsWith("0") && !integerPart.ToString().StartsWith("0.") || integerPart.ToString().Contains(".") && integerPart.ToString().EndsWith("0"))
             {
-                integerPart = new System.Text.StringBuilder(Convert.ToDouble(integerPart.ToString(), System.Globalization.CultureInfo.InvariantCulture).ToString().Replace(",","."));
+                string normalized = integerPart.ToString();
+                if (normalized.Contains(".")) normalized = normalized.TrimEnd('0').TrimEnd('.');
+                normalized = normalized.TrimStart('0');
+                if (normalized.Length == 0 || normalized.StartsWith(".")) normalized = "0" + normalized;
+                integerPart = new System.Text.StringBuilder(normalized);
             }
 
             return string.Format("{0}{1}", (integerPart.ToString().Equals("0") ? string.Empty : sign), integerPart);
