@@ -219,13 +219,14 @@ namespace Evvidex.GXtest.BL.Tests
                 if (data.SDTests != null && data.SDTests.Count > 0)
                 {
                     ConsoleLog.AddInfoMessage(Common.Messages.SDExecStarted);
-                    executionResult.TestResults.AddRange(RunSDTests(data.SDTests, data.TargetModel, out bool sdResult));
+                    executionResult.TestResults.AddRange(RunSDTests(data.SDTests, data.TargetModel, out bool sdResult) ?? new List<SDTestResult>());
                     ConsoleLog.AddInfoMessage(Common.Messages.SDExecFinished);
                     allOk &= sdResult;
                 }
             }
             catch (Exception ex)
             {
+                allOk = false;
                 ConsoleLog.AddErrorMessage(ex.Message, false);
                 ExceptionManager.LogException(ex);
                 Mocking.Mocking.DisableCache(unmockProcedureName);
