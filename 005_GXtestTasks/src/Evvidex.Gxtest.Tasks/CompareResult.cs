@@ -39,7 +39,7 @@ namespace Evvidex.GXtest.Tasks
                     if (Directory.Exists(folderPath))
                     {
                         folderPath = Directory.GetParent(folderPath).ToString();
-                        File.Copy(TestResultFile, folderPath + "\\" + Path.GetFileName(TestResultFile));
+                        File.Copy(TestResultFile, folderPath + "\\" + Path.GetFileName(TestResultFile), true);
                     }
 
                     if (File.Exists(TestResultFileToCompare))
