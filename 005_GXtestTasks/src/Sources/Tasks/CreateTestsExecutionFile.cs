@@ -46,7 +46,7 @@ namespace Evvidex.GXtest.Tasks
                 execData.LoadDefaultProperties(KBManager.GetGeneratorType(Model));
                 execData.SetRunnerExecutionDataForDeploy();
                 
-                if (!Directory.Exists(Path.GetDirectoryName(FilePath)))
+                if (!string.IsNullOrEmpty(Path.GetDirectoryName(FilePath)) && !Directory.Exists(Path.GetDirectoryName(FilePath)))
                 {
                     Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
                 }
