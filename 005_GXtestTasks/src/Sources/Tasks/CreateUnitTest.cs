@@ -110,6 +110,10 @@ namespace Evvidex.GXtest.Tasks
                                 DataProviderName = genData.DataProvider?.QualifiedNameString;
                                 SDTName = genData.SDT?.QualifiedNameString;
                             }
+                            else
+                            {
+                                retVal = false;
+                            }
                         }
                         else
                         {
