@@ -54,7 +54,7 @@ namespace Evvidex.GXtest.UI.Package
         internal bool LastBuildResult;
 
         internal bool IsExecutingTests = false;
-        internal bool BuildResultReady = false;
+        internal volatile bool BuildResultReady = false;
 
         private static GXtestPackage instance;
 
@@ -277,6 +277,7 @@ namespace Evvidex.GXtest.UI.Package
 		[EventSubscription("event://Genexus/AfterBuild")]
 		public void AfterBuild(object sender, BuildResultEventArgs args)
 		{
+			LastBuildResult = args.Result;
 			BuildResultReady = true;
 
 			if (UIServices.Environment.InvokeRequired)
@@ -535,6 +536,7 @@ namespace Evvidex.GXtest.UI.Package
 			{
 				do
 				{
+					System.Threading.Thread.Sleep(1);
 				} while (!this.BuildResultReady);
 
                 return this.LastBuildResult;
