@@ -90,7 +90,7 @@ public static class SourceCodeMatcherUtils
 				return double.TryParse(first, out var firstNumber) && double.TryParse(second, out var secondNumber) && firstNumber == secondNumber;
 			case AssertionType.BoolAssertion:
 			case AssertionType.GeneralAssertion:
-				return bool.Parse(first) == bool.Parse(second);
+				return bool.TryParse(second, out var secondBool) && bool.Parse(first) == secondBool;
 			default:
 				return false;
 		}
