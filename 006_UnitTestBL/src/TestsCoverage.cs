@@ -123,7 +123,13 @@ namespace Evvidex.GXtest.UI.Windows
                     this.objectsGrid.DefaultCellStyle.ForeColor = previousTxtColor;
                     this.objectsGrid.DefaultCellStyle.BackColor = previousRowsColor;
                 }));
-            }); 
+            }).ContinueWith(t => this.Invoke(new MethodInvoker(() =>
+            {
+                this.Enabled = true;
+                this.objectsGrid.DefaultCellStyle.ForeColor = previousTxtColor;
+                this.objectsGrid.DefaultCellStyle.BackColor = previousRowsColor;
+                ConsoleLog.AddErrorMessage(t.Exception.GetBaseException().Message, true, true);
+            })), TaskContinuationOptions.OnlyOnFaulted);
         }
 
         internal void ClearResults()
