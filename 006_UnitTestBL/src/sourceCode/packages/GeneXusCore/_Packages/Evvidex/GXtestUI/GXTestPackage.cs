@@ -51,7 +51,7 @@ namespace Evvidex.GXtest.UI.Package
 
         internal static bool LastBuildResult = false;
         internal static bool IsExecutingTests = false;
-        internal static bool BuildResultReady = false;
+        internal static volatile bool BuildResultReady = false;
         private Procedure LastUITest { get; set; }
         private BackgroundWorker ImportSD_ExtObj_BW;
 
@@ -299,7 +299,7 @@ namespace Evvidex.GXtest.UI.Package
         {
             ((IDisposable)ImportSD_ExtObj_BW).Dispose();
             ((IDisposable)TestsExplorerWindow).Dispose();
-            ((IDisposable)ComparerDoc).Dispose();
+            ((IDisposable)ComparerDoc)?.Dispose();
             ((IDisposable)TestResultsWindow).Dispose();
         }
         #endregion
@@ -476,6 +476,8 @@ namespace Evvidex.GXtest.UI.Package
                 while (!BuildResultReady)
                 {
                     // Wait until build is finished
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(1);
                 }
                 return LastBuildResult;
             }
