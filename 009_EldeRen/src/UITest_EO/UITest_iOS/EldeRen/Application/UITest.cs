@@ -1289,7 +1289,7 @@ namespace EldeRen.UITest
 				WaitEldeRen();
 				element.SendKeys(ApplyKeys(Text));
 			}
-			if (element.GetAttribute("value") != Text || _browser == "IE")
+			if ((!keysMap.ContainsKey(Text) && element.GetAttribute("value") != Text) || _browser == "IE")
 			{
 				_driver.ExecuteScript("arguments[0].focus();", element);
 				_driver.ExecuteScript("arguments[0].select();", element);
