@@ -1432,7 +1432,7 @@ namespace Evvidex.GXtest.Webdriver.Dotnet
         {
             running = true;
             Utils.LogInfo("This test will run in " + browser.ToString() + " browser.");
-            if (browser == Utils.Browser.Remote)
+            if (browser == Utils.Browser.Remote && String.IsNullOrEmpty(remoteUrl))
             {
                 SetRemoteWebDriver("http://localhost:4444/wd/hub");
             }
