@@ -54,6 +54,9 @@ namespace EldeRen.Programs {
          AV11Rows = AV8Webdriver.getrowscount("Grid1");
          AV10Text = AV8Webdriver.gettext("&Product", 2);
          AV8Webdriver.verify(((AV11Rows==2)&&(StringUtil.StrCmp(AV10Text, "Coffee")==0)), false, "Grid rows");
+         AV10Text = AV8Webdriver.gettext("control=&Product", 2);
+         AV8Webdriver.typebyid("vNAME", "{TAB}");
+         AV10Text = AV8Webdriver.getvalue("&Name");
          AV12Messages = AV8Webdriver.getmessages();
          AV8Webdriver.verify((AV12Messages.Count==1), false, "Message shown");
          AV8Webdriver.switchframe("FRAME1");

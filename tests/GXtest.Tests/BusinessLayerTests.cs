@@ -12,11 +12,16 @@ using Artech.Architecture.Common.Services;
 using Artech.Common;
 using Artech.Common.Diagnostics;
 using Artech.Common.Helpers.Kmw;
+using Artech.Genexus.Common;
+using Artech.Genexus.Common.Controls;
 using Artech.Genexus.Common.Objects;
+using Artech.Genexus.Common.Types;
 using Artech.Genexus.Common.Parts.SDT;
+using Evvidex.GXtest.BL.GeneXusWrapper;
 using Evvidex.GXtest.BL.GXObjects;
 using Evvidex.GXtest.BL.Initializers;
 using Evvidex.GXtest.BL.License;
+using Evvidex.GXtest.BL.Objects;
 using Evvidex.GXtest.BL.Package;
 using Evvidex.GXtest.BL.TestGen;
 using Evvidex.GXtest.BL.TestGen.Web;
@@ -180,6 +185,19 @@ namespace GXtest.Tests
             Assert.Contains($"&driver.Click(!\"{button}\")", source);
         }
 
+        [Fact]
+        public void AWebUITestLeavesAStructuredVariableToTheUser()
+        {
+            ExtensionInitialization.Initialize(model);
+            var home = Get<WebPanel>("Home");
+            home.Variables.Add("Cust", "Customer");
+            home.WebForm.Add(new GxControl(RuntimeControlType.Edit, "vCust") { BasedOn = home.Variables.Get("Cust") });
+            home.Save();
+
+            string source = ((Procedure)WebUITestGenerator.Generate(home)).ProcedurePart.Source;
+            Assert.Contains(string.Format(Messages.WebGenVarTypeNotSupported, "Cust", home.Variables.Get("Cust").Type), source);
+        }
+
         [Theory]
         [InlineData("IS_UI_TEST", "driver", "Webdriver, GXtest", "Parm(in:&driver);")]
         [InlineData("IS_REST_TEST", "RestSettings", "RestSettings, GXtest", "Parm(in:&RestSettings);")]
@@ -241,6 +259,13 @@ namespace GXtest.Tests
             string[] sets = Get<DataProvider>("CalcTestData").DataProviderSource.Source.Split(new[] { "CalcTestSDT" }, StringSplitOptions.RemoveEmptyEntries);
             Assert.Contains("ExpectedTotal = 84.5", sets[1]);
             Assert.Contains("ExpectedTotal = 0", sets[0]);
+        }
+
+        [Fact]
+        public void AnObtainedImageBecomesItsUriInTheDataPool()
+        {
+            var photo = new SDTLevelDTO("Photo", "", eDBType.BITMAP, "", 0, 0, false, null);
+            Assert.Equal("{\nImageURI = 'http://host/a.png'\n}", SDTHelper.GetGXCodeFromJSon("http://host/a.png", photo).Replace("\r", ""));
         }
 
         [Fact]

@@ -56,5 +56,19 @@ namespace GXtest.Tests
             Assert.True(host.ExitCode == 0, host.Output);
             Assert.Equal("ERROR 9.0000000000", Obtained(results));
         }
+
+        [Fact]
+        public void EachRecordedTestKeepsOnlyItsOwnQueries()
+        {
+            var host = new RunnerHost();
+            File.Copy(Path.Combine(RunnerHost.Root, "out", "GXtestFiles", "Cache", "net", "CloudServices.dev.config"), Path.Combine(host.WebFolder, "CloudServices.dev.config"));
+            File.Create(Path.Combine(host.WebFolder, Constants.MockRecFlagFileName)).Close();
+            host.WriteExecutionFile("mock.json", File.ReadAllText(Path.Combine(host.WebFolder, "mock.json"))
+                .Replace("\"Tests\": [", "\"Tests\": [ { \"Name\": \"StockTest\", \"TestType\": \"Unit\" }, { \"Name\": \"UnitTestPass\", \"TestType\": \"Unit\" },"));
+
+            host.Run("netcore", "mock.json");
+            Assert.Equal("1", File.ReadAllText(Path.Combine(host.WebFolder, Constants.MockCountFileName)));
+            Assert.False(File.Exists(Path.Combine(host.WebFolder, StringUtils.GetMockFileName("UnitTestPass"))));
+        }
     }
 }

@@ -3,6 +3,8 @@ using System.IO;
 using EldeRen.Programs.gxtest;
 using Evvidex.GXtest.Common.Results;
 using Evvidex.GXtest.Common.Results.Generic;
+using Evvidex.GXtest.Common.Utils;
+using Evvidex.GXtest.UI.Utils.SourceCodeMatcher;
 using Xunit;
 using static Evvidex.GXtest.Common.Misc.Enums;
 
@@ -47,6 +49,16 @@ namespace GXtest.Tests
             Assert.Equal("", new getvaluefromrow().executeUdp(pool, row, "Email"));
 
             Assert.Equal(0, new readcsv().executeUdp(csv + ".missing", ";", true).gxTpr_Rows.Count);
+        }
+
+        [Fact]
+        public void SourceLookupsTakeLiteralsAndLineEndingsAsWritten()
+        {
+            Assert.Equal(2, StringUtils.FindFunctionInvocation("&driver.Click(true)\n&driver.Click('Save')", "Click(Save)").line);
+            Assert.Equal(0, SourceCodeMatcherUtils.Rank("true", "Save", AssertionType.GeneralAssertion));
+            Assert.Equal(1, StringUtils.FindFirstDifferences("line one\r\nline two\r\n", "line one\r\nline 2\r\n").line);
+            string items = "Items\n{\n\tItem\n\t{\n\t\tName = 'a (b'\n\t}\n}";
+            Assert.Equal(items, StringUtils.MatchObject("Items", "TestCaseId = '1'\n" + items + "\n"));
         }
     }
 }

@@ -176,6 +176,12 @@ namespace GXtest.Tests
             Assert.Equal("ERROR", RunnerHost.Test(results, "UnitTestFail").Element("Result").Value);
             Assert.Equal(2, results.Descendants("TestResult").Count(t => (string)t.Element("Name") == "SuiteStateTest"));
             Assert.DoesNotContain(results.Descendants("TestResult"), t => (string)t.Element("Name") == "SetUpData");
+
+            var cwd = Directory.GetCurrentDirectory();
+            Directory.SetCurrentDirectory(Web(kb));
+            try { Assert.True(new TaskHost().Run(new CreateTestsExecutionFile { ObjectNames = "UnitTestPass", FilePath = "bare.json" })); }
+            finally { Directory.SetCurrentDirectory(cwd); }
+            Assert.True(File.Exists(Path.Combine(Web(kb), "bare.json")));
         }
 
         [Fact]

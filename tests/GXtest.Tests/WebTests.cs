@@ -85,6 +85,15 @@ namespace GXtest.Tests
         [Theory]
         [InlineData("dotnet")]
         [InlineData("netcore")]
+        public void TakesTheRowOfAPrefixedControlAndTypesAKeyAsAKey(string runner)
+        {
+            var test = WebTest(runner, "WebTest", out _);
+            Assert.Equal(new[] { "'Coffee'", "''" }, Field(test, "Obtained", "GetText(control=&Product,2)", "GetValue(&Name)"));
+        }
+
+        [Theory]
+        [InlineData("dotnet")]
+        [InlineData("netcore")]
         public void SwitchesToAFrameAcceptsAnAlertAndGoesBack(string runner)
         {
             var test = WebTest(runner, "WebTest", out _);
