@@ -43,9 +43,8 @@ namespace Evvidex.GXtest
             {
                 case MODE.REC:
                     //On the first SET, we llave the original DB row. Then, GX saves to DB and calls us again with the copy
-                    if (string.Equals(cacheid, CacheFactory.CACHE_DB) && tvalue is CacheItem)
+                    if (string.Equals(cacheid, CacheFactory.CACHE_DB) && tvalue is CacheItem ci)
                     {
-                        CacheItem ci = tvalue as CacheItem;
                         mocking_cache.Enqueue(new KeyValuePair<string, CacheItem> (keyValue, ci));
                     }
                     else if (string.Equals(cacheid, TestCacheName) && string.Equals(keyValue, "TestExecutionEnded"))
@@ -83,9 +82,8 @@ namespace Evvidex.GXtest
             switch (_mode)
             {
                 case MODE.REC:
-                    if (string.Equals(cacheid, CacheFactory.CACHE_DB) && tvalue is CacheItem)
+                    if (string.Equals(cacheid, CacheFactory.CACHE_DB) && tvalue is CacheItem ci)
                     {
-                        CacheItem ci = tvalue as CacheItem;
                         mocking_cache.Enqueue(new KeyValuePair<string, CacheItem>(keyValue, ci));
                     }
                     else if (string.Equals(cacheid, TestCacheName) && string.Equals(keyValue, "TestExecutionEnded"))

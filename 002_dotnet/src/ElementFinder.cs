@@ -69,13 +69,13 @@ internal class ElementFinder
         if (options.Selector.Contains(">>>"))
         {
             // Split the path into individual selectors
-            var levelSeectors = options.Selector.Split(new[] { ">>>" }, StringSplitOptions.None);
+            var levelSelectors = options.Selector.Split(new[] { ">>>" }, StringSplitOptions.None);
             IWebElement? finalElem = null;
-            int separatorsCount = levelSeectors.Length-1; 
+            int separatorsCount = levelSelectors.Length-1; 
             int i = 0;
             
             // Iterate over each selector in the path
-            foreach (var levelSelector in levelSeectors)
+            foreach (var levelSelector in levelSelectors)
             {
                 // Get the element for the current selector
                 SearchOptions lvlOptions = SearchOptions.CreateSearchOptions(SearchOptions.SearchBy.Any, levelSelector, -1);
@@ -196,8 +196,8 @@ internal class ElementFinder
             if (options.Visible)
             {
                 element = GetElementBy(options);
-                if (element != null && element is IWebElement webElement &&
-                    !webElement.Displayed)
+                if (element != null &&
+                    !element.Displayed)
                 {
                     driver.ExecuteScript("arguments[0].scrollIntoView();", element);
                     Logger.GetLogger().LogDebug("Element scrolled into view");

@@ -68,7 +68,7 @@ namespace Evvidex.GXtest.Webdriver
                     string diffImgPath = GetValidDiffPath(image1Path); // Return path just when result is less than 100%.
                     return new ReturnVals
                     {
-                        Similarity = CompareImagesByPx((Bitmap)img1, (Bitmap)img2,diffImgPath),ImgRoute = diffImgPath
+                        Similarity = CompareImagesByPx(img1, img2,diffImgPath),ImgRoute = diffImgPath
                     };
                 }
             }
@@ -81,9 +81,9 @@ namespace Evvidex.GXtest.Webdriver
         private static string GetValidDiffPath(string imgPath) 
         {
             // path-validation + ( filename(GUID-diff) + [filext] )
-            var imgExtExtSplit = imgPath.Split('.');
-            var fileExt = imgExtExtSplit[imgExtExtSplit.Length - 1];
-            var fileName = imgExtExtSplit[0];
+            var pathParts = imgPath.Split('.');
+            var fileExt = pathParts[pathParts.Length - 1];
+            var fileName = pathParts[0];
             // in case there is a relative path anywhere, ignore it
             if (fileName.Contains("/")){
                 var arrName = fileName.Split('/');
@@ -93,21 +93,21 @@ namespace Evvidex.GXtest.Webdriver
                 fileName = arrName[arrName.Length - 1];
             }
             var homePath = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "GXtestFiles");
-            var fileToUploadPath = Path.Combine(homePath,fileName+"diff."+fileExt);
+            var diffImagePath = Path.Combine(homePath,fileName+"diff."+fileExt);
             if (!Directory.Exists(homePath)){
                 Directory.CreateDirectory(homePath);
             }
-            if (!File.Exists(fileToUploadPath)){
-                return fileToUploadPath;
+            if (!File.Exists(diffImagePath)){
+                return diffImagePath;
             } else 
             {
                 var i = 1;
-                while (File.Exists(fileToUploadPath))
+                while (File.Exists(diffImagePath))
                 {
-                    fileToUploadPath = Path.Combine(homePath, $"{fileName}diff{i}.{fileExt}");
+                    diffImagePath = Path.Combine(homePath, $"{fileName}diff{i}.{fileExt}");
                     i ++;
                 }
-                return fileToUploadPath;
+                return diffImagePath;
             }
         }
 
@@ -316,15 +316,15 @@ namespace Evvidex.GXtest.Webdriver
         {
             using (var bitmap = (Bitmap)GetGrayscaleVersion(GetResizedVersion(image, arrayColumns, arrayRows)))
             {
-                var doubles = new byte[arrayColumns, arrayRows];
+                var grayValues = new byte[arrayColumns, arrayRows];
                 for (int j = 0; j < arrayRows; j++)
                 {
                     for (int i = 0; i < arrayColumns; i++)
                     {
-                        doubles[i, j] = (byte)Math.Abs(bitmap.GetPixel(i, j).R);
+                        grayValues[i, j] = (byte)Math.Abs(bitmap.GetPixel(i, j).R);
                     }
                 }
-                return doubles;
+                return grayValues;
             }
         }
 
@@ -360,18 +360,18 @@ namespace Evvidex.GXtest.Webdriver
         }
 
 
-        private static bool IsInRange(int height, int width)
+        private static bool IsInRange(int width, int height)
         {
-            return (height >= 50 &&
-                    height <= 200 &&
-                    width >= 50 && 
-                    width <= 200);
+            return (width >= 50 &&
+                    width <= 200 &&
+                    height >= 50 && 
+                    height <= 200);
         }
 
-        private static bool IsBelowRange(int height, int width)
+        private static bool IsBelowRange(int width, int height)
         {
-            return height < 50 ||
-                   width < 50;
+            return width < 50 ||
+                   height < 50;
         }
 
         internal static Image ScreenshotToImage(Screenshot screenshot)

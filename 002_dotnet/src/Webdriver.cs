@@ -548,9 +548,9 @@ namespace Evvidex.GXtest.Webdriver
 
             if (full)
             {
-                if (driver is FirefoxDriver)
+                if (driver is FirefoxDriver firefox)
                 {
-                    ((driver as FirefoxDriver)).GetFullPageScreenshot().SaveAsFile(filePath, (ScreenshotImageFormat)imgFormat);
+                    firefox.GetFullPageScreenshot().SaveAsFile(filePath, (ScreenshotImageFormat)imgFormat);
                 }
                 else
                 {
@@ -573,18 +573,18 @@ namespace Evvidex.GXtest.Webdriver
             (
                 "return Math.max( document.body.scrollHeight, document.body.offsetHeight, document.documentElement.clientHeight, document.documentElement.scrollHeight, document.documentElement.offsetHeight)"
             );
-            int height2 = 0;
-            int timeout = 10 * height;
-            while (height2 != height && height2 < timeout)
+            int newHeight = 0;
+            int maxHeight = 10 * height;
+            while (newHeight != height && newHeight < maxHeight)
             {
                 height = (int)((long)((IJavaScriptExecutor)driver).ExecuteScript(
                 "return Math.max( document.body.scrollHeight, document.body.offsetHeight, document.documentElement.clientHeight, document.documentElement.scrollHeight, document.documentElement.offsetHeight)"));
                 ((IJavaScriptExecutor)driver).ExecuteScript($"window.scrollBy(0, {height / 2})");
 
                 WaitGeneXus();
-                height2 = (int)((long)((IJavaScriptExecutor)driver).ExecuteScript("return Math.max( document.body.scrollHeight, document.body.offsetHeight, document.documentElement.clientHeight, document.documentElement.scrollHeight, document.documentElement.offsetHeight)"));
+                newHeight = (int)((long)((IJavaScriptExecutor)driver).ExecuteScript("return Math.max( document.body.scrollHeight, document.body.offsetHeight, document.documentElement.clientHeight, document.documentElement.scrollHeight, document.documentElement.offsetHeight)"));
             }
-            return height2;
+            return newHeight;
         }
 
         private int GetWebsiteWidth()
@@ -615,50 +615,50 @@ namespace Evvidex.GXtest.Webdriver
                 double scaling = GetScalingFactor();
                 int width = (int)(GetWebsiteWidth() * scaling);
                 int height = GetWebsiteHeight();
-                int height2 = (int)((long)((IJavaScriptExecutor)driver).ExecuteScript("return window.innerHeight"));
-                int num = (int)((int)((long)((IJavaScriptExecutor)driver).ExecuteScript("return document.body.clientWidth")) * scaling);
+                int viewportHeight = (int)((long)((IJavaScriptExecutor)driver).ExecuteScript("return window.innerHeight"));
+                int viewportWidth = (int)((int)((long)((IJavaScriptExecutor)driver).ExecuteScript("return document.body.clientWidth")) * scaling);
                 ((IJavaScriptExecutor)driver).ExecuteScript("window.scrollTo(0, 0)");
-                if (width <= num && height <= height2)
+                if (width <= viewportWidth && height <= viewportHeight)
                 {
                     result = ImageUtils.ScreenshotToImage(driver.GetScreenshot());
                 }
                 else
                 {
-                    List<Rectangle> list = new List<Rectangle>();
-                    for (int i = 0; i < height; i += height2)
+                    List<Rectangle> tiles = new List<Rectangle>();
+                    for (int i = 0; i < height; i += viewportHeight)
                     {
-                        int height3 = height2;
-                        if (i + height2 > height)
+                        int tileHeight = viewportHeight;
+                        if (i + viewportHeight > height)
                         {
-                            height3 = height - i;
+                            tileHeight = height - i;
                         }
-                        for (int j = 0; j < width; j += num)
+                        for (int j = 0; j < width; j += viewportWidth)
                         {
-                            int num2 = num;
-                            if (j + num > width)
+                            int tileWidth = viewportWidth;
+                            if (j + viewportWidth > width)
                             {
-                                num2 = width - j;
+                                tileWidth = width - j;
                             }
-                            list.Add(new Rectangle(j, i, num2, height3));
+                            tiles.Add(new Rectangle(j, i, tileWidth, tileHeight));
                         }
                     }
                     Bitmap bitmap = new Bitmap(width, height);
-                    Rectangle rectangle = Rectangle.Empty;
-                    foreach (Rectangle current in list)
+                    Rectangle previousTile = Rectangle.Empty;
+                    foreach (Rectangle tile in tiles)
                     {
-                        if (rectangle != Rectangle.Empty)
+                        if (previousTile != Rectangle.Empty)
                         {
-                            int num3 = current.Right - rectangle.Right;
-                            int num4 = current.Bottom - rectangle.Bottom;
-                            ((IJavaScriptExecutor)driver).ExecuteScript(string.Format("window.scrollBy({0}, {1})", num3, num4));
+                            int scrollX = tile.Right - previousTile.Right;
+                            int scrollY = tile.Bottom - previousTile.Bottom;
+                            ((IJavaScriptExecutor)driver).ExecuteScript(string.Format("window.scrollBy({0}, {1})", scrollX, scrollY));
                         }
                         Image image = ImageUtils.ScreenshotToImage(driver.GetScreenshot());
-                        Rectangle destinationRectangle = new Rectangle(num - current.Width, height2 - current.Height, current.Width, current.Height);
+                        Rectangle destinationRectangle = new Rectangle(viewportWidth - tile.Width, viewportHeight - tile.Height, tile.Width, tile.Height);
                         using (Graphics graphics = Graphics.FromImage(bitmap))
                         {
-                            graphics.DrawImage(image, current, destinationRectangle, GraphicsUnit.Pixel);
+                            graphics.DrawImage(image, tile, destinationRectangle, GraphicsUnit.Pixel);
                         }
-                        rectangle = current;
+                        previousTile = tile;
                     }
                     result = bitmap;
                 }
@@ -2459,8 +2459,8 @@ namespace Evvidex.GXtest.Webdriver
         {
             if (!string.IsNullOrEmpty(controlName))
             {
-                IWebElement elemId = elementFinder.Find(SearchOptions.SearchBy.Any, controlName, row);
-                elemId.SendKeys(ApplyKeys(keys));
+                IWebElement element = elementFinder.Find(SearchOptions.SearchBy.Any, controlName, row);
+                element.SendKeys(ApplyKeys(keys));
             }
             else
             {

@@ -130,16 +130,16 @@ namespace Evvidex.GXtest.Webdriver.Drivers
                         case Enums.Browser.Chrome:
                         case Enums.Browser.ChromeHeadless:
                             programName = "chromedriver";
-                            return new ChromeDriver(GetDriversFolder(driversPath, programName), (ChromeOptions)Convert.ChangeType(driverOptions.Options, typeof(ChromeOptions))!);
+                            return new ChromeDriver(GetDriversFolder(driversPath, programName), (ChromeOptions)driverOptions.Options);
                         case Enums.Browser.Firefox:
                             programName = "geckodriver";
-                            return new FirefoxDriver(GetDriversFolder(driversPath, programName), (FirefoxOptions)Convert.ChangeType(driverOptions.Options, typeof(FirefoxOptions))!);
+                            return new FirefoxDriver(GetDriversFolder(driversPath, programName), (FirefoxOptions)driverOptions.Options);
                         case Enums.Browser.Edge:
                             programName = "msedgedriver";
-                            return new EdgeDriver(GetDriversFolder(driversPath, programName), (EdgeOptions)Convert.ChangeType(driverOptions.Options, typeof(EdgeOptions))!);
+                            return new EdgeDriver(GetDriversFolder(driversPath, programName), (EdgeOptions)driverOptions.Options);
                         case Enums.Browser.InternetExplorer:
                             programName = "IEDriverServer";
-                            return new InternetExplorerDriver(GetDriversFolder(driversPath, programName), (InternetExplorerOptions)Convert.ChangeType(driverOptions.Options, typeof(InternetExplorerOptions))!);
+                            return new InternetExplorerDriver(GetDriversFolder(driversPath, programName), (InternetExplorerOptions)driverOptions.Options);
                         case Enums.Browser.Remote:
                             return new RemoteWebDriver(new Uri(remoteUrl), driverOptions.Options!);
                     }
