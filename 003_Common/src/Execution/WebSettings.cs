@@ -134,13 +134,13 @@ namespace Evvidex.GXtest.Common.Execution
 
                 else
                 {
-                    WebSettings aux = (WebSettings)obj;
-                    return (Arguments == aux.Arguments) &&
-                           (BaseURL == aux.BaseURL) &&
-                           (Browser == aux.Browser) &&
-                           (FileUploadBasePath == aux.FileUploadBasePath) &&
-                           (ScreenshotMode == aux.ScreenshotMode) &&
-                           (HtmlMode == aux.HtmlMode);
+                    WebSettings other = (WebSettings)obj;
+                    return (Arguments == other.Arguments) &&
+                           (BaseURL == other.BaseURL) &&
+                           (Browser == other.Browser) &&
+                           (FileUploadBasePath == other.FileUploadBasePath) &&
+                           (ScreenshotMode == other.ScreenshotMode) &&
+                           (HtmlMode == other.HtmlMode);
                 }
             }
             catch

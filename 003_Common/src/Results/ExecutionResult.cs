@@ -143,7 +143,7 @@ namespace Evvidex.GXtest.Common.Results
                         {
                             if (step is Command cm)
                             {
-                                ReplaceAttachmentsAttachment(cm, targetFolderPath);
+                                ReplaceCommandAttachmentPaths(cm, targetFolderPath);
                             }
                         }
                     }
@@ -157,16 +157,16 @@ namespace Evvidex.GXtest.Common.Results
                     {
                         if (step is Command cm)
                         {
-                            ReplaceAttachmentsAttachment(cm, targetFolderPath);
+                            ReplaceCommandAttachmentPaths(cm, targetFolderPath);
                         }
                     }
                 }
             }
         }
 
-        private static void ReplaceAttachmentsAttachment(Command command, string folderPath)
+        private static void ReplaceCommandAttachmentPaths(Command command, string folderPath)
         {
-            string _getPath(string attachmentPath)
+            string CopyAttachment(string attachmentPath)
             {
                 var uniqueName = FileReaderUtils.GetUniqueFileName(folderPath, Path.GetFileName(attachmentPath));
                 var targetPath = Path.Combine(folderPath, uniqueName);
@@ -176,12 +176,12 @@ namespace Evvidex.GXtest.Common.Results
 
             if (command.HasScreenshot && File.Exists(command.Screenshot))
             {
-                command.Screenshot = _getPath(command.Screenshot);
+                command.Screenshot = CopyAttachment(command.Screenshot);
             }
 
             if (command.HasHtml && File.Exists(command.Html))
             {
-                command.Html = _getPath(command.Html);
+                command.Html = CopyAttachment(command.Html);
             }
         }
     }

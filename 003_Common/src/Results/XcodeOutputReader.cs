@@ -29,7 +29,7 @@ namespace Evvidex.GXtest.Common.Results
             ReadState currentState = ReadState.StartTest;
             String currentTestName;
             ResultType currentTestResult;
-            long currentDurationMs, currerntStepElapsedMs = 0;
+            long currentDurationMs, previousStepElapsedMs = 0;
             DateTime currentDate = new DateTime();
             String currentError = String.Empty;
             List<Item> testItems = new List<Item>();
@@ -41,7 +41,7 @@ namespace Evvidex.GXtest.Common.Results
                 {
                     currentState = ReadState.StartTime;
                     testItems = new List<Item>();
-                    currerntStepElapsedMs = 0;
+                    previousStepElapsedMs = 0;
                 }
                 else if ((currentState == ReadState.StartTime) && ReadTestCaseStartTime(consoleLine, out currentDate))
                 {
@@ -51,9 +51,9 @@ namespace Evvidex.GXtest.Common.Results
                 {
                     testItems.Add(new Command() {
                         NameAndParams = stepDesc, 
-                        Time = (int)(stepElapsedMs - currerntStepElapsedMs)
+                        Time = (int)(stepElapsedMs - previousStepElapsedMs)
                     });
-                    currerntStepElapsedMs = stepElapsedMs;
+                    previousStepElapsedMs = stepElapsedMs;
                 }
                 else if ((currentState == ReadState.EndTest || currentState == ReadState.StepItem) &&
                         ReadTestCaseError(consoleLine, out string testError))
@@ -154,9 +154,9 @@ namespace Evvidex.GXtest.Common.Results
             {
                 stepDesc = matchStep.Groups["stepDesc"].Value;
                 NumberFormatInfo infoNumber = CultureInfo.CreateSpecificCulture("en-US").NumberFormat;
-                if (double.TryParse(matchStep.Groups["stepElapsed"].Value, NumberStyles.Number, infoNumber, out double elapsedMs))
+                if (double.TryParse(matchStep.Groups["stepElapsed"].Value, NumberStyles.Number, infoNumber, out double elapsedSeconds))
                 {
-                    stepElapsedMs = (long)(elapsedMs * 1000); // to milliseconds
+                    stepElapsedMs = (long)(elapsedSeconds * 1000); // to milliseconds
                 }
 
                 if (stepDesc == "Set Up" || stepDesc == "Tear Down")

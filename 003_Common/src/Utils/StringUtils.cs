@@ -115,11 +115,10 @@ namespace Evvidex.GXtest.Common.Utils
             bool str = false;
             char prevChar = '\0';
             char stringStart = '\0';
-            string input = sourceCode;
 
-            for (int idx = 0; idx < input.Length; idx++)
+            for (int idx = 0; idx < sourceCode.Length; idx++)
             {
-                char ch = input[idx];
+                char ch = sourceCode[idx];
                 if (slComment)
                 {
                     if (ch == '\n')
@@ -226,12 +225,11 @@ namespace Evvidex.GXtest.Common.Utils
             int level = 0;
             foreach (string line in code.Split(new char[] { '\n' }))
             {
-                string trimmedLine = line;
                 if (line.StartsWith("endfor"))
                 {
                     level--;
                 }
-                string tabulatedLine = trimmedLine;
+                string tabulatedLine = line;
                 for (int i = 1; i <= level; i++)
                 {
                     tabulatedLine = tabulatedLine.Insert(0, "\t");

@@ -5,7 +5,7 @@ namespace Evvidex.GXtest.Common.Utils
     /// </summary>
     public static class VersionCompareResult
     {
-        public const int newVersionAvailable = -1;
+        public const int NewVersionAvailable = -1;
         public const int InstalledVersionIsTheNewest = 1;
     }
 }

@@ -16,9 +16,9 @@ namespace Evvidex.GXtest.Common.Utils
             var firstVersion = new Version(versionA);
             var secondVersion = new Version(versionB);
             if (firstVersion > secondVersion)
-                return 1;
+                return VersionCompareResult.InstalledVersionIsTheNewest;
             else if (firstVersion < secondVersion)
-                return -1;
+                return VersionCompareResult.NewVersionAvailable;
             else
                 return 0;
         }

@@ -63,7 +63,7 @@ namespace Evvidex.GXtest.BL.Initializers
                     }
                     switch (VersionHelper.Compare(installedFileVer, newVersion))
                     {
-                        case VersionCompareResult.newVersionAvailable: return true;
+                        case VersionCompareResult.NewVersionAvailable: return true;
                         case VersionCompareResult.InstalledVersionIsTheNewest:
                             ConsoleLog.AddWarningMessage(Messages.NewerKBtestingVersionthanGenexusVersion);
                             return false;

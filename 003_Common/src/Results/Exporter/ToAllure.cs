@@ -53,7 +53,7 @@ namespace Evvidex.GXtest.Common.Results.Exporter
         {
             if (results.TestResults?.Count > 0)
             {
-                SuiteResult testSteps = new SuiteResult
+                SuiteResult standaloneTestsWrapper = new SuiteResult
                 {
                     Name = "Standalone test results",
                     Tests = results.TestResults,
@@ -64,10 +64,10 @@ namespace Evvidex.GXtest.Common.Results.Exporter
                 // Epoch will be calculated from the last suite data.
                 if (results.SuiteResults?.Count > 0)
                 {
-                    testSteps.Start = results.SuiteResults.LastOrDefault(s => s.Result != ResultType.SKIPPED)?.End ?? results.Start;
+                    standaloneTestsWrapper.Start = results.SuiteResults.LastOrDefault(s => s.Result != ResultType.SKIPPED)?.End ?? results.Start;
                 }
 
-                results.SuiteResults.Add(testSteps);
+                results.SuiteResults.Add(standaloneTestsWrapper);
             }
 
             XElement labelsXElement = null;
@@ -112,7 +112,7 @@ namespace Evvidex.GXtest.Common.Results.Exporter
             List<string> createdReports = new List<string>();
             foreach (var suiteResult in results.SuiteResults)
             {
-                XDocument xtable = new XDocument
+                XDocument suiteDocument = new XDocument
                 {
                     Declaration = new XDeclaration("1.0", "utf-8", "no")
                 };
@@ -123,7 +123,7 @@ namespace Evvidex.GXtest.Common.Results.Exporter
                     testSuite.Add(labelsXElement);
                 }
 
-                xtable.Add(testSuite);
+                suiteDocument.Add(testSuite);
 
                 string filePath = Path.Combine(outputFolderPath, string.Format("{0}-testsuite.xml", Guid.NewGuid()));
                 using (XmlTextWriter writer = new XmlTextWriter(filePath, new UTF8Encoding(false)))
@@ -131,7 +131,7 @@ namespace Evvidex.GXtest.Common.Results.Exporter
                     writer.Formatting = Formatting.Indented;
                     writer.Indentation = 4;
 
-                    xtable.Save(writer);
+                    suiteDocument.Save(writer);
                 }
 
                 createdReports.Add(filePath);
@@ -200,21 +200,21 @@ namespace Evvidex.GXtest.Common.Results.Exporter
                         if (IterateSteps(testResult.Items, ref xtestCase, testStart, outputFolderPath))
                         {
                             // Is Web test and there is parsed Steps.
-                            if (testResult as WebTestResult is WebTestResult)
+                            if (testResult is WebTestResult webTest)
                             {
                                 XElement xtestParams = new XElement("parameters");
 
-                                XElement xparameter1 = new XElement("parameter");
-                                xparameter1.Add(new XAttribute("name", "Browser"));
-                                xparameter1.Add(new XAttribute("value", (testResult as WebTestResult).Browser));
-                                xparameter1.Add(new XAttribute("kind", "argument"));
-                                xtestParams.Add(xparameter1);
+                                XElement browserParameter = new XElement("parameter");
+                                browserParameter.Add(new XAttribute("name", "Browser"));
+                                browserParameter.Add(new XAttribute("value", webTest.Browser));
+                                browserParameter.Add(new XAttribute("kind", "argument"));
+                                xtestParams.Add(browserParameter);
 
-                                XElement xparameter2 = new XElement("parameter");
-                                xparameter2.Add(new XAttribute("name", "BrowserVersion"));
-                                xparameter2.Add(new XAttribute("value", (testResult as WebTestResult).BrowserVersion));
-                                xparameter2.Add(new XAttribute("kind", "argument"));
-                                xtestParams.Add(xparameter2);
+                                XElement browserVersionParameter = new XElement("parameter");
+                                browserVersionParameter.Add(new XAttribute("name", "BrowserVersion"));
+                                browserVersionParameter.Add(new XAttribute("value", webTest.BrowserVersion));
+                                browserVersionParameter.Add(new XAttribute("kind", "argument"));
+                                xtestParams.Add(browserVersionParameter);
 
                                 xtestCase.Add(xtestParams);
                             }
@@ -254,28 +254,28 @@ namespace Evvidex.GXtest.Common.Results.Exporter
             foreach (var item in items)
             {
                 XElement step = new XElement("step");
-                if (item is Step)
+                if (item is Step stepItem)
                 {
-                    if ((item as Command) is Command && (
-                        (item as Command).Result == ResultType.ERROR || (item as Command).Result == ResultType.EXCEPTION)
+                    if (item is Command command && (
+                        command.Result == ResultType.ERROR || command.Result == ResultType.EXCEPTION)
                     )
                     {
                         // Record the error as step name.
-                        step.Add(new XElement("title", (item as Step).NameAndParams + " => " + (item as Command).Detail));
-                        step.Add(new XElement("name", (item as Step).NameAndParams + " => " + (item as Command).Detail));
+                        step.Add(new XElement("title", stepItem.NameAndParams + " => " + command.Detail));
+                        step.Add(new XElement("name", stepItem.NameAndParams + " => " + command.Detail));
                     }
-                    else if ((item as Command) is Command && !string.IsNullOrEmpty((item as Command).Obtained))
+                    else if (item is Command commandWithValue && !string.IsNullOrEmpty(commandWithValue.Obtained))
                     {
                         // Grab step that is not default and contains value.
                         step.Add(new XElement("title", 
-                            (item as Step).NameAndParams + ": '" + (item as Command).Obtained  + "'"));
+                            stepItem.NameAndParams + ": '" + commandWithValue.Obtained  + "'"));
                         step.Add(new XElement("name",
-                            (item as Step).NameAndParams + ": '" + (item as Command).Obtained + "'"));
+                            stepItem.NameAndParams + ": '" + commandWithValue.Obtained + "'"));
                     }
                     else
                     {
-                        step.Add(new XElement("title", (item as Step).NameAndParams));
-                        step.Add(new XElement("name", (item as Step).NameAndParams));
+                        step.Add(new XElement("title", stepItem.NameAndParams));
+                        step.Add(new XElement("name", stepItem.NameAndParams));
                     }
                 }
                 else
@@ -286,10 +286,10 @@ namespace Evvidex.GXtest.Common.Results.Exporter
 
                 step.Add(new XAttribute("start", baseTime));
 
-                if (item is Command)
+                if (item is Command timedCommand)
                 {
                     parsed = true;
-                    baseTime += (item as Command).Time;
+                    baseTime += timedCommand.Time;
                 }
                 step.Add(new XAttribute("stop", baseTime));
 
@@ -309,21 +309,21 @@ namespace Evvidex.GXtest.Common.Results.Exporter
                         break;
                 }
 
-                if (item is Command)
+                if (item is Command commandWithAttachments)
                 {
-                    if ((item as Command).HasScreenshot || (item as Command).HasHtml)
+                    if (commandWithAttachments.HasScreenshot || commandWithAttachments.HasHtml)
                     {
                         XElement attachments = new XElement("attachments");
 
-                        if ((item as Command).HasScreenshot)
+                        if (commandWithAttachments.HasScreenshot)
                         {
-                            string extension = Path.GetExtension((item as Command).Screenshot).Replace(".", string.Empty);
-                            attachments.Add(CreateAttachmentElement("Screenshot", (item as Command).Screenshot, extension, true, outputFolderPath));
+                            string extension = Path.GetExtension(commandWithAttachments.Screenshot).Replace(".", string.Empty);
+                            attachments.Add(CreateAttachmentElement("Screenshot", commandWithAttachments.Screenshot, extension, true, outputFolderPath));
                         }
 
-                        if ((item as Command).HasHtml)
+                        if (commandWithAttachments.HasHtml)
                         {
-                            attachments.Add(CreateAttachmentElement("HTML", (item as Command).Html, "html", false, outputFolderPath));
+                            attachments.Add(CreateAttachmentElement("HTML", commandWithAttachments.Html, "html", false, outputFolderPath));
                         }
 
                         step.Add(attachments);

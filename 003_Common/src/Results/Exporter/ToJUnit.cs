@@ -192,7 +192,7 @@ namespace Evvidex.GXtest.Common.Results.Exporter
         {
             var testCaseXml = new XElement("testcase");
             testCaseXml.Add(new XAttribute("name", testResult.Name));
-            var elapsedTime = Double.Parse(testResult.ElapsedTime.ToString()) / 1000;
+            var elapsedTime = testResult.ElapsedTime / 1000.0;
             testCaseXml.Add(new XAttribute("time", elapsedTime.ToString().Replace(',', '.')));
             testCaseXml.Add(new XAttribute("assertions", testResult.Items?.Count));
             testCaseXml.Add(new XAttribute("status", testResult.Result));
