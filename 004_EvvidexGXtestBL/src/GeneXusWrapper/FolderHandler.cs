@@ -71,7 +71,7 @@ namespace Evvidex.GXtest.BL.GeneXusWrapper
          }
 
          if (targetObject == null)
-            return CreateFolder(model, name, Guid.NewGuid(), parentModule as IKBObjectParent, true);
+            return CreateFolder(model, name, Guid.NewGuid(), parentModule, true);
 
          objectPathList.Add(($"{name}Tests", false));
          IKBObjectParent handler = parentModule;
@@ -128,14 +128,14 @@ namespace Evvidex.GXtest.BL.GeneXusWrapper
          KBModel model = kBObject.Model;
          if (kBObject.Module == model.RootModule)
             return kBObject.Module;
-         KBObject htmlParentModule = kBObject;
-         for (KBObject mParent = kBObject.Module; mParent != null && mParent != model.RootModule; mParent = mParent.Parent)
+         KBObject firstLevelModule = kBObject;
+         for (KBObject ancestor = kBObject.Module; ancestor != null && ancestor != model.RootModule; ancestor = ancestor.Parent)
          {
-            htmlParentModule = mParent;
+            firstLevelModule = ancestor;
          }
-         if (!(htmlParentModule is Module))
+         if (!(firstLevelModule is Module))
             return model.RootModule;
-         return (Module)htmlParentModule;
+         return (Module)firstLevelModule;
       }
 
       

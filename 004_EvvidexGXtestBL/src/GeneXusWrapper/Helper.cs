@@ -58,7 +58,7 @@ namespace Evvidex.GXtest.BL.GeneXusWrapper
         {
             return (kBObject as Procedure)?.Rules ??
                    (kBObject as DataProvider)?.Rules ??
-                   (kBObject as Transaction)?.Rules as RulesPart;
+                   (kBObject as Transaction)?.Rules;
         }
 
         public static bool ObjectHasParameters(KBObject obj)
@@ -253,14 +253,14 @@ namespace Evvidex.GXtest.BL.GeneXusWrapper
         /// <param name="newLevel"></param>
         internal static void GetDomainInfo(Domain domainBasedOn, ref SDTLevelDTO newLevel)
         {
-            var domain = string.Empty;
+            var domainName = string.Empty;
             var domainBased = false;
             var enumerated = false;
             var enumValues = new Dictionary<String, String>();
 
-            GetDomainInfo(domainBasedOn, ref domain, ref domainBased, ref enumerated, enumValues);
+            GetDomainInfo(domainBasedOn, ref domainName, ref domainBased, ref enumerated, enumValues);
 
-            newLevel.DomainName = domain;
+            newLevel.DomainName = domainName;
             newLevel.IsDomainBased = domainBased;
             newLevel.IsEnumerated = enumerated;
             newLevel.EnumValues = enumValues;

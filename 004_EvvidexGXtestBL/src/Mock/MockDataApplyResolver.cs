@@ -13,7 +13,7 @@ namespace Evvidex.GXtest.BL.Mock
 
         public bool IsApplicable(IPropertyBag properties)
         {
-            return ((PropertiesObject)ResolverHelper.GetObject(properties)).GetPropertyValue<bool>(TestObjectsHelper.UnitTestProperty);
+            return ResolverHelper.GetObject(properties).GetPropertyValue<bool>(TestObjectsHelper.UnitTestProperty);
         }
     }
 }

@@ -65,8 +65,7 @@ namespace Evvidex.GXtest.BL.Mock
                 var filePropRef = testObject.GetPropertyValue<KBObjectReference>(objectRefPropName);
                 if (filePropRef != null)
                 {
-                    var fileReference = KBObject.Get(testObject.Model, filePropRef.EntityKey);
-                    return (WikiFileKBObject)fileReference;
+                    return (WikiFileKBObject)KBObject.Get(testObject.Model, filePropRef.EntityKey);
                 }
                 else
                 {
@@ -131,13 +130,13 @@ namespace Evvidex.GXtest.BL.Mock
                 mockFile = WikiFileKBObject.Get(model, new QualifiedName(wikiFileName));
             }
 
-            bool friendlyCreated = false;
+            bool mockFileCreated = false;
             if (mockFile == null)
             {
                 mockFile = BlobKBObjectHelper.CreateFileObject(model, mockDataFilePath, wikiFileName);
                 if (mockFile == null)
                     throw new Exception("Could not create mock file '" + wikiFileName + "' from file '" + mockDataFilePath + "'");
-                friendlyCreated = mockFile != null;
+                mockFileCreated = mockFile != null;
             }
             else
             {
@@ -168,7 +167,7 @@ namespace Evvidex.GXtest.BL.Mock
             testObject.Save();
 
             var mockFileName = mockFile.QualifiedNameString;
-            ConsoleLog.AddInfoMessage(friendlyCreated? 
+            ConsoleLog.AddInfoMessage(mockFileCreated? 
                                         string.Format(Common.Messages.MockFileCreated, mockFileName): 
                                         string.Format(Common.Messages.MockFileUpdated, mockFileName),
                                         ""

@@ -23,10 +23,10 @@ namespace Evvidex.GXtest.BL.Objects
 
         public TreeNode<KBObjectDTO> Objects { get; set; }
 
-        public Loader(string structureXMLPath, string scdirectory)
+        public Loader(string structureXMLPath, string sourceCodesDirectory)
         {
             FolderStructureXMLPath = structureXMLPath;
-            SourceCodesDirectoryPath = scdirectory;
+            SourceCodesDirectoryPath = sourceCodesDirectory;
         }
 
         /// <summary>
@@ -74,22 +74,22 @@ namespace Evvidex.GXtest.BL.Objects
 
                 //Get root folder info
                 var guid = XmlUtils.GetAttributeValue(root[0], "guid");
-                TreeNode<KBObjectDTO> result1 = new TreeNode<KBObjectDTO>(new FolderDTO(XmlUtils.GetAttributeValue(root[0], "name"), guid, null));
+                TreeNode<KBObjectDTO> rootNode = new TreeNode<KBObjectDTO>(new FolderDTO(XmlUtils.GetAttributeValue(root[0], "name"), guid, null));
 
                 XmlNodeList children = root[0].ChildNodes;
                 for (int i = 0; i <= children.Count - 1; i++)
                 {
                     if (children[i].Name.Equals("dir"))
                     {
-                        CreateFolderStructure(children[i], result1);
+                        CreateFolderStructure(children[i], rootNode);
                     }
                     else if (children[i].Name.Equals("file"))
                     {
-                        CreateFileStructure(children[i], result1);
+                        CreateFileStructure(children[i], rootNode);
                     }
                 }
 
-                Objects = result1;
+                Objects = rootNode;
             }
             catch (Exception e)
             {
@@ -158,9 +158,9 @@ namespace Evvidex.GXtest.BL.Objects
             var guid = XmlUtils.GetAttributeValue(procedureXmlNode, "guid");
             var fileName = XmlUtils.GetAttributeValue(procedureXmlNode, "source");
             string source = FileReaderUtils.GetContentFromFile(this.SourceCodesDirectoryPath, fileName);
-            string attributes = XmlUtils.GetAttributeValue(procedureXmlNode, "rules");
+            string rules = XmlUtils.GetAttributeValue(procedureXmlNode, "rules");
 
-            var procedure = new ProcedureDTO(name, new Guid(guid), source, attributes, parentFolder, false);
+            var procedure = new ProcedureDTO(name, new Guid(guid), source, rules, parentFolder, false);
 
             //Create variables
             var variables = new List<VariableDTO>();

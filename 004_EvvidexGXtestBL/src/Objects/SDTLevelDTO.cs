@@ -194,7 +194,6 @@ namespace Evvidex.GXtest.BL.Objects
 
         public void ToGenexusObject(KBModel model, ref SDTLevel sdtLevelsRoot)
         {            
-            List<SDTLevelDTO> Levels = this.Levels;
             sdtLevelsRoot.Items.Clear();
             sdtLevelsRoot.IsCollection = this.IsCollection;
             sdtLevelsRoot.CollectionItemName = sdtLevelsRoot.Name;

@@ -362,18 +362,18 @@ namespace Evvidex.GXtest.BL.Package
 
         private void LoadSDUITestProperties(PropertiesDefinition modelProps)
         {
-            PropDefinition platformVersionAndroidDefinition = new PropDefinition(
+            PropDefinition uiTestSDVersionPropDefinition = new PropDefinition(
                 Properties.Mobile.UITestSDVersionPropertyName,
             typeof(string),
                 TestCat,
                 string.Empty,
                 string.Empty);
-            platformVersionAndroidDefinition.Resolvers.Add(TestPropertiesApplyResolver.Design);
-            platformVersionAndroidDefinition.AddFlag("FlagExport", "false");
-            platformVersionAndroidDefinition.AddFlag("FlagImport", "false");
-            platformVersionAndroidDefinition.AddFlag("ModelIniIfApply", "false");
-            platformVersionAndroidDefinition.Attributes = new Attribute[] { BrowsableAttribute.No };
-            modelProps.Add(platformVersionAndroidDefinition);
+            uiTestSDVersionPropDefinition.Resolvers.Add(TestPropertiesApplyResolver.Design);
+            uiTestSDVersionPropDefinition.AddFlag("FlagExport", "false");
+            uiTestSDVersionPropDefinition.AddFlag("FlagImport", "false");
+            uiTestSDVersionPropDefinition.AddFlag("ModelIniIfApply", "false");
+            uiTestSDVersionPropDefinition.Attributes = new Attribute[] { BrowsableAttribute.No };
+            modelProps.Add(uiTestSDVersionPropDefinition);
         }
 
         private void LoadTestKBProperties()

@@ -258,7 +258,7 @@ namespace Evvidex.GXtest.BL.Package
             definition.Description = Messages.IgnoreForCoveragePropDescr;
             definition.Resolvers.Add(new IgnoreForCoverageApplyResolver());
             definition.Resolvers.Add(new IgnoredCoverageDefaultResolver());
-            definition.Category = "General\\Test";
+            definition.Category = PackageBL.TestCat;
             return propertiesDefinition;
         }
 
@@ -272,7 +272,7 @@ namespace Evvidex.GXtest.BL.Package
             definition.Description = Messages.IgnoreForCoveragePropDescr;
             definition.Resolvers.Add(new IgnoreForCoverageApplyResolver());
             definition.Resolvers.Add(new IgnoredCoverageDefaultResolver());
-            definition.Category = "General\\Test";
+            definition.Category = PackageBL.TestCat;
             return propertiesDefinition;
         }
 
@@ -286,7 +286,7 @@ namespace Evvidex.GXtest.BL.Package
             definition.Description = Messages.IgnoreForCoveragePropDescr;
             definition.Resolvers.Add(new IgnoreForCoverageApplyResolver());
             definition.Resolvers.Add(new IgnoredCoverageDefaultResolver());
-            definition.Category = "General\\Test";
+            definition.Category = PackageBL.TestCat;
             return propertiesDefinition;
         }
 

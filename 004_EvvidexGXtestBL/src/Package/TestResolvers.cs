@@ -43,8 +43,7 @@ namespace Evvidex.GXtest.BL.Package
 
         public bool IsApplicable(IPropertyBag properties)
         {
-            PropertiesObject pObject = (PropertiesObject)ResolverHelper.GetObject(properties);
-            return pObject.GetPropertyValue<bool>(TestObjectsHelper.UITestSDProperty);
+            return ResolverHelper.GetObject(properties).GetPropertyValue<bool>(TestObjectsHelper.UITestSDProperty);
         }
     }
 
@@ -79,8 +78,7 @@ namespace Evvidex.GXtest.BL.Package
 
         public bool IsApplicable(IPropertyBag properties)
         {
-            PropertiesObject pObject = (PropertiesObject)ResolverHelper.GetObject(properties);
-            return pObject.GetPropertyValue<bool>(TestObjectsHelper.TestProperty);
+            return ResolverHelper.GetObject(properties).GetPropertyValue<bool>(TestObjectsHelper.TestProperty);
         }
     }
 }

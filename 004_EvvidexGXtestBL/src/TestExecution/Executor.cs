@@ -76,10 +76,10 @@ namespace Evvidex.GXtest.BL.TestExecution
         {
             if (executionData.RunnerExecData.Tests != null && executionData.RunnerExecData.Tests.Count > 0)
             {
-                var des = LicenseManager.CheckLicense(executionData.OperationContext, LicenseLayer.BasicLayerId);
-                if (!des.OK)
+                var licenseResult = LicenseManager.CheckLicense(executionData.OperationContext, LicenseLayer.BasicLayerId);
+                if (!licenseResult.OK)
                 {
-                    ConsoleLog.AddErrorMessage(des.Message, true, true);
+                    ConsoleLog.AddErrorMessage(licenseResult.Message, true, true);
                     return null;
                 }
                 recordingMock = true;
@@ -222,7 +222,7 @@ namespace Evvidex.GXtest.BL.TestExecution
                 }
                 process.StartInfo.FileName = Path.Combine(generator.Properties.GetPropertyValueString("JDK_DIR_JAVA"), @"bin\java.exe");
                 process.StartInfo.Arguments = ExecutionUtils.GetJavaExecutionCommandParameters(generator, runningWithCoverage, executionDataFilePath, useGradle);
-                process.StartInfo.Environment.Add(Constants.SessionIdEnvName, $"gxtest4_{guid}");
+                process.StartInfo.Environment.Add(Constants.SessionIdEnvName, $"{Constants.SessionRunnerPrefix}_{guid}");
             }
             else if (KBManager.IsNetCoreGenerator(generatorType))
             {
@@ -316,9 +316,9 @@ namespace Evvidex.GXtest.BL.TestExecution
             if (runningWithCoverage)
             {
                 // Generate unique file name for coverage
-                string covFile = string.Format("{0}_{1:yyyyMMdd_hhmmss}.gxd", "gxtestTraceFile", DateTime.Now);
+                string covFile = string.Format("{0}_{1:yyyyMMdd_hhmmss}.gxd", ExecutionUtils.TraceFilePrefix, DateTime.Now);
                 coverageData.CoverageFilePath = Path.Combine(webDir, covFile);
-                coverageData.DefaultTraceFilePath = Path.Combine(webDir, "gxperf.gxd");
+                coverageData.DefaultTraceFilePath = Path.Combine(webDir, ExecutionUtils.TraceFileNameDefault);
                 if (File.Exists(coverageData.DefaultTraceFilePath) && FileReaderUtils.BackupFile(coverageData.DefaultTraceFilePath, FileReaderUtils.BackUpFilePath))
                 {
                     File.Delete(coverageData.DefaultTraceFilePath);
@@ -330,7 +330,7 @@ namespace Evvidex.GXtest.BL.TestExecution
         {
             if (runningWithCoverage)
             {
-                string[] parms = { "/gxperf:gxperf.gxd" };
+                string[] parms = { $"/gxperf:{ExecutionUtils.TraceFileNameDefault}" };
                 GeneXus.Configuration.Config.ParseArgs(ref parms);
             }
         }
@@ -397,7 +397,7 @@ namespace Evvidex.GXtest.BL.TestExecution
 
                         if (totalLines > 0)
                         {
-                            test.Value.CoverageInt = (int)Math.Round((double)coveredLines / (double)totalLines * 100);
+                            test.Value.CoverageInt = (int)Math.Round((double)coveredLines / totalLines * 100);
                         }
                         else if (withCoverage)
                         {
@@ -441,16 +441,16 @@ namespace Evvidex.GXtest.BL.TestExecution
                     throw new Exception("No mobile platform has been set");
                 bool iosRun = mobilePlatform == "IOS" && generator.Properties.GetPropertyValue<bool>("IOS");
                 bool androidRun = mobilePlatform == "ANDROID" && generator.Properties.GetPropertyValue<bool>("ANDROID");
-                Artech.Generator.SmartDevices.Run.RunSmartDevices sddator = new Artech.Generator.SmartDevices.Run.RunSmartDevices(generator);
+                Artech.Generator.SmartDevices.Run.RunSmartDevices sdRunner = new Artech.Generator.SmartDevices.Run.RunSmartDevices(generator);
                 foreach (KeyValuePair<KBObjectReference, List<string>> mainObjInfo in mainObjectsInfo)
                 {
                     KBObjectReference mainObject = mainObjInfo.Key;
                     string mainTestFullName = mainObject.GetFullQualifiedName(executionData.TargetModel);
                     string outputFile = Path.Combine(executionData.TargetModel.KB.Location, mainTestFullName + "_TestResult.out");
                     ConsoleLog.AddInfoMessage(string.Format(Messages.MainTestsStarted, mainTestFullName), "");
-                    string uitestscurrent = string.Join(",", mainObjInfo.Value);
-                    runResult = runResult & sddator.Test(executionData.TargetModel, mainObject.EntityKey,
-                        "outputFormat=xcode;outputFilePath=" + outputFile + ";testNames=" + uitestscurrent);
+                    string testNames = string.Join(",", mainObjInfo.Value);
+                    runResult = runResult & sdRunner.Test(executionData.TargetModel, mainObject.EntityKey,
+                        "outputFormat=xcode;outputFilePath=" + outputFile + ";testNames=" + testNames);
                     ICustomOutputReader outputReader = null;
                     if (iosRun)
                     {

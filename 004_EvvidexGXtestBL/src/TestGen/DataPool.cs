@@ -101,7 +101,7 @@ namespace Evvidex.GXtest.BL.TestGen
 
                 foreach (SDTLevelDTO level in levels)
                 {
-                    if (level.Name == "TestCaseId")
+                    if (level.Name == Common.Misc.Constants.TestCaseID)
                     {
                         sb.AppendLine(GetInitializationCodeForAttribute(level, $"{testCaseId}"));
                     }

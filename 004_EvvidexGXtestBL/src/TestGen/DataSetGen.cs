@@ -34,7 +34,7 @@ namespace Evvidex.GXtest.BL.TestGen
         private static List<string> GetValuesFromLevel(SDTLevelDTO level, KBModel model = null, int count = -1, string separator = ",")
         {
             // Special case: TestCaseId should be handled always the same (just one value) so it doesn't multiply generated combinations
-            if (level.Name == "TestCaseId")
+            if (level.Name == Common.Misc.Constants.TestCaseID)
             {
                 return new List<string> { "\"0\"" };
             }
@@ -96,8 +96,7 @@ namespace Evvidex.GXtest.BL.TestGen
                 {
                     case eDBType.GX_COLLECTION:
                         {
-                            var sdtInit = GenUtils.SDTInit(level);
-                            return new List<string> { sdtInit };
+                            return new List<string> { GenUtils.SDTInit(level) };
                         }
                     case eDBType.GX_SDT:
                         {

@@ -67,9 +67,9 @@ namespace Evvidex.GXtest.BL.TestGen
         public static string GetStringFromDateTimeVar(DateTime date, bool includeTime, Variable var)
         {
             // It is an enum value
-            string magicString =
+            string dateFormat =
                 (string)var.GetPropertyValue("idDATEFORMAT");
-            if ("idDATEFORMAT_SHORT".Equals(magicString))
+            if ("idDATEFORMAT_SHORT".Equals(dateFormat))
             {
                 if (!includeTime)
                 {
@@ -79,7 +79,7 @@ namespace Evvidex.GXtest.BL.TestGen
                 return date.ToString("MM/dd/yy hh:mm tt", CultureInfo.InvariantCulture);
             }
 
-            if ("idDATEFORMAT_LONG".Equals(magicString))
+            if ("idDATEFORMAT_LONG".Equals(dateFormat))
             {
                 if (!includeTime)
                 {
@@ -140,7 +140,7 @@ namespace Evvidex.GXtest.BL.TestGen
         /// <returns>Initialization code.</returns>
         internal static string NumericInit(string attr, string number = null, string comment = null)
         {
-            number = "ExpectedStatusCode".Equals(attr) ? "200" : number;
+            number = Common.Misc.Constants.ExpectedStatusCode.Equals(attr) ? "200" : number;
             if (!string.IsNullOrEmpty(number))
             {
                 return AssignmentTypeInit(attr, number, comment);
@@ -184,13 +184,13 @@ namespace Evvidex.GXtest.BL.TestGen
         {
             if (GeneXusWrapper.Helper.IsBasic_eDBType(collectionlevel.Type))
             {
-                var collectionValues = collectionlevel.Copy(includeLevels: true);
+                var itemLevel = collectionlevel.Copy(includeLevels: true);
 
                 // The Flatnames messes up the naming of the attributes in Stubs, so we must change the copied version
-                collectionValues.Name = string.IsNullOrEmpty(collectionlevel.SDTCollectionItemName)
+                itemLevel.Name = string.IsNullOrEmpty(collectionlevel.SDTCollectionItemName)
                     ? "Item"
                     : collectionlevel.SDTCollectionItemName;
-                collectionValues.IsCollection = false;
+                itemLevel.IsCollection = false;
 
                 string collectionItem;
 
@@ -211,7 +211,7 @@ namespace Evvidex.GXtest.BL.TestGen
                         var builder = new StringBuilder(collectionlevel.Name + "\n{\n");
                         foreach (var itemValue in itemValues)
                         {
-                            builder.AppendLine(DataPool.GetInitializationCodeForAttribute(collectionValues, itemValue, ','));
+                            builder.AppendLine(DataPool.GetInitializationCodeForAttribute(itemLevel, itemValue, ','));
                         }
 
                         builder.AppendLine("}");
@@ -220,13 +220,13 @@ namespace Evvidex.GXtest.BL.TestGen
                     else
                     {
                         collectionItem = collectionlevel.Name + "\n{\n" +
-                                         DataPool.GetInitializationCodeForAttribute(collectionValues, value, ',') + "\n}\n";
+                                         DataPool.GetInitializationCodeForAttribute(itemLevel, value, ',') + "\n}\n";
                     }
                 }
                 else
                 {
                     collectionItem = collectionlevel.Name + "\n{\n" +
-                                     DataPool.GetInitializationCodeForAttribute(collectionValues, value, ',') + "// Add more items to collection here\n}\n";
+                                     DataPool.GetInitializationCodeForAttribute(itemLevel, value, ',') + "// Add more items to collection here\n}\n";
                 }
 
                 return collectionItem;
@@ -345,9 +345,9 @@ namespace Evvidex.GXtest.BL.TestGen
 
         private static void ValidateTestCaseID(string dataProviderSource)
         {
-            if (!dataProviderSource.Contains("TestCaseId"))
+            if (!dataProviderSource.Contains(Common.Misc.Constants.TestCaseID))
             {
-                throw new Exception(string.Format(Evvidex.GXtest.Common.Messages.FieldTestCaseIdNotFound, "TestCaseId"));
+                throw new Exception(string.Format(Evvidex.GXtest.Common.Messages.FieldTestCaseIdNotFound, Common.Misc.Constants.TestCaseID));
             }
         }
 

@@ -286,8 +286,8 @@ namespace Evvidex.GXtest.BL.TestGen
             {//While it is defined that SDTs are always exported when a Universal Unit test is exported, this must exclude unit tests because the call can be very large.
                 return TestObjectsHelper.IsATest(x);
             });
-            TreeNode<KBObject> root2 = callTreeGetter.GetCallTree(TestGenData.Target, true, 1);
-            foreach (TreeNode<KBObject> node in root2.Children)
+            TreeNode<KBObject> callersTree = callTreeGetter.GetCallTree(TestGenData.Target, true, 1);
+            foreach (TreeNode<KBObject> node in callersTree.Children)
             {
                 foreach (Variable variable in (node.Item as Procedure).Variables.Variables)
                 {
@@ -305,11 +305,11 @@ namespace Evvidex.GXtest.BL.TestGen
                 SDT sdt = (SDT)ObjectHandler.GetObject(TestGenData.Model, "SDT", sdtName);
                 if (sdt != null && ((bool)sdt.GetPropertyValue(Evvidex.GXtest.BL.Package.Properties.General.GeneratedObjectPropertyName)))
                 {
-                    Artech.Genexus.Common.Parts.SDT.SDTLevel Root2 = sdt.SDTStructure.Root;
-                    if (Root2.Items.Count == root.Levels.Count)
+                    Artech.Genexus.Common.Parts.SDT.SDTLevel existingRoot = sdt.SDTStructure.Root;
+                    if (existingRoot.Items.Count == root.Levels.Count)
                     {
                         int i = 0;
-                        foreach (IStructureItem element in Root2.Items)
+                        foreach (IStructureItem element in existingRoot.Items)
                         {
                             if (element.Name != root.Levels[i].Name)
                                 break;
@@ -322,7 +322,7 @@ namespace Evvidex.GXtest.BL.TestGen
                             }
                             i++;
                         }
-                        if (i == Root2.Items.Count)
+                        if (i == existingRoot.Items.Count)
                         {
                             TestGenData.SDT = sdt;
                             return sdt;

@@ -31,11 +31,11 @@ namespace Evvidex.GXtest.BL.TestGen
             };
 
             List<string> fieldNames = new List<string>();
-            SDTLevelDTO testCaseIdField = new SDTLevelDTO("TestCaseId", "Test case identifier", eDBType.CHARACTER, string.Empty, 40, 0, false, new List<SDTLevelDTO>());
+            SDTLevelDTO testCaseIdField = new SDTLevelDTO(Common.Misc.Constants.TestCaseID, "Test case identifier", eDBType.CHARACTER, string.Empty, 40, 0, false, new List<SDTLevelDTO>());
             rootLevel.Levels.Add(testCaseIdField);
             fieldNames.Add(testCaseIdField.Name);
 
-            SDTLevelDTO expectedStatusCodeLevel = new SDTLevelDTO("ExpectedStatusCode", "Expected status code", eDBType.NUMERIC, string.Empty, 4, 0, false, new List<SDTLevelDTO>());
+            SDTLevelDTO expectedStatusCodeLevel = new SDTLevelDTO(Common.Misc.Constants.ExpectedStatusCode, "Expected status code", eDBType.NUMERIC, string.Empty, 4, 0, false, new List<SDTLevelDTO>());
 
             rootLevel.Levels.Add(expectedStatusCodeLevel);
             fieldNames.Add(expectedStatusCodeLevel.Name);
@@ -75,7 +75,7 @@ namespace Evvidex.GXtest.BL.TestGen
             if (rules != null && rules.Signatures != null && rules.Signatures.Count > 0 && rules.Signatures[0] != null)
             {
                 List<string> fieldNames = new List<string>();
-                SDTLevelDTO testCaseIdField = new SDTLevelDTO("TestCaseId", "Test case identifier", eDBType.CHARACTER, string.Empty, 40, 0, false, new List<SDTLevelDTO>());
+                SDTLevelDTO testCaseIdField = new SDTLevelDTO(Common.Misc.Constants.TestCaseID, "Test case identifier", eDBType.CHARACTER, string.Empty, 40, 0, false, new List<SDTLevelDTO>());
                 rootLevel.Levels.Add(testCaseIdField);
                 fieldNames.Add(testCaseIdField.Name);
 
@@ -256,7 +256,7 @@ namespace Evvidex.GXtest.BL.TestGen
 
         private static List<SDTLevelDTO> GetMirroredLevels(ISDTStructureItem level)
         {
-            List<SDTLevelDTO> params_ = new List<SDTLevelDTO>();
+            List<SDTLevelDTO> mirroredLevels = new List<SDTLevelDTO>();
             SDTLevel substructureLevel = level as SDTLevel;
 
             if (substructureLevel != null)
@@ -266,20 +266,20 @@ namespace Evvidex.GXtest.BL.TestGen
                 {
                     string dataTypeString = (string)deepestLevelSDTItem.GetPropertyValue("DataTypeString");
                     AttCustomType customType = (AttCustomType)deepestLevelSDTItem.GetPropertyValue("ATTCUSTOMTYPE");
-                    SDTLevelDTO level_ = new SDTLevelDTO(deepestLevelSDTItem.Name, deepestLevelSDTItem.Description, deepestLevelSDTItem.Type, dataTypeString, deepestLevelSDTItem.Length, deepestLevelSDTItem.Decimals, deepestLevelSDTItem.Name, false)
+                    SDTLevelDTO mirroredLevel = new SDTLevelDTO(deepestLevelSDTItem.Name, deepestLevelSDTItem.Description, deepestLevelSDTItem.Type, dataTypeString, deepestLevelSDTItem.Length, deepestLevelSDTItem.Decimals, deepestLevelSDTItem.Name, false)
                     {
                         CustomType = customType
                     };
-                    GeneXusWrapper.Helper.GetDomainInfo(deepestLevelSDTItem.DomainBasedOn, ref level_);
+                    GeneXusWrapper.Helper.GetDomainInfo(deepestLevelSDTItem.DomainBasedOn, ref mirroredLevel);
                     if (deepestLevelSDTItem.AttributeBasedOn != null)
                     {
-                        level_.IsAttributeBased = true;
-                        level_.DomainName = deepestLevelSDTItem.AttributeBasedOn.QualifiedName.ToString();
+                        mirroredLevel.IsAttributeBased = true;
+                        mirroredLevel.DomainName = deepestLevelSDTItem.AttributeBasedOn.QualifiedName.ToString();
                     }
-                    params_.Add(level_);
+                    mirroredLevels.Add(mirroredLevel);
                 }
             }
-            return params_;
+            return mirroredLevels;
         }
 
         private static ISDTStructureItem GetChild(SDTLevel level, string childName)

@@ -49,10 +49,10 @@ namespace Evvidex.GXtest.BL.TestGen
             {
                 if (sdtField.Initializable == true)
                 {
-                    if (!string.IsNullOrEmpty(sdtField.Property) && sdtField.Property.StartsWith("%%specialToken%%"))
+                    if (!string.IsNullOrEmpty(sdtField.Property) && sdtField.Property.StartsWith(SDTGen.SpecialToken))
                     {
                         var token = string.Empty;
-                        if (sdtField.Property.Replace("%%specialToken%%", string.Empty) == "Properties")
+                        if (sdtField.Property.Replace(SDTGen.SpecialToken, string.Empty) == "Properties")
                             token = "FromJson(&" + sdtVariable.Name + "." + sdtField.Field + ")";
                         initialization.AppendLine("&" + paramMap.Variable.Name + "." + token);
                     }
@@ -128,7 +128,7 @@ namespace Evvidex.GXtest.BL.TestGen
 
         private static void AddRestVariables(TestGenData testGenData, ref ProcedureDTO restTest)
         {
-            VariableDTO restSettings = new VariableDTO("RestSettings", eDBType.GX_SDT, "RestSettings, GXtest");
+            VariableDTO restSettings = new VariableDTO(Constants.RestSettingsSDTName, eDBType.GX_SDT, "RestSettings, GXtest");
             restTest.Variables.Add(restSettings);
 
             if (testGenData.Model.GetPropertyValue<bool>("EnableIntegratedSecurity"))
@@ -179,7 +179,7 @@ namespace Evvidex.GXtest.BL.TestGen
             if (gam)
             {
                 sourceCode.AppendLine();
-                sourceCode.AppendLine($"&AccessToken = GAMRepository.GetOauthAccessToken(&{IteratorSDTVar}.{UserVar}, &{IteratorSDTVar}.{PasswordVar}, &{LoginAdditionalParamsVar}, &{OAuthAdditionalParamsVar}, &{GAMSessionVar}, &{GAMErrorsVar})");
+                sourceCode.AppendLine($"&{AccessTokenVar} = GAMRepository.GetOauthAccessToken(&{IteratorSDTVar}.{UserVar}, &{IteratorSDTVar}.{PasswordVar}, &{LoginAdditionalParamsVar}, &{OAuthAdditionalParamsVar}, &{GAMSessionVar}, &{GAMErrorsVar})");
                 sourceCode.AppendLine("&" + HttpClientVar + ".AddHeader(!'Authorization', !'OAuth ' + &" + AccessTokenVar + ".access_token)");
                 sourceCode.AppendLine();
 
@@ -283,7 +283,7 @@ namespace Evvidex.GXtest.BL.TestGen
         internal static void InitializeRestTest(Procedure test)
         {
             test.SetPropertyValue(TestObjectsHelper.RestTestProperty, true);
-            var restSettings = new Variable("RestSettings", test.Variables){Type = eDBType.GX_USRDEFTYP};
+            var restSettings = new Variable(Constants.RestSettingsSDTName, test.Variables){Type = eDBType.GX_USRDEFTYP};
             DataType.ParseInto(test.Model, Constants.RestSettingsSDTName, restSettings);
             test.Variables.Add(restSettings);
             test.Rules.Source = "Parm(in:&RestSettings);";

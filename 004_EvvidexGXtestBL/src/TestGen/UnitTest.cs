@@ -73,13 +73,13 @@ namespace Evvidex.GXtest.BL.TestGen
                         if (!varField.Initializable) continue;
                         if (!string.IsNullOrEmpty(varField.Property) && varField.Property.StartsWith("%%specialToken%%"))
                         {
-                            string fromPHPparameter = string.Empty;
+                            string token = string.Empty;
                             var property = varField.Property.Replace("%%specialToken%%", "");
                             if (property == "Properties")
                             {
-                                fromPHPparameter = $"FromJson(&{iterator.Name}.{varField.Field})";
+                                token = $"FromJson(&{iterator.Name}.{varField.Field})";
                             }
-                            paramAssignmentsSection.AppendLine($"&{paramMap.Variable.Name}.{fromPHPparameter}");
+                            paramAssignmentsSection.AppendLine($"&{paramMap.Variable.Name}.{token}");
                         }
                         else
                         {

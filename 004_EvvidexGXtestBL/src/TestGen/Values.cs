@@ -80,8 +80,8 @@ namespace Evvidex.GXtest.BL.TestGen
         private static string MaxValue(int length, int decimals)
         {
 
-            decimal decimalLength = length - decimals - (decimals > 0 ? 1 : 0);
-            string integerPart = (length > 0 && decimalLength > 0) ? new string('9', (int)decimalLength) : "0";
+            int integerLength = length - decimals - (decimals > 0 ? 1 : 0);
+            string integerPart = (length > 0 && integerLength > 0) ? new string('9', integerLength) : "0";
             if (decimals > 0)
             {
                 return integerPart + '.' + new string('9', decimals);

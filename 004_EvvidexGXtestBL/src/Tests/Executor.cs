@@ -90,7 +90,7 @@ namespace Evvidex.GXtest.BL.Tests
 
         public static ExecutionResult RunTests(ExecutionData data, string consoleOutputId = "GXtest", bool recordingMock = false)
         {
-            string unmockProcedureName = "";
+            string devConfigFilePath = "";
             bool allOk = true;
             ExecutionResult executionResult = new ExecutionResult();
             try
@@ -194,7 +194,7 @@ namespace Evvidex.GXtest.BL.Tests
                     bool cacheEnabled = false;
 
                     if (!recordingMock && Mocking.Mocking.IsMockingAvailable(genType) && LicenseManager.CheckLicense(data.OperationContext, LicenseLayer.PremiumLayerId).OK)
-                        cacheEnabled = Mocking.Mocking.SetUpPlayMode(data.DesignModel.KB.Location, data.TargetModel.TargetPath, genType, out unmockProcedureName);
+                        cacheEnabled = Mocking.Mocking.SetUpPlayMode(data.DesignModel.KB.Location, data.TargetModel.TargetPath, genType, out devConfigFilePath);
 
                     //Habilitacion coverage antes de ejecucion
                     CoverageData cvgData = new CoverageData() { ExecutionData = data };
@@ -212,7 +212,7 @@ namespace Evvidex.GXtest.BL.Tests
 
                     //Desactivo mocks si estaban activados
                     if (cacheEnabled)
-                        Mocking.Mocking.DisableCache(unmockProcedureName);
+                        Mocking.Mocking.DisableCache(devConfigFilePath);
                 }
 
                 //Run sd tests
@@ -229,7 +229,7 @@ namespace Evvidex.GXtest.BL.Tests
                 allOk = false;
                 ConsoleLog.AddErrorMessage(ex.Message, false);
                 ExceptionManager.LogException(ex);
-                Mocking.Mocking.DisableCache(unmockProcedureName);
+                Mocking.Mocking.DisableCache(devConfigFilePath);
             }
             finally
             {

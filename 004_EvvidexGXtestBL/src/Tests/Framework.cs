@@ -68,16 +68,16 @@ namespace Evvidex.GXtest.BL.Tests
         }
         public static void RemoveTestCallFromTestRefsSourceCode(KBModel designModel, string testName)
         {
-            var traceabilityProc = ProcedureHandler.GetProcedureObject(designModel,ConfigSettings.TestsReferencesName);
-            if (traceabilityProc != null && traceabilityProc.ProcedurePart.Source.Contains("\n" + testName + "()\n"))
+            var testRefsProcedure = ProcedureHandler.GetProcedureObject(designModel,ConfigSettings.TestsReferencesName);
+            if (testRefsProcedure != null && testRefsProcedure.ProcedurePart.Source.Contains("\n" + testName + "()\n"))
             {
-                traceabilityProc.ProcedurePart.Source = traceabilityProc.ProcedurePart.Source.Replace("\n" + testName + "()\n", "\n");
-                traceabilityProc.Save();
+                testRefsProcedure.ProcedurePart.Source = testRefsProcedure.ProcedurePart.Source.Replace("\n" + testName + "()\n", "\n");
+                testRefsProcedure.Save();
             }
-            else if (traceabilityProc != null && traceabilityProc.ProcedurePart.Source.Contains("\n" + testName + "(&Driver)\n"))
+            else if (testRefsProcedure != null && testRefsProcedure.ProcedurePart.Source.Contains("\n" + testName + "(&Driver)\n"))
             {
-                traceabilityProc.ProcedurePart.Source = traceabilityProc.ProcedurePart.Source.Replace("\n" + testName + "(&Driver)\n", "\n");
-                traceabilityProc.Save();
+                testRefsProcedure.ProcedurePart.Source = testRefsProcedure.ProcedurePart.Source.Replace("\n" + testName + "(&Driver)\n", "\n");
+                testRefsProcedure.Save();
             }
 
         }

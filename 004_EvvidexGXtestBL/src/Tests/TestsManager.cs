@@ -106,8 +106,7 @@ namespace Evvidex.GXtest.BL.Tests
 
 		private static KBObjectReference GetMainObjectForSDTest(string testName, KBModel model)
 		{
-			KBObjectReference mainObj = (KBObjectReference)Procedure.Get(model, new QualifiedName(testName)).GetPropertyValue(TestObjectsHelper.SDTestTargetProperty);
-			return mainObj;
+			return (KBObjectReference)Procedure.Get(model, new QualifiedName(testName)).GetPropertyValue(TestObjectsHelper.SDTestTargetProperty);
 		}
 
 		public static TestsSelection GetAllEnabledTestsSelection(KBModel model)
@@ -162,9 +161,9 @@ namespace Evvidex.GXtest.BL.Tests
 			TestsSelection selection = new TestsSelection();
 
 
-			IEnumerable<Procedure> unitTests = TestObjectsHelper.GetEnabledTestObjects(module);
+			IEnumerable<Procedure> tests = TestObjectsHelper.GetEnabledTestObjects(module);
 
-			foreach (Procedure test in unitTests)
+			foreach (Procedure test in tests)
 			{
 				selection.AddTest(test);
 			}

@@ -61,10 +61,10 @@ namespace Evvidex.GXtest.BL.Utils
         public static OldRunnerData LoadFromFile(string executionDataFileName, KBModel designModel)
         {
             OldRunnerData ret = new OldRunnerData();
-            string contentFronFile = FileReaderUtils.GetContentFromFile(executionDataFileName);
-            if (string.IsNullOrEmpty(contentFronFile))
+            string contentFromFile = FileReaderUtils.GetContentFromFile(executionDataFileName);
+            if (string.IsNullOrEmpty(contentFromFile))
                 return ret;
-            using (var ms = new MemoryStream(Encoding.Unicode.GetBytes(contentFronFile)))
+            using (var ms = new MemoryStream(Encoding.Unicode.GetBytes(contentFromFile)))
             {
                 ret = (OldRunnerData)new DataContractJsonSerializer(typeof(OldRunnerData)).ReadObject(ms);
                 ret.UI = ret.UI ?? new UI() ;
@@ -78,15 +78,15 @@ namespace Evvidex.GXtest.BL.Utils
                     ret.Unit.Tests = new List<string>();
                 }
                 ret.UI.Settings = ret.UI.Settings ?? new Settings();
-                if (!contentFronFile.ToLower().Contains("\"screenshotmode\":"))
+                if (!contentFromFile.ToLower().Contains("\"screenshotmode\":"))
                 {
                     ret.UI.Settings.ScreenshotMode = (CommandsSaveMode)designModel.Environment.TargetModel.GetPropertyValue(Constants.ScreenshotMode);
                 }
-                if (!contentFronFile.ToLower().Contains("\"htmlmode\":"))
+                if (!contentFromFile.ToLower().Contains("\"htmlmode\":"))
                 {
                     ret.UI.Settings.HtmlMode = (CommandsSaveMode)designModel.Environment.TargetModel.GetPropertyValue(Constants.HtmlMode);
                 }
-                if (!contentFronFile.ToLower().Contains("\"browser\":"))
+                if (!contentFromFile.ToLower().Contains("\"browser\":"))
                 {
                     ret.UI.Settings.Browser = (Common.Misc.Enums.Browser)designModel.GetPropertyValue(Constants.DefaultBrowserPropName);
                 }

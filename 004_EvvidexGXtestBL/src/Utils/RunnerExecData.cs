@@ -80,8 +80,8 @@ namespace Evvidex.GXtest.BL.Utils
                 {
                     return false;
                 }
-                var runnerExecDarImpl = (RunnerExecData) obj;
-                return this.UI.Equals(runnerExecDarImpl.UI) && this.Unit.Equals(runnerExecDarImpl.Unit);
+                var other = (RunnerExecData) obj;
+                return this.UI.Equals(other.UI) && this.Unit.Equals(other.Unit);
             }
             catch
             {

@@ -11,7 +11,7 @@ using Artech.Genexus.Common.CustomTypes;
 using Artech.Genexus.Common.Objects;
 using Artech.Genexus.Common.Parts.SDT;
 using Artech.Udm.Framework;
-using Ark = Evvidex.GXtest.Common.Messages;
+using Messages = Evvidex.GXtest.Common.Messages;
 using Types = Artech.Genexus.Common.Types;
 
 namespace Evvidex.GXtest.BL.TestGen.Web
@@ -135,7 +135,7 @@ namespace Evvidex.GXtest.BL.TestGen.Web
                 case Types.RuntimeControlType.Button:
                     result = CommandBuilder.GetVerifyEqualsCommand(CommandBuilder.GetCommand("GetValue", fullCtrlName, rowStr), GetCaption()) +
                              Environment.NewLine + CommandBuilder.GetCommand("Click", fullCtrlName, rowStr) +
-                             Environment.NewLine + string.Format(Ark.WebGenTODOHandleClick, fullCtrlName);
+                             Environment.NewLine + string.Format(Messages.WebGenTODOHandleClick, fullCtrlName);
                     break;
 
                 case Types.RuntimeControlType.Edit:
@@ -157,7 +157,7 @@ namespace Evvidex.GXtest.BL.TestGen.Web
                 case Types.RuntimeControlType.Grid:
                     LastGridName = control.FullName;
                     result = CommandBuilder.GetVerifyEqualsNotStringCommand(CommandBuilder.GetCommand
-                        ("GetRowsCount", fullCtrlName, string.Empty), 3, string.Format(Ark.WebGenGridRows, fullCtrlName)) + Ark.WebGenTODORowsCount;
+                        ("GetRowsCount", fullCtrlName, string.Empty), 3, string.Format(Messages.WebGenGridRows, fullCtrlName)) + Messages.WebGenTODORowsCount;
                     break;
 
                 case Types.RuntimeControlType.Label:
@@ -166,7 +166,7 @@ namespace Evvidex.GXtest.BL.TestGen.Web
                     break;
 
                 case Types.RuntimeControlType.ErrorViewer:
-                    result = CommandBuilder.GetCommand("GetMessages") + Ark.WebGenTODOErrViewer;
+                    result = CommandBuilder.GetCommand("GetMessages") + Messages.WebGenTODOErrViewer;
                     break;
 
                 case Types.RuntimeControlType.ComboBox:
@@ -186,14 +186,14 @@ namespace Evvidex.GXtest.BL.TestGen.Web
                     if (userControlType.ToLower().Equals("fileupload"))
                     {
                         result = CommandBuilder.GetCommand("FileUploadByName", "files[]", string.Empty, "full/path/to/file.ext") +
-                                 Ark.WebGenTODOSetValidPath + Environment.NewLine +
+                                 Messages.WebGenTODOSetValidPath + Environment.NewLine +
                                  CommandBuilder.GetCommand("FileUploadByName", "files[]", String.Empty, "full/path/to/file2.ext") +
-                                 Ark.WebGenTODOSetValidPath + Environment.NewLine +
+                                 Messages.WebGenTODOSetValidPath + Environment.NewLine +
                                  CommandBuilder.GetCommand("ClickByCSS", "button[class='btn btn-primary start']", String.Empty);
                     }
                     else
                     {
-                        result = string.Format(Ark.WebGenUserControlNotSupported, userControlType, fullCtrlName);
+                        result = string.Format(Messages.WebGenUserControlNotSupported, userControlType, fullCtrlName);
                     }
                     break;
 
@@ -209,9 +209,9 @@ namespace Evvidex.GXtest.BL.TestGen.Web
                     return string.Empty;
 
                 default:
-                    return string.Format(Ark.WebGenControlTypeNotSupported, control.Type, fullCtrlName);
+                    return string.Format(Messages.WebGenControlTypeNotSupported, control.Type, fullCtrlName);
             }
-            return string.Format(Ark.WebGenCommandsForControl, fullCtrlName) + Environment.NewLine + result;
+            return string.Format(Messages.WebGenCommandsForControl, fullCtrlName) + Environment.NewLine + result;
         }
 
         private string GetCaption()
@@ -245,7 +245,7 @@ namespace Evvidex.GXtest.BL.TestGen.Web
                 case eDBType.BLOB:
                 case eDBType.MULTIMEDIA_FILE:
                     return CommandBuilder.GetCommand("FileUpload", fullCtrlName, rowStr, "full/path/to/file.ext") +
-                           Ark.WebGenTODOSetValidPath + Environment.NewLine + CommandBuilder.GetVerifyCommand(CommandBuilder.GetCommand("GetValue", fullCtrlName, rowStr)
+                           Messages.WebGenTODOSetValidPath + Environment.NewLine + CommandBuilder.GetVerifyCommand(CommandBuilder.GetCommand("GetValue", fullCtrlName, rowStr)
                            + ".EndsWith(\"file.ext\")");
 
                 //Bool
@@ -253,10 +253,10 @@ namespace Evvidex.GXtest.BL.TestGen.Web
                     return GetTypeCommandsForValues(new List<string>() { "true", "false" });
 
                 case eDBType.SDT:
-                    return string.Format(Ark.WebGenVarTypeNotSupported, var.Name, var.Type);
+                    return string.Format(Messages.WebGenVarTypeNotSupported, var.Name, var.Type);
 
                 default:
-                    return string.Format(Ark.WebGenVarTypeNotSupported, var.Name, var.Type);
+                    return string.Format(Messages.WebGenVarTypeNotSupported, var.Name, var.Type);
             }
         }
 
@@ -275,7 +275,7 @@ namespace Evvidex.GXtest.BL.TestGen.Web
             else
             {
                 sb.AppendLine(CommandBuilder.GetCommand("Select", fullCtrlName, rowStr, new string[]{ " " }));
-                sb.AppendLine(CommandBuilder.GetVerifyEqualsCommand(CommandBuilder.GetCommand("GetValue", fullCtrlName, rowStr), " ", string.Format(Ark.WebGenControlOption, fullCtrlName, " ")));
+                sb.AppendLine(CommandBuilder.GetVerifyEqualsCommand(CommandBuilder.GetCommand("GetValue", fullCtrlName, rowStr), " ", string.Format(Messages.WebGenControlOption, fullCtrlName, " ")));
             }
             return sb.ToString();
         }
@@ -291,7 +291,7 @@ namespace Evvidex.GXtest.BL.TestGen.Web
             return verifyItemInList +
                    CommandBuilder.GetCommand("Select", fullCtrlName, rowStr, new string[]{enumValue.Description}) + Environment.NewLine +
                    CommandBuilder.GetVerifyEqualsCommand(CommandBuilder.GetCommand("GetValue", fullCtrlName, rowStr), enumValue.Value,
-                                                         string.Format(Ark.WebGenControlOption, fullCtrlName,
+                                                         string.Format(Messages.WebGenControlOption, fullCtrlName,
                                                                      enumValue.Description));
         }
 
@@ -300,10 +300,10 @@ namespace Evvidex.GXtest.BL.TestGen.Web
             return CommandBuilder
                        .GetVerifyEqualsCommand(
                            CommandBuilder.GetCommand("GetValue", fullCtrlName, rowStr), "false",
-                           string.Format(Ark.WebGenControlUnchecked, fullCtrlName)) + Environment.NewLine + CommandBuilder
+                           string.Format(Messages.WebGenControlUnchecked, fullCtrlName)) + Environment.NewLine + CommandBuilder
                        .GetCommand("Click", fullCtrlName, rowStr) + Environment.NewLine + CommandBuilder
                        .GetVerifyEqualsCommand(CommandBuilder.GetCommand("GetValue", fullCtrlName, rowStr),
-                                                 "true", string.Format(Ark.WebGenControlChecked, fullCtrlName));
+                                                 "true", string.Format(Messages.WebGenControlChecked, fullCtrlName));
         }
 
         private string GetCommandsForDate(Variable var = null)
@@ -326,7 +326,7 @@ namespace Evvidex.GXtest.BL.TestGen.Web
             {
                 sb.AppendLine(CommandBuilder.GetCommand("Type", fullCtrlName, rowStr, value));
                 sb.AppendLine(CommandBuilder.GetVerifyEqualsCommand(CommandBuilder.GetCommand("GetValue", fullCtrlName, rowStr), value,
-                                               Ark.WebGenDefaultTypeVerifyMessage));
+                                               Messages.WebGenDefaultTypeVerifyMessage));
                 sb.AppendLine();
             }
 
@@ -350,11 +350,11 @@ namespace Evvidex.GXtest.BL.TestGen.Web
         {
             var sb = new StringBuilder();
             sb.AppendLine(CommandBuilder.GetCommand("Type", fullCtrlName, rowStr, phrase));
-            sb.AppendLine(CommandBuilder.GetVerifyEqualsCommand(CommandBuilder.GetCommand("GetValue", fullCtrlName, rowStr), phrase, Ark.WebGenDefaultTypeVerifyMessage));
+            sb.AppendLine(CommandBuilder.GetVerifyEqualsCommand(CommandBuilder.GetCommand("GetValue", fullCtrlName, rowStr), phrase, Messages.WebGenDefaultTypeVerifyMessage));
             sb.AppendLine();
             sb.AppendLine(CommandBuilder.GetCommand("Type", fullCtrlName, rowStr, phrase + " extra"));
             sb.AppendLine(CommandBuilder.GetControlCommandUnescaped("SendKeys", fullCtrlName, rowStr, "Keys.Tab") +
-                          Ark.WebGenExtraTextRemoved);
+                          Messages.WebGenExtraTextRemoved);
             sb.AppendLine(CommandBuilder.GetVerifyEqualsCommand(CommandBuilder.GetCommand("GetValue", fullCtrlName, rowStr), phrase));
             return sb.ToString();
         }

@@ -9,7 +9,7 @@ using Artech.Genexus.Common.Objects;
 using Artech.Genexus.Common.Types;
 using Artech.Udm.Framework;
 using GeneXusHelper = Evvidex.GXtest.BL.GeneXusWrapper.Helper;
-using Ark = Evvidex.GXtest.Common.Messages;
+using Messages = Evvidex.GXtest.Common.Messages;
 using ConsoleLog = Evvidex.GXtest.BL.Utils.ConsoleLog;
 
 namespace Evvidex.GXtest.BL.TestGen.Web
@@ -18,7 +18,7 @@ namespace Evvidex.GXtest.BL.TestGen.Web
     {
         public static KBObject Generate(KBObject kbObject)
         {
-            ConsoleLog.StartSectionLog(Ark.CreateWebUITestSectionName);
+            ConsoleLog.StartSectionLog(Messages.CreateWebUITestSectionName);
             KBObject generatedProc = null;
             try
             {
@@ -34,11 +34,11 @@ namespace Evvidex.GXtest.BL.TestGen.Web
             }
             catch (Exception ex)
             {
-                ConsoleLog.AddErrorMessage(Ark.WebGenFailed + ex.Message, true, true);
+                ConsoleLog.AddErrorMessage(Messages.WebGenFailed + ex.Message, true, true);
                 throw ex;
             }
 
-            ConsoleLog.EndSectionLog(Ark.CreateWebUITestSectionName, generatedProc != null);
+            ConsoleLog.EndSectionLog(Messages.CreateWebUITestSectionName, generatedProc != null);
             return generatedProc;
         }
 
@@ -65,7 +65,7 @@ namespace Evvidex.GXtest.BL.TestGen.Web
                                 KBObject wc = kbObject.Model.Objects.Get(webCompRef.EntityKey);
                                 if (wc != null)
                                 {
-                                    result.AppendLine(string.Format(Ark.WebGenCommandsFor, wc.GetFullName()));
+                                    result.AppendLine(string.Format(Messages.WebGenCommandsFor, wc.GetFullName()));
                                     result.AppendLine(GetCommandsForObjectControls(wc, control.Name));
                                 }
                             }
@@ -83,7 +83,7 @@ namespace Evvidex.GXtest.BL.TestGen.Web
                     }
                     catch (Exception ex)
                     {
-                        result.AppendLine(string.Format(Ark.WebGenCommandFailed, control.FullName, ex.Message));
+                        result.AppendLine(string.Format(Messages.WebGenCommandFailed, control.FullName, ex.Message));
                         result.AppendLine();
                     }
                 }
