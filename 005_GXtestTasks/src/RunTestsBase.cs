@@ -57,7 +57,7 @@ namespace Evvidex.GXtest.Tasks
                     case TestTypeExtended.TestSuite:
                         selection.Suites.Add(item.ItemSpec);
                         break;
-                    case TestTypeExtended.Procedure:
+                    case TestTypeExtended.UnitTest:
                         var proc = ProcedureHandler.GetProcedureObject(KB.DesignModel, item.ItemSpec);
                         if (proc is null) continue;
                         selection.RunnerTests.Add(new Evvidex.GXtest.Common.Execution.Test(item.ItemSpec, TestType.Unit));

@@ -1020,10 +1020,8 @@ namespace Evvidex.GXtest.UI
                 return;
             }
 
-            object _datatag = ((RunnableResult)node.Tag);
-
             //Set Icon in panel title
-            RunnableResult res = (RunnableResult)_datatag;
+            var res = (RunnableResult)node.Tag;
             imageResultSelectedNode.Image = new Bitmap(this.GetImageForResult(res.Result), ScreenDPI.DefaultImageSize);
             imageResultSelectedNode.Visible = true;
 
@@ -1227,11 +1225,10 @@ namespace Evvidex.GXtest.UI
                     this.stepsGrid.Rows[this.stepsGrid.Rows.Count - 1].Cells[0].ReadOnly = true;
                 }
             }
-            else if (_datatag is SuiteResult)
+            else if (res is SuiteResult testsuite)
             {
                 this.execDetailLabel.Text = Common.Messages.TestSuiteExecDetails;
                 this.browser.Text = string.Empty;
-                SuiteResult testsuite = (SuiteResult)_datatag;
                 if (testsuite.Result == ResultType.Skipped)
                 {
                     this.startedAtLabel.Text = Common.Messages.Start + ": " + Common.Messages.Skipped;
@@ -1363,7 +1360,7 @@ namespace Evvidex.GXtest.UI
                         }
 
                         if (testResult is RestTestResult)
-                            testsSelection.RunnerTests.Add(new Test(testResult.Name, TestType.Service));
+                            testsSelection.RunnerTests.Add(new Test(testResult.Name, TestType.Rest));
                         else if (testResult is WebTestResult)
                             testsSelection.RunnerTests.Add(new Test(testResult.Name, TestType.Web));
                         else if (testResult is UnitTestResult)

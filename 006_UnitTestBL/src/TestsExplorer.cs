@@ -64,42 +64,42 @@ namespace Evvidex.GXtest.UI
             this.SetDefaultSearchBoxText();
             this.SetMinimumSize();
             this.TestsTree.ExpandAll();
-            this.beginRecording.Image = (Image)Resources.record_mock;
-            this.run.Image = (Image)Resources.run_tests;
+            this.beginRecording.Image = Resources.record_mock;
+            this.run.Image = Resources.run_tests;
             this.selectUnselectAll_Checkbox.Text = Messages.SelectAll;
         }
-        private static int GetItemsMaxWidth(ComboBox myCombo)
+        private static int GetItemsMaxWidth(ComboBox combo)
         {
-            int num = 0;
-            foreach (object obj in myCombo.Items)
+            int maxWidth = 0;
+            foreach (object obj in combo.Items)
             {
-                int width = TextRenderer.MeasureText(obj.ToString(), myCombo.Font).Width;
-                if (width > num)
+                int width = TextRenderer.MeasureText(obj.ToString(), combo.Font).Width;
+                if (width > maxWidth)
                 {
-                    num = width;
+                    maxWidth = width;
                 }
             }
-            return num;
+            return maxWidth;
         }
         internal void LoadIcons()
         {
             ImageList imageList = new ImageList();
             imageList.ImageSize = ScreenDPI.DefaultImageSize;
-            imageList.Images.Add((Image)Resources.unit_test);
+            imageList.Images.Add(Resources.unit_test);
             imageList.Images.Add(Artech.Architecture.Common.Resources.Icons.Folder);
             imageList.Images.Add(Artech.Architecture.Common.Resources.Icons.FolderOpen);
-            imageList.Images.Add((Image)Resources.ui_test_web);
-            imageList.Images.Add((Image)Resources.ui_test_sd);
+            imageList.Images.Add(Resources.ui_test_web);
+            imageList.Images.Add(Resources.ui_test_sd);
             KBObjectDescriptor kBObjectDescriptor = KBObjectDescriptor.Get<Module>();
-            imageList.Images.Add((Image)kBObjectDescriptor.Bitmap);
+            imageList.Images.Add(kBObjectDescriptor.Bitmap);
             kBObjectDescriptor = KBObjectDescriptor.Get<Procedure>();
-            imageList.Images.Add((Image)kBObjectDescriptor.Bitmap);
+            imageList.Images.Add(kBObjectDescriptor.Bitmap);
             kBObjectDescriptor = KBObjectDescriptor.Get<DataProvider>();
-            imageList.Images.Add((Image)kBObjectDescriptor.Bitmap);
+            imageList.Images.Add(kBObjectDescriptor.Bitmap);
             kBObjectDescriptor = KBObjectDescriptor.Get<Transaction>();
-            imageList.Images.Add((Image)kBObjectDescriptor.Bitmap);
-            imageList.Images.Add((Image)Resources.test_suite);
-            imageList.Images.Add((Image)Resources.ui_service_test);
+            imageList.Images.Add(kBObjectDescriptor.Bitmap);
+            imageList.Images.Add(Resources.test_suite);
+            imageList.Images.Add(Resources.ui_service_test);
             imageList.ColorDepth = ColorDepth.Depth32Bit;
             this.TestsTree.ImageList = imageList;
         }
@@ -120,41 +120,41 @@ namespace Evvidex.GXtest.UI
         }
         private void ReloadTestNodesInExplorer()
         {
-            if (UIServices.KB != null && UIServices.KB.CurrentModel != (KBModel)null)
+            if (UIServices.KB != null && UIServices.KB.CurrentModel != null)
             {
                 KBModel currentModel = UIServices.KB.CurrentModel;
-                List<Procedure> enumerable = new List<Procedure>(Evvidex.GXtest.BL.Package.TestObjectsHelper.GetUnitTestObjects(currentModel));
-                List<Procedure> enumerable2 = new List<Procedure>(Evvidex.GXtest.BL.Package.TestObjectsHelper.GetRestTestObjects(currentModel));
-                List<Procedure> enumerable3 = new List<Procedure>(Evvidex.GXtest.BL.Package.TestObjectsHelper.GetWebUITestObjects(currentModel));
-                List<Procedure> enumerable4 = new List<Procedure>(Evvidex.GXtest.BL.Package.TestObjectsHelper.GetSDUITestObjects(currentModel));
-                List<TestSuite> enumerable5 = new List<TestSuite>(Evvidex.GXtest.BL.Package.TestObjectsHelper.GetTestSuiteObjects(currentModel));
-                this.testsTotalCount = enumerable.Count + enumerable2.Count + enumerable3.Count + enumerable4.Count + enumerable5.Count;
-                TreeNode node = this.NewNode(currentModel.RootModule, "module");
+                List<Procedure> unitTests = new List<Procedure>(Evvidex.GXtest.BL.Package.TestObjectsHelper.GetUnitTestObjects(currentModel));
+                List<Procedure> restTests = new List<Procedure>(Evvidex.GXtest.BL.Package.TestObjectsHelper.GetRestTestObjects(currentModel));
+                List<Procedure> webUITests = new List<Procedure>(Evvidex.GXtest.BL.Package.TestObjectsHelper.GetWebUITestObjects(currentModel));
+                List<Procedure> sdUITests = new List<Procedure>(Evvidex.GXtest.BL.Package.TestObjectsHelper.GetSDUITestObjects(currentModel));
+                List<TestSuite> testSuites = new List<TestSuite>(Evvidex.GXtest.BL.Package.TestObjectsHelper.GetTestSuiteObjects(currentModel));
+                this.testsTotalCount = unitTests.Count + restTests.Count + webUITests.Count + sdUITests.Count + testSuites.Count;
+                TreeNode node = this.NewNode(currentModel.RootModule, TreeViewUtils.ModuleTag);
                 this.TestsTree.BeginUpdate();
                 this.UpdateSelectedNodesList();
                 this.fullTree.Nodes.Clear();
                 if (node != null && this.testsTotalCount > 0)
                 {
                     this.fullTree.Nodes.Insert(0, node);
-                    foreach (Procedure procedure in enumerable)
+                    foreach (Procedure unitTest in unitTests)
                     {
-                        this.InsertAsNode(procedure, "unitTest");
+                        this.InsertAsNode(unitTest, TreeViewUtils.UnitTestTag);
                     }
-                    foreach (Procedure procedure2 in enumerable2)
+                    foreach (Procedure restTest in restTests)
                     {
-                        this.InsertAsNode(procedure2, "restTest");
+                        this.InsertAsNode(restTest, TreeViewUtils.RestTestTag);
                     }
-                    foreach (Procedure procedure3 in enumerable3)
+                    foreach (Procedure webUITest in webUITests)
                     {
-                        this.InsertAsNode(procedure3, "uiWebTest");
+                        this.InsertAsNode(webUITest, TreeViewUtils.UITestWebTag);
                     }
-                    foreach (Procedure procedure4 in enumerable4)
+                    foreach (Procedure sdUITest in sdUITests)
                     {
-                        this.InsertAsNode(procedure4, "uiSDTest");
+                        this.InsertAsNode(sdUITest, TreeViewUtils.UITestSDTag);
                     }
-                    foreach (TestSuite kbObject in enumerable5)
+                    foreach (TestSuite suite in testSuites)
                     {
-                        this.InsertAsNode((KBObject)kbObject, "testSuite");
+                        this.InsertAsNode(suite, TreeViewUtils.TestSuiteTag);
                     }
                     this.LoadNodesInTestsExplorer((TreeNode)this.fullTree.Nodes[0].Clone());
                 }
@@ -180,29 +180,29 @@ namespace Evvidex.GXtest.UI
                 this.TestsTree.ExpandAll();
                 this.checkedTestKeys.ForEach(delegate(string nodeKey)
                 {
-                    TreeNode[] array = this.TestsTree.Nodes.Find(nodeKey, true);
-                    if (array != null && array.Length != 0)
+                    TreeNode[] matches = this.TestsTree.Nodes.Find(nodeKey, true);
+                    if (matches != null && matches.Length != 0)
                     {
-                        array[0].Checked = true;
+                        matches[0].Checked = true;
                     }
                 });
                 if (!string.IsNullOrEmpty(this.selectedNodeName))
                 {
-                    TreeNode[] array2 = this.TestsTree.Nodes.Find(this.selectedNodeName, true);
-                    if (array2 != null && array2.Length != 0)
+                    TreeNode[] matches = this.TestsTree.Nodes.Find(this.selectedNodeName, true);
+                    if (matches != null && matches.Length != 0)
                     {
-                        this.TestsTree.SelectedNode = array2[0];
+                        this.TestsTree.SelectedNode = matches[0];
                     }
                 }
             }
         }
         private void InsertAsNode(KBObject kbObject, string objectTag)
         {
-            string value = ((Entity)kbObject.Parent)?.Key?.ToString();
-            TreeNode[] array = this.fullTree.Nodes.Find(value, true);
-            if (array == null || array.Length == 0)
+            string value = kbObject.Parent?.Key?.ToString();
+            TreeNode[] matches = this.fullTree.Nodes.Find(value, true);
+            if (matches == null || matches.Length == 0)
             {
-                this.InsertAsNode(kbObject.Parent, TreeViewUtils.GetContainerTypeTag(((object)kbObject.Parent).GetType().Name.ToLower()));
+                this.InsertAsNode(kbObject.Parent, TreeViewUtils.GetContainerTypeTag(kbObject.Parent.GetType().Name.ToLower()));
             }
             TreeNode treeNode = this.NewNode(kbObject, objectTag);
             TestTreeNodeInfo testTreeNodeInfo = (TestTreeNodeInfo)treeNode.Tag;
@@ -219,14 +219,14 @@ namespace Evvidex.GXtest.UI
         private TreeNode NewNode(KBObject kBObject, string tag)
         {
             TestTreeNodeInfo testTreeNodeInfo = new TestTreeNodeInfo(kBObject, tag);
-            int num = TreeViewUtils.GetImageIdxFromTag(tag);
+            int imageIndex = TreeViewUtils.GetImageIdxFromTag(tag);
             return new TreeNode
             {
-                Name = ((object)((Entity)kBObject).Key).ToString(),
-                Text = ((Entity)kBObject).Name,
+                Name = kBObject.Key.ToString(),
+                Text = kBObject.Name,
                 Tag = testTreeNodeInfo,
-                ImageIndex = num,
-                SelectedImageIndex = num
+                ImageIndex = imageIndex,
+                SelectedImageIndex = imageIndex
             };
         }
         internal void CheckObjectModification(KBObject kBObject)
@@ -237,13 +237,13 @@ namespace Evvidex.GXtest.UI
             }
             else
             {
-                TreeNode[] treeNodeArray = this.TestsTree?.Nodes.Find(((object)((Entity)kBObject).Key).ToString(), true);
-                bool flag = Evvidex.GXtest.BL.Package.TestObjectsHelper.IsATest((IKBObject)kBObject) || (treeNodeArray != null && treeNodeArray.Length != 0) || (object)kBObject is TestSuite;
+                TreeNode[] treeNodeArray = this.TestsTree?.Nodes.Find(kBObject.Key.ToString(), true);
+                bool flag = Evvidex.GXtest.BL.Package.TestObjectsHelper.IsATest((IKBObject)kBObject) || (treeNodeArray != null && treeNodeArray.Length != 0) || kBObject is TestSuite;
                 if (flag)
                 {
                     this.ReloadTestNodes();
                 }
-                if (Evvidex.GXtest.BL.Package.TestObjectsHelper.IsUnitTest(kBObject) && ((PropertiesObject)UIServices.KB.CurrentModel).GetPropertyValue<bool>(Evvidex.GXtest.BL.Package.Properties.Unit.ShowTestsAsObjectsChildrenPropertyName))
+                if (Evvidex.GXtest.BL.Package.TestObjectsHelper.IsUnitTest(kBObject) && UIServices.KB.CurrentModel.GetPropertyValue<bool>(Evvidex.GXtest.BL.Package.Properties.Unit.ShowTestsAsObjectsChildrenPropertyName))
                 {
                     CallTreeGetter callTreeGetter = new CallTreeGetter(UIServices.KB.CurrentModel, (KBObject x) => ObjectHandler.IsTestableAndNotGeneratedObject(x));
                     TreeNode<KBObject> callTree = callTreeGetter.GetCallTree(kBObject, false, 1);
@@ -280,10 +280,10 @@ namespace Evvidex.GXtest.UI
                     try
                     {
                         KBModel currentModel = UIServices.KB.CurrentModel;
-                        TestTreeNodeInfo testTreeNodeInfo = (TestTreeNodeInfo)nodeAt.Tag;
-                        TestTreeNodeInfo testTreeNodeInfo2 = (TestTreeNodeInfo)treeNode.Tag;
-                        KBObject newParent = ObjectHandler.GetObject(currentModel, testTreeNodeInfo.GetKBObjectType(), testTreeNodeInfo.KBObjectQName);
-                        KBObject kBObject = ObjectHandler.GetObject(currentModel, testTreeNodeInfo2.GetKBObjectType(), testTreeNodeInfo2.KBObjectQName);
+                        TestTreeNodeInfo targetInfo = (TestTreeNodeInfo)nodeAt.Tag;
+                        TestTreeNodeInfo draggedInfo = (TestTreeNodeInfo)treeNode.Tag;
+                        KBObject newParent = ObjectHandler.GetObject(currentModel, targetInfo.GetKBObjectType(), targetInfo.KBObjectQName);
+                        KBObject kBObject = ObjectHandler.GetObject(currentModel, draggedInfo.GetKBObjectType(), draggedInfo.KBObjectQName);
                         kBObject.Parent = newParent;
                         kBObject.Dirty = true;
                         kBObject.Save();
@@ -325,15 +325,15 @@ namespace Evvidex.GXtest.UI
             {
                 return;
             }
-            TestTreeNodeInfo arg = (TestTreeNodeInfo)this.TestsTree.SelectedNode.Tag;
-            if (arg.IsTestNode)
+            TestTreeNodeInfo nodeInfo = (TestTreeNodeInfo)this.TestsTree.SelectedNode.Tag;
+            if (nodeInfo.IsTestNode)
             {
-                DocumentManagerWrapper.OpenKBObjectDocument(arg.KBObjectQName, "test");
+                DocumentManagerWrapper.OpenKBObjectDocument(nodeInfo.KBObjectQName, "test");
                 return;
             }
-            if (arg.IsSuiteNode)
+            if (nodeInfo.IsSuiteNode)
             {
-                DocumentManagerWrapper.OpenKBObjectDocument(arg.KBObjectQName, "testsuite");
+                DocumentManagerWrapper.OpenKBObjectDocument(nodeInfo.KBObjectQName, "testsuite");
             }
         }
         private void TestsTree_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
@@ -416,7 +416,7 @@ namespace Evvidex.GXtest.UI
                 }
                 else if (nodeInfo.IsTestNode)
                 {
-                    selection.AddTest((KBObject)ProcedureHandler.GetProcedureObject(UIServices.KB.CurrentModel, nodeInfo.KBObjectQName));
+                    selection.AddTest(ProcedureHandler.GetProcedureObject(UIServices.KB.CurrentModel, nodeInfo.KBObjectQName));
                 }
                 Task.Factory.StartNew((Action)delegate
                 {
@@ -430,10 +430,10 @@ namespace Evvidex.GXtest.UI
         }
         private void EnableTest_Click(object sender, EventArgs e)
         {
-            TestTreeNodeInfo arg = (TestTreeNodeInfo)this.TestsTree.SelectedNode.Tag;
+            TestTreeNodeInfo nodeInfo = (TestTreeNodeInfo)this.TestsTree.SelectedNode.Tag;
             KBModel currentModel = UIServices.KB.CurrentModel;
-            KBObject kBObject = ObjectHandler.GetObject(currentModel, "Procedure", arg.KBObjectQName);
-            ((PropertiesObject)kBObject).SetPropertyValue(Evvidex.GXtest.BL.Package.TestObjectsHelper.TestEnabledProperty, (object)true);
+            KBObject kBObject = ObjectHandler.GetObject(currentModel, "Procedure", nodeInfo.KBObjectQName);
+            kBObject.SetPropertyValue(Evvidex.GXtest.BL.Package.TestObjectsHelper.TestEnabledProperty, true);
             using (BatchOperationManager.ScopedBatchOperation(currentModel))
             {
                 kBObject.Save();
@@ -441,10 +441,10 @@ namespace Evvidex.GXtest.UI
         }
         private void DisableTest_Click(object sender, EventArgs e)
         {
-            TestTreeNodeInfo arg = (TestTreeNodeInfo)this.TestsTree.SelectedNode.Tag;
+            TestTreeNodeInfo nodeInfo = (TestTreeNodeInfo)this.TestsTree.SelectedNode.Tag;
             KBModel currentModel = UIServices.KB.CurrentModel;
-            KBObject kBObject = ObjectHandler.GetObject(currentModel, "Procedure", arg.KBObjectQName);
-            ((PropertiesObject)kBObject).SetPropertyValue(Evvidex.GXtest.BL.Package.TestObjectsHelper.TestEnabledProperty, (object)false);
+            KBObject kBObject = ObjectHandler.GetObject(currentModel, "Procedure", nodeInfo.KBObjectQName);
+            kBObject.SetPropertyValue(Evvidex.GXtest.BL.Package.TestObjectsHelper.TestEnabledProperty, false);
             using (BatchOperationManager.ScopedBatchOperation(currentModel))
             {
                 kBObject.Save();
@@ -479,30 +479,30 @@ namespace Evvidex.GXtest.UI
             if (!this.checking)
             {
                 TreeNode node = e.Node;
-                if (e.Node.Text == ((Entity)Artech.Architecture.Common.Objects.Module.GetRoot(UIServices.KB.CurrentModel)).Name)
+                if (e.Node.Text == Artech.Architecture.Common.Objects.Module.GetRoot(UIServices.KB.CurrentModel).Name)
                 {
                     this.SetSelectUnselectCheckboxText(e.Node.Checked);
                     this.selectUnselectAll_Checkbox.Checked = e.Node.Checked;
                 }
-                bool flag = false;
+                bool wasFirstCheck = false;
                 if (this.firstCheck)
                 {
                     this.firstCheck = false;
-                    flag = true;
-                    foreach (object obj in node.Nodes)
+                    wasFirstCheck = true;
+                    foreach (TreeNode child in node.Nodes)
                     {
-                        ((TreeNode)obj).Checked = node.Checked;
+                        child.Checked = node.Checked;
                     }
                     this.CheckParents(node);
                 }
                 else
                 {
-                    foreach (object obj2 in node.Nodes)
+                    foreach (TreeNode child in node.Nodes)
                     {
-                        ((TreeNode)obj2).Checked = node.Checked;
+                        child.Checked = node.Checked;
                     }
                 }
-                if (flag)
+                if (wasFirstCheck)
                 {
                     this.firstCheck = true;
                 }
@@ -520,22 +520,22 @@ namespace Evvidex.GXtest.UI
             }
             else
             {
-                bool flag = false;
-                TreeNode parent2 = node.Parent;
-                if (parent2 != null)
+                bool anySiblingChecked = false;
+                TreeNode parent = node.Parent;
+                if (parent != null)
                 {
-                    foreach (object obj in parent2.Nodes)
+                    foreach (TreeNode child in parent.Nodes)
                     {
-                        if (((TreeNode)obj).Checked)
+                        if (child.Checked)
                         {
-                            flag = true;
+                            anySiblingChecked = true;
                             break;
                         }
                     }
-                    if (!flag)
+                    if (!anySiblingChecked)
                     {
-                        parent2.Checked = false;
-                        this.CheckParents(parent2);
+                        parent.Checked = false;
+                        this.CheckParents(parent);
                     }
                 }
             }
@@ -589,18 +589,18 @@ namespace Evvidex.GXtest.UI
         }
         private void TestTypeFilter_SelectionChanged(object sender, EventArgs e)
         {
-            if (UIServices.KB != null && UIServices.KB.CurrentModel != (KBModel)null)
+            if (UIServices.KB != null && UIServices.KB.CurrentModel != null)
             {
                 this.DoSearch();
             }
         }
         private void SearchBox_TextChanged(object sender, EventArgs e)
         {
-            if (UIServices.KB != null && UIServices.KB.CurrentModel != (KBModel)null)
+            if (UIServices.KB != null && UIServices.KB.CurrentModel != null)
             {
-                bool flag = this.lastSearchTerm == Resources.SearchBoxText && this.searchBox.Text == string.Empty;
-                bool flag2 = this.lastSearchTerm == string.Empty && this.searchBox.Text == Resources.SearchBoxText;
-                if (!flag && !flag2)
+                bool wasDefaultNowEmpty = this.lastSearchTerm == Resources.SearchBoxText && this.searchBox.Text == string.Empty;
+                bool wasEmptyNowDefault = this.lastSearchTerm == string.Empty && this.searchBox.Text == Resources.SearchBoxText;
+                if (!wasDefaultNowEmpty && !wasEmptyNowDefault)
                 {
                     this.DoSearch();
                 }

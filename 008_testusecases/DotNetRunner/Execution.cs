@@ -108,9 +108,7 @@ namespace DotNetRunner
                             continue;
                         }
                         int retryNumber = 0;
-                        GenericTestResult tempResult = null;
-                        var task = System.Threading.Tasks.Task.Factory.StartNew(() => this.RunTest(test));
-                        tempResult = task.Result;
+                        GenericTestResult tempResult = System.Threading.Tasks.Task.Factory.StartNew(() => this.RunTest(test)).Result;
                         
                         while (retryNumber < test.RetriesOnError
                             && (tempResult.Result == ResultType.Failed || tempResult.Result == ResultType.Error))

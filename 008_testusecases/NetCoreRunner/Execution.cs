@@ -127,11 +127,8 @@ namespace NetCoreRunner
                         else
                         {
                             int runAttempt = 0;
-                            GenericTestResult currentTestResult = null;
-                            Task<GenericTestResult> task = null;
-
-                            task = Task.Factory.StartNew<GenericTestResult>(() => RunTest(test));
-                            currentTestResult = task.Result;
+                            Task<GenericTestResult> task = Task.Factory.StartNew<GenericTestResult>(() => RunTest(test));
+                            GenericTestResult currentTestResult = task.Result;
 
                             while (runAttempt < test.RetriesOnError && (currentTestResult.Result == ResultType.Error || currentTestResult.Result == ResultType.Failed))
                             {
@@ -181,11 +178,11 @@ namespace NetCoreRunner
         {
             switch (test.TestType)
             {
-                case TestType.unit:
+                case TestType.Unit:
                     return RunUnitTest(test.Name, test.MockFile);
-                case TestType.web:
+                case TestType.Web:
                     return RunWebTest(test.Name);
-                case TestType.rest:
+                case TestType.Rest:
                     return RunRestTest(test.Name);
                 default:
                     throw new Exception($"Invalid test {test.Name} of type {test.TestType}");
@@ -196,7 +193,7 @@ namespace NetCoreRunner
         {
             GenericTestResult result = new GenericTestResult()
             {
-                TestType = TestType.unit
+                TestType = TestType.Unit
             };
             DateTime start = DateTime.MinValue;
             DateTime end = DateTime.MaxValue;
@@ -247,7 +244,7 @@ namespace NetCoreRunner
         {
             GenericTestResult result = new GenericTestResult()
             {
-                TestType = TestType.rest
+                TestType = TestType.Rest
             };
             DateTime start = DateTime.MinValue;
             DateTime end = DateTime.MaxValue;
@@ -296,7 +293,7 @@ namespace NetCoreRunner
         {
             GenericTestResult result = new GenericTestResult()
             {
-                TestType = TestType.web,
+                TestType = TestType.Web,
                 Browser = executionData.WebSettings.Browser.ToString(),
             };
             DateTime start = DateTime.MinValue;
@@ -376,16 +373,14 @@ namespace NetCoreRunner
 
             try
             {
-                string jsonString = System.IO.File.ReadAllText(jsonPath);
-                RunnerExecutionData executionData = GeneXus.Utils.JSONHelper.Deserialize<RunnerExecutionData>(jsonString, System.Text.Encoding.Default);
+                RunnerExecutionData executionData = GeneXus.Utils.JSONHelper.Deserialize<RunnerExecutionData>(System.IO.File.ReadAllText(jsonPath), System.Text.Encoding.Default);
                 if (executionData.Tests.Count + executionData.Suites.Count == 0)
                 {
                     Console.WriteLine("error: nothing to run");
                     return 1;
                 }
 
-                GenericExecutionResult result = new Execution(executionData).Execute();
-                XmlUtils.SaveToFile(result, executionData.TargetResultsFile);
+                XmlUtils.SaveToFile(new Execution(executionData).Execute(), executionData.TargetResultsFile);
 
                 Console.WriteLine("Execution ended successfully");
                 return 0;

@@ -252,8 +252,8 @@ namespace Evvidex.GXtest.UI.Package
 
             try
             {
-                ((SourcePart)proc.ProcedurePart).Source = sourceCode;
-                ((Entity)proc).Save();
+                proc.ProcedurePart.Source = sourceCode;
+                proc.Save();
             }
             catch (ValidationException e)
             {
@@ -467,7 +467,7 @@ namespace Evvidex.GXtest.UI.Package
                         Target = selectedObject,
                         Algorithm = caUsed,
                         ValuesSource = tsUsed,
-                        TestCasesCount = (uint)ushort.Parse(model.GetPropertyValueString(Unit.Generation.DataSetsCountPropertyName)),
+                        TestCasesCount = ushort.Parse(model.GetPropertyValueString(Unit.Generation.DataSetsCountPropertyName)),
                         Rest = false
                     };
 
@@ -646,7 +646,7 @@ namespace Evvidex.GXtest.UI.Package
                         Target = selectedObject,
                         Algorithm = caUsed,
                         ValuesSource = tsUsed,
-                        TestCasesCount = (uint)ushort.Parse(model.GetPropertyValueString(Unit.Generation.DataSetsCountPropertyName)),
+                        TestCasesCount = ushort.Parse(model.GetPropertyValueString(Unit.Generation.DataSetsCountPropertyName)),
                         Rest = true
                     };
 

@@ -82,7 +82,7 @@ namespace Evvidex.GXtest.UI.Utils
 			switch (this.ObjectTag)
 			{
 				case UnitTestTag:
-					return Evvidex.GXtest.Common.Misc.Enums.TestType.Runner;
+					return Evvidex.GXtest.Common.Misc.Enums.TestType.Unit;
 
 				case UITestWebTag:
 					return Evvidex.GXtest.Common.Misc.Enums.TestType.Web;

@@ -170,7 +170,7 @@ namespace Evvidex.GXtest.UI.Utils
                         switch (nodeInfo.ObjectTag)
 						{
 							case TreeViewUtils.UnitTestTag:
-								testsSelected.RunnerTests.Add(new Test(nodeInfo.KBObjectQName, TestType.Runner));
+								testsSelected.RunnerTests.Add(new Test(nodeInfo.KBObjectQName, TestType.Unit));
                                 testsSelected.AllKeys.Add(treeNode.Name);
                                 
                                 break;

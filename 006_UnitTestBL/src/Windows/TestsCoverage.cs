@@ -287,7 +287,7 @@ namespace Evvidex.GXtest.UI.Windows
             }
             else if (statusString == resMgr.GetString("statusFilterComboBox.Items2"))
             {
-                return CoverageStatus.Garbage;
+                return CoverageStatus.NotCovered;
             }
             else
             {
@@ -300,7 +300,7 @@ namespace Evvidex.GXtest.UI.Windows
             switch (status)
             {
                 case CoverageStatus.Covered: return resMgr.GetString("statusFilterComboBox.Items1");
-                case CoverageStatus.Garbage: return resMgr.GetString("statusFilterComboBox.Items2");
+                case CoverageStatus.NotCovered: return resMgr.GetString("statusFilterComboBox.Items2");
                 case CoverageStatus.Ignored:
                 default: return resMgr.GetString("statusFilterComboBox.Items3");
             }

@@ -967,7 +967,7 @@ namespace EldeRen.UITest
 					_driver = new InternetExplorerDriver((InternetExplorerOptions)driverOptions);
 					break;
 				case "Remote":
-					_driver = new RemoteWebDriver(new Uri(remoteUrl), (DriverOptions)driverOptions);
+					_driver = new RemoteWebDriver(new Uri(remoteUrl), driverOptions);
 					break;
 				case "Android":
 					//appium-dotnet-driver version should match the appium version
@@ -1222,7 +1222,7 @@ namespace EldeRen.UITest
 				return false;
 			}
 		}
-		private bool IsElemenVisibleEnabled(string By, string Selector)
+		private bool IsElementVisibleEnabled(string By, string Selector)
 		{
 			try
 			{
@@ -1265,7 +1265,7 @@ namespace EldeRen.UITest
 				}
 				else if (Visible & Enabled)
 				{
-					wait.Until(visible => { return IsElemenVisibleEnabled(By, Selector); });
+					wait.Until(visible => { return IsElementVisibleEnabled(By, Selector); });
 				}
 				else
 				{

@@ -196,7 +196,7 @@ namespace  Evvidex.GXtest.UI.Editors.TestSuiteStructure
             var optionProvider = new KBObjectsOptionProvider(new[] { ObjClass.Procedure }, TestObjectsHelper.IsATest);
 
             // Define an editor for the Step item Test column
-            itemEditors.Add(ItemKind.Step, "Test", new AutocompleteItemEditor<IKBObject>(this, optionProvider,
+            itemEditors.Add(ItemKind.Step, EditorColumn.Test, new AutocompleteItemEditor<IKBObject>(this, optionProvider,
             AutocompleteItemEditor.AutocompleteParentBehavior.None, AutocompleteItemEditor.AutocompletePreviousBehavior.Previous));
 
         }
@@ -270,14 +270,14 @@ namespace  Evvidex.GXtest.UI.Editors.TestSuiteStructure
 
             if (args.Item.Kind == ItemKind.Step)
             {
-                if ((args.Item as SuiteStepItem) is SuiteStepItem i)
+                if (args.Item is SuiteStepItem stepItem)
                 {
-                    KBObject t = i.Test;
+                    KBObject test = stepItem.Test;
 
-                    if ((t != null) && (!TestObjectsHelper.IsATest(t)))
+                    if ((test != null) && (!TestObjectsHelper.IsATest(test)))
                     {                        
                         throw new GxException(
-                            string.Format(Messages.IsNotATest, t.GetFullName()));
+                            string.Format(Messages.IsNotATest, test.GetFullName()));
                     }
                 }
             }

@@ -19,7 +19,7 @@ using Artech.Common.Exceptions;
 using Artech.Common.Location;
 using Artech.Common.Properties;
 using Artech.Common.Helpers.IO;
-using MLib = Microsoft.Practices.CompositeUI.EventBroker;
+using Microsoft.Practices.CompositeUI.EventBroker;
 
 using Evvidex.GXtest.BL.Initializers;
 using Evvidex.GXtest.BL.GXObjects;
@@ -98,7 +98,7 @@ namespace Evvidex.GXtest.UI.Package
 
         #region Events
 
-        [MLib::EventSubscription("event://KnowledgeBase/BeforeImport")]
+        [EventSubscription("event://KnowledgeBase/BeforeImport")]
         public void BeforeImport(object sender, KMImportEventArgs args)
         {
             if (!Checker.IsGeneratorSupportedInModule(args.KB.DesignModel))
@@ -114,13 +114,13 @@ namespace Evvidex.GXtest.UI.Package
             }
         }
 
-        [MLib::EventSubscription("event://KnowledgeBase/AfterSetActiveVersion")]
+        [EventSubscription("event://KnowledgeBase/AfterSetActiveVersion")]
         public void OnSetActiveVersion(object sender, KBEventArgs args)
         {
             TestsExplorerWindow.ReloadTestNodes();
         }
 
-        [MLib::EventSubscription("event://KnowledgeBase/BeforeCloseKB")]
+        [EventSubscription("event://KnowledgeBase/BeforeCloseKB")]
         public void OnBeforeCloseKB(object sender, KBEventArgs args)
         {
             TestsExplorerWindow.ClearTreeView();
@@ -130,13 +130,13 @@ namespace Evvidex.GXtest.UI.Package
             TestResultsWindow.CloseExceptionsWindow();
         }
 
-        [MLib::EventSubscription("event://UI/AfterDeleteKBObject")]
+        [EventSubscription("event://UI/AfterDeleteKBObject")]
         public void OnAfterDeleteKBObject(object sender, KBObjectEventArgs args)
         {
             TestsExplorerWindow.CheckObjectModification(args.KBObject);
         }
 
-        [MLib::EventSubscription("event://UI/BeforeDeleteKBObject")]
+        [EventSubscription("event://UI/BeforeDeleteKBObject")]
         public void BeforeDeleteKBObject(object sender, KBObjectEventArgs args)
         {
             KBModel model = args.KB.DesignModel;
@@ -146,14 +146,14 @@ namespace Evvidex.GXtest.UI.Package
                 Framework.RemoveTestCallFromTestRefsSourceCode(model, kbObjQName);
         }
 
-        [MLib::EventSubscription("event://Genexus/BuildCanceled")]
+        [EventSubscription("event://Genexus/BuildCanceled")]
         public void BuildCancelled(object sender, BuildEventArgs args)
         {
             LastBuildResult = false;
             BuildResultReady = true;
         }
 
-        [MLib::EventSubscription("event://Genexus/AfterBuild")]
+        [EventSubscription("event://Genexus/AfterBuild")]
         public void AfterBuild(object sender, BuildResultEventArgs args)
         {
             BuildResultReady = true;
@@ -194,7 +194,7 @@ namespace Evvidex.GXtest.UI.Package
 
         }
 
-        [MLib::EventSubscription("event://UI/AfterCreateKBObject")]
+        [EventSubscription("event://UI/AfterCreateKBObject")]
         public void AfterCreateKBObject(object sender, KBObjectEventArgs args)
         {
             TestTypeExtended testType = TestObjectsHelper.GetTestTypeExtended(args.KBObject);
@@ -252,13 +252,13 @@ namespace Evvidex.GXtest.UI.Package
             }
         }
 
-        [MLib::EventSubscription("event://KnowledgeBase/AfterSaveKBObject")]
+        [EventSubscription("event://KnowledgeBase/AfterSaveKBObject")]
         public void OnAfterSaveKBObject(object sender, KBObjectEventArgs args)
         {
             TestsExplorerWindow.CheckObjectModification(args.KBObject);
         }
 
-        [MLib::EventSubscription("event://KnowledgeBase/KBEnvironmentChanged")]
+        [EventSubscription("event://KnowledgeBase/KBEnvironmentChanged")]
         public void WhenEnvironmentIsChanged(object sender, KBEnvironmentEventArgs args)
         {
             if (!args.KB.DesignModel.IsGeneratorSupportedInModule())
@@ -267,7 +267,7 @@ namespace Evvidex.GXtest.UI.Package
             }
         }
 
-        [MLib::EventSubscription("event://KnowledgeBase/AfterKBObjectImport")]
+        [EventSubscription("event://KnowledgeBase/AfterKBObjectImport")]
         public void OnAfterImport(object sender, KBEventArgs args)
         {
             TestsExplorerWindow.ReloadTestNodes();

@@ -50,12 +50,12 @@ internal class AssertionMatcher : SourceCodeMatcher
 		
 	protected void LoadAssertionsFromSourceCode() 
 	{
-		var iParserEngine = GenexusBLServices.Language.CreateEngine() as IParserEngine2;
+		var parserEngine = GenexusBLServices.Language.CreateEngine() as IParserEngine2;
 		var parserInfo = new ParserInfo(test.ProcedurePart);
-		iParserEngine.Validate(parserInfo, ((SourcePart)test.ProcedurePart).Source);
-		var iParserObjectBase = iParserEngine.Structure;
+		parserEngine.Validate(parserInfo, test.ProcedurePart.Source);
+		var structure = parserEngine.Structure;
 
-		switch (iParserObjectBase)
+		switch (structure)
 		{
 			case IParserObjectBaseCollection collection:
 				LoadAssertionsFromBaseCollection(collection);

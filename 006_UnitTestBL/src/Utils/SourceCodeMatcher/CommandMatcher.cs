@@ -14,8 +14,7 @@ public class CommandMatcher : SourceCodeMatcher
 	{
 		try
 		{
-			var result = StringUtils.FindFunctionInvocation(StringUtils.RemoveComments(((SourcePart)test.ProcedurePart).Source), stepNameAndParams);
-			return result;
+			return StringUtils.FindFunctionInvocation(StringUtils.RemoveComments(test.ProcedurePart.Source), stepNameAndParams);
 		}
 		catch
 		{

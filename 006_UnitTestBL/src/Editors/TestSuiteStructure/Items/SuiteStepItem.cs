@@ -75,7 +75,7 @@ namespace Evvidex.GXtest.UI.Editors.TestSuiteStructure.Items
         /// <returns></returns>
         protected override StructCell CreateCell(StructColumn column)
         {
-            if (column.Name == "Test") return new SuiteTestStepCell(this, column);
+            if (column.Name == EditorColumn.Test) return new SuiteTestStepCell(this, column);
             return base.CreateCell(column);
         }
 
