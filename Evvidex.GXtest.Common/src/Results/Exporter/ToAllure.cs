@@ -254,9 +254,10 @@ namespace Evvidex.GXtest.Common.Results.Exporter
             foreach (var item in items)
             {
                 XElement step = new XElement("step");
+                Command command = item as Command;
                 if (item is Step stepItem)
                 {
-                    if (item is Command command && (
+                    if (command != null && (
                         command.Result == ResultType.ERROR || command.Result == ResultType.EXCEPTION)
                     )
                     {
@@ -264,13 +265,13 @@ namespace Evvidex.GXtest.Common.Results.Exporter
                         step.Add(new XElement("title", stepItem.NameAndParams + " => " + command.Detail));
                         step.Add(new XElement("name", stepItem.NameAndParams + " => " + command.Detail));
                     }
-                    else if (item is Command commandWithValue && !string.IsNullOrEmpty(commandWithValue.Obtained))
+                    else if (command != null && !string.IsNullOrEmpty(command.Obtained))
                     {
                         // Grab step that is not default and contains value.
                         step.Add(new XElement("title", 
-                            stepItem.NameAndParams + ": '" + commandWithValue.Obtained  + "'"));
+                            stepItem.NameAndParams + ": '" + command.Obtained  + "'"));
                         step.Add(new XElement("name",
-                            stepItem.NameAndParams + ": '" + commandWithValue.Obtained + "'"));
+                            stepItem.NameAndParams + ": '" + command.Obtained + "'"));
                     }
                     else
                     {
@@ -286,10 +287,10 @@ namespace Evvidex.GXtest.Common.Results.Exporter
 
                 step.Add(new XAttribute("start", baseTime));
 
-                if (item is Command timedCommand)
+                if (command != null)
                 {
                     parsed = true;
-                    baseTime += timedCommand.Time;
+                    baseTime += command.Time;
                 }
                 step.Add(new XAttribute("stop", baseTime));
 
@@ -309,21 +310,21 @@ namespace Evvidex.GXtest.Common.Results.Exporter
                         break;
                 }
 
-                if (item is Command commandWithAttachments)
+                if (command != null)
                 {
-                    if (commandWithAttachments.HasScreenshot || commandWithAttachments.HasHtml)
+                    if (command.HasScreenshot || command.HasHtml)
                     {
                         XElement attachments = new XElement("attachments");
 
-                        if (commandWithAttachments.HasScreenshot)
+                        if (command.HasScreenshot)
                         {
-                            string extension = Path.GetExtension(commandWithAttachments.Screenshot).Replace(".", string.Empty);
-                            attachments.Add(CreateAttachmentElement("Screenshot", commandWithAttachments.Screenshot, extension, true, outputFolderPath));
+                            string extension = Path.GetExtension(command.Screenshot).Replace(".", string.Empty);
+                            attachments.Add(CreateAttachmentElement("Screenshot", command.Screenshot, extension, true, outputFolderPath));
                         }
 
-                        if (commandWithAttachments.HasHtml)
+                        if (command.HasHtml)
                         {
-                            attachments.Add(CreateAttachmentElement("HTML", commandWithAttachments.Html, "html", false, outputFolderPath));
+                            attachments.Add(CreateAttachmentElement("HTML", command.Html, "html", false, outputFolderPath));
                         }
 
                         step.Add(attachments);
