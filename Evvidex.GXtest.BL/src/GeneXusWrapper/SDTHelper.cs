@@ -154,7 +154,9 @@ namespace Evvidex.GXtest.BL.GeneXusWrapper
                 throw new ArgumentException("'obtained' cannot be null or empty", "obtained");
             }
 
-            if (level.IsCollection || (level.Type != eDBType.IMAGE && level.Type != eDBType.VIDEO && level.Type != eDBType.AUDIO))
+            // a single image, video or audio value is its URI, not JSON
+            bool singleMedia = !level.IsCollection && (level.Type == eDBType.IMAGE || level.Type == eDBType.VIDEO || level.Type == eDBType.AUDIO);
+            if (!singleMedia)
                 obtained = JsonHelper.FormatJson(obtained);
             StringBuilder auxiliarLoadCode = new StringBuilder();
 
@@ -240,7 +242,7 @@ namespace Evvidex.GXtest.BL.GeneXusWrapper
                     }
                     else
                     {
-                        if (value.Contains(":") && level.Type != eDBType.IMAGE && level.Type != eDBType.VIDEO && level.Type != eDBType.AUDIO)
+                        if (value.Contains(":") && !singleMedia)
                         {
                             value = value.TrimEnd(',');
                             auxiliarLoadCode.AppendLine(ConvertToDataProviderLine(value));
