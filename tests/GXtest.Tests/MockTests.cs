@@ -14,12 +14,19 @@ namespace GXtest.Tests
             return (string)test.Element("Result") + " " + (string)test.Element("Steps").Element("Step").Element("Obtained");
         }
 
-        /// <summary>Records StockTest's queries the way the business layer sets up recording: cache config and flag file in the web folder</summary>
-        private static RunnerHost Record(string runner)
+        /// <summary>A web folder set up for recording the way the business layer does it: cache config and flag file</summary>
+        private static RunnerHost RecordingHost()
         {
             var host = new RunnerHost();
             File.Copy(Path.Combine(RunnerHost.Root, "out", "GXtestFiles", "Cache", "net", "CloudServices.dev.config"), Path.Combine(host.WebFolder, "CloudServices.dev.config"));
             File.Create(Path.Combine(host.WebFolder, Constants.MockRecFlagFileName)).Close();
+            return host;
+        }
+
+        /// <summary>Records StockTest's queries</summary>
+        private static RunnerHost Record(string runner)
+        {
+            var host = RecordingHost();
             var results = host.Run(runner, "mock.json");
             Assert.True(host.ExitCode == 0, host.Output);
             Assert.Equal("OK 10.0000000000", Obtained(results));
@@ -60,9 +67,7 @@ namespace GXtest.Tests
         [Fact]
         public void EachRecordedTestKeepsOnlyItsOwnQueries()
         {
-            var host = new RunnerHost();
-            File.Copy(Path.Combine(RunnerHost.Root, "out", "GXtestFiles", "Cache", "net", "CloudServices.dev.config"), Path.Combine(host.WebFolder, "CloudServices.dev.config"));
-            File.Create(Path.Combine(host.WebFolder, Constants.MockRecFlagFileName)).Close();
+            var host = RecordingHost();
             host.WriteExecutionFile("mock.json", File.ReadAllText(Path.Combine(host.WebFolder, "mock.json"))
                 .Replace("\"Tests\": [", "\"Tests\": [ { \"Name\": \"StockTest\", \"TestType\": \"Unit\" }, { \"Name\": \"UnitTestPass\", \"TestType\": \"Unit\" },"));
 
