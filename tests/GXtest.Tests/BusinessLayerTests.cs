@@ -151,6 +151,24 @@ namespace GXtest.Tests
             Assert.Equal(5, data.DataProvider.DataProviderSource.Source.Split(new[] { "ExpectedStatusCode = 200" }, StringSplitOptions.None).Length - 1);
         }
 
+        [Fact]
+        public void ARestTestSendsAStructuredInputAndExpectsAnOutputOfAFileDomain()
+        {
+            ExtensionInitialization.Initialize(model);
+            new Domain(model) { Name = "Document", Type = eDBType.BINARYFILE }.Save();
+            var send = new Procedure(model) { Name = "Send" };
+            send.Variables.Add("Place", "Location");
+            send.Variables.Add("Receipt", "Document");
+            send.Rules.Source = "parm(in:&Place, out:&Receipt);";
+            send.SetPropertyValue("REST", true);
+            send.Save();
+            var data = DemoKb.GenData(model, "Send", rest: true);
+            DemoKb.GenerateBehindLicenceCheck(data);
+
+            Assert.Contains("&RequestBody = '{  \"Place\": ' + &Place.ToString() + ' }'", data.Test.ProcedurePart.Source);
+            Assert.Contains("ExpectedReceipt", data.DataProvider.DataProviderSource.Source);
+        }
+
         [Theory]
         [InlineData(false, "NoServerLinked")]
         [InlineData(true, "LicenseError")]

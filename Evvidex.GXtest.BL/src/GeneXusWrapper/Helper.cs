@@ -104,7 +104,7 @@ namespace Evvidex.GXtest.BL.GeneXusWrapper
         /// Returns the expression to build a string from the value (to be used in the expression C#)
         /// </summary>
         /// <param name="fieldName">the field name to get the value from the iterator to build the string</param>
-        /// <param name="iterator">the iterator variable (the SDT)</param>
+        /// <param name="iterator">the iterator variable (the SDT), or null for a variable of the test</param>
         /// <returns>the expression to convert the sdt value to its string representation</returns>
         internal static string GetJsonFromParam(Parameter parameter, string fieldName, string iterator)
         {
@@ -140,7 +140,7 @@ namespace Evvidex.GXtest.BL.GeneXusWrapper
                         quote = "\"";
                         break;
                 }
-            return " \"" + fieldName + "\": " + quote + "' + &" + iterator + "." + fieldName + toString + " + '" + quote;
+            return " \"" + fieldName + "\": " + quote + "' + &" + (iterator == null ? "" : iterator + ".") + fieldName + toString + " + '" + quote;
         }
 
         /// <summary>

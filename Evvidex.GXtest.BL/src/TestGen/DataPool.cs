@@ -144,7 +144,7 @@ namespace Evvidex.GXtest.BL.TestGen
                     if (string.IsNullOrEmpty(value))
                     {
                         // Theres a basic type associated to the domain.
-                        value = DataSetGen.BasicTypeValues(level)[0];
+                        value = DataSetGen.BasicTypeValues(level).FirstOrDefault();
                     }
                     return GenUtils.BasicTypeInit(level.Type, level.Name, value);
                 }

@@ -188,27 +188,28 @@ namespace Evvidex.GXtest.BL.TestGen
             var body = new StringBuilder();
             var bodyDefinition = new StringBuilder();
             var inParams = paramMaps.FindAll(x => x.Parameter.Accessor == ParameterAccess.PARM_IN || x.Parameter.Accessor == ParameterAccess.PARM_INOUT);
-            var jsonParams = inParams.FindAll(x => x.Variable == null);
 
             foreach (var paramMap in inParams)
             {
+                string jsonForParam;
                 if(paramMap.Variable != null)
                 {
                     LoadParam(parameters, body, sdtVariable, paramMap, ref restTest);
+                    jsonForParam = Helper.GetJsonFromParam(paramMap.Parameter, paramMap.Variable.Name, null);
                 }
                 else
                 { 
-                    var jsonForParam = Helper.GetJsonFromParam(paramMap.Parameter, paramMap.Fields[0].Field, sdtVariable.Name);
-
-                    if (jsonParams.Count == 1)
-                        bodyDefinition.AppendLine("&" + BodyVar + " = '{ " + jsonForParam + " }'");
-                    else if (jsonParams.IndexOf(paramMap) == 0)
-                        bodyDefinition.AppendLine("&" + BodyVar + " = '{ " + jsonForParam + ",'");
-                    else if (jsonParams.IndexOf(paramMap) != jsonParams.Count - 1)
-                        bodyDefinition.AppendLine("&" + BodyVar + " += '" + jsonForParam + ",'");
-                    else
-                        bodyDefinition.AppendLine("&" + BodyVar + " += '" + jsonForParam + " }'");
+                    jsonForParam = Helper.GetJsonFromParam(paramMap.Parameter, paramMap.Fields[0].Field, sdtVariable.Name);
                 }
+
+                if (inParams.Count == 1)
+                    bodyDefinition.AppendLine("&" + BodyVar + " = '{ " + jsonForParam + " }'");
+                else if (inParams.IndexOf(paramMap) == 0)
+                    bodyDefinition.AppendLine("&" + BodyVar + " = '{ " + jsonForParam + ",'");
+                else if (inParams.IndexOf(paramMap) != inParams.Count - 1)
+                    bodyDefinition.AppendLine("&" + BodyVar + " += '" + jsonForParam + ",'");
+                else
+                    bodyDefinition.AppendLine("&" + BodyVar + " += '" + jsonForParam + " }'");
             }
             if (body.Length > 0)
             {

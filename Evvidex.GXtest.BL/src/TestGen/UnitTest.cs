@@ -86,6 +86,9 @@ namespace Evvidex.GXtest.BL.TestGen
                             paramAssignmentsSection.AppendLine($"&{paramMap.Variable.Name}.{varField.Property} = &{iterator.Name}.{varField.Field}");
                         }
                     }
+
+                    if (rest)
+                        requestBodySection.AppendLine($"&RequestBody {(paramMaps.IndexOf(paramMap) == 0 ? "" : "+")}= {Helper.GetJsonFromParam(paramMap.Parameter, paramMap.Variable.Name, null)}");
                 }
                 else
                 {
