@@ -157,7 +157,7 @@ namespace Evvidex.GXtest.BL.Objects
 
                 //Compare basic properties
                 if (!this.Name.Equals(level.Name) ||
-                    !this.Description.Equals(level.Description) ||
+                    !string.Equals(this.Description, level.Description) ||
                     !this.Type.Equals(level.Type) ||
                     !this.Length.Equals(level.Length) ||
                     !this.Decimals.Equals(level.Decimals) ||
@@ -264,26 +264,12 @@ namespace Evvidex.GXtest.BL.Objects
             hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(Name);
             hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(Description);
             hashCode = hashCode * -1521134295 + Type.GetHashCode();
-            hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(CompositeTypeName);
             hashCode = hashCode * -1521134295 + Length.GetHashCode();
             hashCode = hashCode * -1521134295 + Decimals.GetHashCode();
-            hashCode = hashCode * -1521134295 + Signed.GetHashCode();
             hashCode = hashCode * -1521134295 + IsCollection.GetHashCode();
             hashCode = hashCode * -1521134295 + IsDomainBased.GetHashCode();
-            hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(DomainName);
-            hashCode = hashCode * -1521134295 + IsEnumerated.GetHashCode();
-            hashCode = hashCode * -1521134295 + EqualityComparer<Dictionary<string, string>>.Default.GetHashCode(EnumValues);
             hashCode = hashCode * -1521134295 + IsAttributeBased.GetHashCode();
-            hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(AttributeName);
-            hashCode = hashCode * -1521134295 + IsParameterToCall.GetHashCode();
-            hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(Property);
-            hashCode = hashCode * -1521134295 + ReadOnly.GetHashCode();
-            hashCode = hashCode * -1521134295 + EqualityComparer<List<SDTLevelDTO>>.Default.GetHashCode(Levels);
-
-            if(CustomType != null)
-            {
-                hashCode = hashCode * -1521134295 + EqualityComparer<AttCustomType>.Default.GetHashCode(CustomType);
-            }
+            hashCode = hashCode * -1521134295 + (Levels == null ? 0 : Levels.Count);
 
             return hashCode;
         }
