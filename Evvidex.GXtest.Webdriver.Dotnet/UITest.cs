@@ -1978,7 +1978,7 @@ namespace Evvidex.GXtest.Webdriver.Dotnet
                     DefineEndsWith();
                 }
                 LoadJSFormInspectorFunction();
-                String script = GetScriptToFindElement(TableName, row);
+                String script = GetScriptToFindElement(string.IsNullOrEmpty(Column) ? TableName : Column, row);
                 object elementsFound = driver.ExecuteScript(script);
                 String idControl = ExtractControlIDFrom(elementsFound);
                 return driver.FindElementById(idControl);
